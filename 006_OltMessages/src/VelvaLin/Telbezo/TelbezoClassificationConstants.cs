@@ -1,0 +1,10 @@
+using System.Net.Sockets;
+using AutoPacker;
+using Utilities;
+using MeldeRo;
+
+
+
+namespace VelvaLin.Telbezo
+{
+}

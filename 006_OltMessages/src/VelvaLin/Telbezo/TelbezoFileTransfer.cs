@@ -1,0 +1,9 @@
+using System.Net.Sockets;
+using Utilities;
+using AutoPacker;
+using MeldeRo;
+
+
+namespace VelvaLin.Telbezo
+{
+}

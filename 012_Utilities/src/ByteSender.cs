@@ -1,0 +1,7 @@
+namespace Utilities
+{
+	/// <summary>
+	/// Summary description for ByteSender.
+	/// </summary>
+	public delegate void ByteSender(byte[] b);
+}

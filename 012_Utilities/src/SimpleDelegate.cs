@@ -1,0 +1,7 @@
+namespace Utilities
+{
+	/// <summary>
+	/// Summary description for SimpleDelegate.
+	/// </summary>
+	public delegate void SimpleDelegate();
+}
