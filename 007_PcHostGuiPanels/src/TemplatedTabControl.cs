@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Utilites;
+using Utilities;
 using PcHostGui.Localization;
 using PcHostGui.Templates;
 using SharedControls;

@@ -2,7 +2,7 @@ using System.Windows.Forms;
 
 using Utilities;
 using Ixnedex.PcHostGui.Plugin;
-using OLTCommunicationLib;
+using OltCommunicationLib;
 
 namespace PcHostGui
 {

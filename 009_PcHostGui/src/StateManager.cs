@@ -13,6 +13,9 @@ using PcHostGui.Localization;
 using Utilities;
 using VelvaLin.Classification;
 using PcHostGui.Templates.Common_Templates;
+using TaggedLabel = PcHostGui.Templates.TaggedLabel;
+using StatisticsIds = PcHostGui.Templates.StatisticsIds;
+using AlarmCodes = PcHostGui.Templates.AlarmCodes;
 
 namespace PcHostGui
 {
@@ -1291,7 +1294,7 @@ namespace PcHostGui
         private void HandleAlarmMessage(VelvaLin.Alarms.TkAutoAlarmReport msg, bool wasAutonomous)
         {
             TaggedLabel entity = new TaggedLabel(msg.entity);
-            AlarmCodes alarm = msg.alarm.alarmId;
+            AlarmCodes alarm = (AlarmCodes)msg.alarm.alarmId;
             // Non-statistic reports carry no statistic id or direction, so these defaults are
             // passed along unchanged.
             StatisticsIds stat = 0;
@@ -1301,8 +1304,8 @@ namespace PcHostGui
 
             if (msg.alarm is VelvaLin.Alarms.TkAlarmInfoStat)
             {
-                stat = ((VelvaLin.Alarms.TkAlarmInfoStat)msg.alarm).statId;
-                dir = ((VelvaLin.Alarms.TkAlarmInfoStat)msg.alarm).dir;
+                stat = (StatisticsIds)((VelvaLin.Alarms.TkAlarmInfoStat)msg.alarm).statId;
+                dir = (Directions)((VelvaLin.Alarms.TkAlarmInfoStat)msg.alarm).dir;
                 state = ((VelvaLin.Alarms.TkAlarmInfoStat)msg.alarm).alarmState;
                 dummy = ((VelvaLin.Alarms.TkAlarmInfoStat)msg.alarm).alarmCount;
             }

@@ -10,15 +10,6 @@ namespace SharedControls
     /// </summary>
     public class GridListView : ListView
     {
-        [DllImport("User32.dll", CharSet = CharSet.Auto)]
-        static extern Int64 GetWindowLong(IntPtr hWnd, Int32 nIndex);
-
-        [DllImport("User32.dll", CharSet = CharSet.Auto)]
-        static extern Int64 SetWindowLong(IntPtr hWnd, Int32 nIndex, Int64 dwNewLong);
-
-        [DllImport("User32.dll", CharSet = CharSet.Auto, SetLastError = true)]
-        static extern IntPtr SendMessage(IntPtr hWnd, Int32 Msg, IntPtr wParam, IntPtr lParam);
-
         private enum WM:int
         {
             WM_NULL = 0x0,
@@ -86,19 +77,17 @@ namespace SharedControls
         }
 
         // This is required to prevent the repaint from accidentally smearing the grid
-        protected override void OnHandleCreated(EventArgs e)
+        protected override CreateParams CreateParams
         {
-            base.OnHandleCreated(e);
-            // The raw window style adds report mode and fixed owner draw. With these styles, each
-            // row arrives as a reflected WM_DRAWITEM, which this control handles itself.
-            const int GWL_STYLE = -16;
-            Int64 style;
-            style = GetWindowLong(Handle, GWL_STYLE);
-
-            style |= 0x00000001 /* LVS_REPORT */ |
-                0x00000400;/* LVS_OWNERDRAWFIXED */
-
-            Int64 status = SetWindowLong(Handle, GWL_STYLE, style);
+            get
+            {
+                // The window style adds report mode and fixed owner draw. With these styles, each
+                // row arrives as a reflected WM_DRAWITEM, which this control handles itself.
+                CreateParams cp = base.CreateParams;
+                cp.Style |= 0x00000001 /* LVS_REPORT */ |
+                    0x00000400;/* LVS_OWNERDRAWFIXED */
+                return cp;
+            }
         }
 
         protected override void WndProc(ref Message m)

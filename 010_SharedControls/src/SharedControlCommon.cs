@@ -32,19 +32,11 @@ namespace SharedControls {
 			);
 
 		/// <summary>
-		/// Produces a beeping sound.
-		/// </summary>
-		/// <param name="beepType">The type of sound to be played as listed under Sound Events in Control Panel.</param>
-		/// <returns>Whether the function succeeded.</returns>
-		[DllImport("User32.dll")]
-		static extern bool MessageBeep(uint beepType);
-
-		/// <summary>
 		/// Beeps as an error sound.
 		/// </summary>
 		public static void ErrorBeep() {
-			// The value 0 is passed straight to MessageBeep, and its return value is ignored.
-			MessageBeep(0x00000000);
+			// The system's default beep (MessageBeep 0 on Windows), played by .NET so that it also runs under Mono.
+			System.Media.SystemSounds.Beep.Play();
 		}
 
 		/// <summary>

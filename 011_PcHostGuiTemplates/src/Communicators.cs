@@ -86,11 +86,11 @@ namespace PcHostGui.Templates
 		/// <returns>The result of sending the message</returns>
 		public virtual MessageResult SendMessage(MessageTypes msgType, VelvaLin.TkMessage msg) { throw new ApplicationException(string.Format("TemplateConnection of type {0} cannot send VelvaLin!", this.GetType().Name)); }
 
-		public MessageResult SendGet(VelvaLin.TkMessage msg) { return SendMessage(MessageTypes.Get, msg); }
-		public MessageResult SendSet(VelvaLin.TkMessage msg) { return SendMessage(MessageTypes.Set, msg); }
-		public MessageResult SendAct(VelvaLin.TkMessage msg) { return SendMessage(MessageTypes.Action, msg); }
-		public MessageResult SendAdd(VelvaLin.TkMessage msg) { return SendMessage(MessageTypes.Add, msg); }
-		public MessageResult SendDelete(VelvaLin.TkMessage msg) { return SendMessage(MessageTypes.Delete, msg); }
+		public MessageResult SendGet(VelvaLin.TkMessage msg) { return SendMessage(MessageTypes.GetMessage, msg); }
+		public MessageResult SendSet(VelvaLin.TkMessage msg) { return SendMessage(MessageTypes.SetMessage, msg); }
+		public MessageResult SendAct(VelvaLin.TkMessage msg) { return SendMessage(MessageTypes.ActMessage, msg); }
+		public MessageResult SendAdd(VelvaLin.TkMessage msg) { return SendMessage(MessageTypes.AddMessage, msg); }
+		public MessageResult SendDelete(VelvaLin.TkMessage msg) { return SendMessage(MessageTypes.DeleteMessage, msg); }
 		public virtual MessageResult SendMessage(MessageTypes msgType, VelvaLin.TkMessage msg, int timeToWait) { throw new ApplicationException(string.Format("TemplateConnection of type {0} cannot send VelvaLin!", this.GetType().Name)); }
 
 		public virtual void SpoofMessage(byte[] pMessage) { throw new ApplicationException(string.Format("TemplateConnection of type {0} cannot spoof messages!", this.GetType().Name)); }

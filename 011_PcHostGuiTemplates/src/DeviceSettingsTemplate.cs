@@ -1,5 +1,4 @@
 using System;
-using TkComm;
 using System.Windows.Forms;
 using Utilities;
 

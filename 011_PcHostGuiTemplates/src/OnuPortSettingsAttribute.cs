@@ -1,4 +1,3 @@
-using PcHostGui.Templates.Tpl210;
 using System;
 using System.Linq;
 

@@ -13,16 +13,13 @@ namespace Utilities
 	[DefaultEvent("AddressChanged")]
 	public class CompactIpV4Control : TextBox
 	{
-		[DllImport("User32.dll", SetLastError=false)]
-		private static extern bool MessageBeep(uint beepType);
-
 		/// <summary>
 		/// Produces an audible beep indicating that a keystroke was rejected
 		/// </summary>
 		public static void ErrorBeep()
 		{
-			// Type 0 asks the system for its default sound.
-			MessageBeep(0x00000000);
+			// The system's default sound.
+			System.Media.SystemSounds.Beep.Play();
 		}
 
 		[Category("Value"), Description("The text present in the control. This must represent a valid IP address."), DefaultValue("0.0.0.0")]

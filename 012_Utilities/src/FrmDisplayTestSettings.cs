@@ -382,7 +382,7 @@ namespace Utilities
 					currY = lbl.Bottom;
 					this.Controls.Add(lbl);
 
-					Ipv4AddressControl box = new Ipv4AddressControl();
+					CompactIpV4Control box = new CompactIpV4Control();
 					box.Left = currX;
 					box.Top = currY;
 					currY = box.Bottom;
@@ -630,9 +630,9 @@ namespace Utilities
 					// CreateControls.
 					combBox.SelectedItem = fi.GetValue(toDisplay);
 				}
-				else if (cb is Ipv4AddressControl)
+				else if (cb is CompactIpV4Control)
 				{
-					Ipv4AddressControl box = (Ipv4AddressControl)cb;
+					CompactIpV4Control box = (CompactIpV4Control)cb;
 					FieldInfo fi = (FieldInfo)box.Tag;
 					
 					box.Address = (Utilities.IpAddress)fi.GetValue(toDisplay);
@@ -1025,7 +1025,7 @@ namespace Utilities
 		/// </summary>
 		private void IpAddressControlChanged(object sender, EventArgs e)
 		{
-			Ipv4AddressControl box = (Ipv4AddressControl)sender;
+			CompactIpV4Control box = (CompactIpV4Control)sender;
 			FieldInfo fi = (FieldInfo)box.Tag;
 
 			fi.SetValue(toDisplay, box.Address);

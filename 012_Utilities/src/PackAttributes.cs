@@ -52,6 +52,23 @@ namespace Utilities
 		ParamCountU16 = (0x000820BC),
 		ParamCountU32 = (0x001020BC),
 
-		AutonomousFlag   	= 0x10000000 
+		AutonomousFlag   	= 0x10000000,
+
+		// Names under which SendingUtil reads the same bits.
+		Uint8CountPrior = CountFieldU8,
+		Uint16CountPrior = CountFieldU16,
+		Uint32CountPrior = CountFieldU32,
+		IsCountField = CountField,
+		UnpackIdEveryTime = Id,
+		ContinuedArray = ContinuousStream,
+		TkPackMask = PackAlways,
+		TkUnpackMask = UnpackAlways,
+
+		// Names the OAM layouts (003) use: a wire field on every operation; takes every remaining byte;
+		// elements read until the frame ends; count of the next array.
+		Network = AlwaysPackAndUnpack,
+		Unknown = AlwaysPackAndUnpack | ContinuousStream,
+		DynamicCount = ContinuousStream,
+		Count = CountField
 	}
 }

@@ -3,12 +3,11 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using OltCommunicationNs;
 
 using PcHostGui.Localization;
 using PcHostGui.Templates;
 
-using Utilites;
+using Utilities;
 using PcHostGui.Templates.Common_Templates;
 using PcHostGui.Templates.OLT_Templates;
 using PcHostGui.Templates.ONU_Templates;

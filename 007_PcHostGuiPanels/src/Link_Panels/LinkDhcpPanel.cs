@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using PcHostGui.Localization;
 using PcHostGui.Templates;
 using PcHostGui.Templates.Link_Templates;
-using PcHostGui.Utilities;
+using Utilities;
 
 namespace PcHostGui.Panels.Link_Panels
 {

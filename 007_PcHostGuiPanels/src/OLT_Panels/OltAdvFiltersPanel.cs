@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using PcHostGui.SharedControls;
+using SharedControls;
 using PcHostGui.Templates;
 using PcHostGui.Templates.Common_Templates;
 using PcHostGui.Templates.Link_Templates;

@@ -7,7 +7,7 @@ using PcHostGui;
 using PcHostGui.Localization;
 using PcHostGui.Templates;
 using PcHostGui.Templates.OLT_Templates;
-using OLTCommunicationLib;
+using OltCommunicationLib;
 
 namespace PcHostGui.Panels.OLT_Panels
 {

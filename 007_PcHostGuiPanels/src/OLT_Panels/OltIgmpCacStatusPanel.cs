@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using OLTLib.OLT;
 using PcHostGui.Localization;
 using PcHostGui.Templates;
 using PcHostGui.Templates.OLT_Templates;

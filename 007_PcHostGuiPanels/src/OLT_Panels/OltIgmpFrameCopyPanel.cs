@@ -3,10 +3,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using PcHostGui.Localization;
-using PcHostGui.Panels.OLT_Panels.OltTopologyGui;
 using PcHostGui.Templates;
 using PcHostGui.Templates.OLT_Templates;
-using SharedControls.Controls;
 using Utilities;
 
 namespace PcHostGui.Panels.OLT_Panels

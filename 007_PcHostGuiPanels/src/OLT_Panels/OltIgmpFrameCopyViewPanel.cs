@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Utilities;
-using IgmpFrames;
 using PcHostGui.Localization;
 using PcHostGui.Templates;
 using PcHostGui.Templates.OLT_Templates;

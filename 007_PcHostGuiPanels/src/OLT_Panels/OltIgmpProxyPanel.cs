@@ -131,7 +131,7 @@ namespace PcHostGui.Panels.OLT_Panels
             this.VlanControlMain = new Utilities.VlanControl();
             this.LabelFullTag = new System.Windows.Forms.Label();
             this.LabelSourceIp = new System.Windows.Forms.Label();
-            this.IpControlSource = new PcHostGui.Utilities.CompactIpV4Control();
+            this.IpControlSource = new Utilities.CompactIpV4Control();
             this.CheckBoxEnableIgmpChecksumValidation = new System.Windows.Forms.CheckBox();
             this.CheckBoxEnableIpChecksumValidation = new System.Windows.Forms.CheckBox();
             this.GroupBoxSla = new System.Windows.Forms.GroupBox();
@@ -704,7 +704,7 @@ namespace PcHostGui.Panels.OLT_Panels
             // 
             // IpControlSource
             // 
-            PcHostGui.Utilities.IpAddress address3 = new PcHostGui.Utilities.IpAddress();
+            Utilities.IpAddress address3 = new Utilities.IpAddress();
             address3.Address = ((uint)(3232235876u));
             this.IpControlSource.Address = address3;
             this.IpControlSource.Location = new System.Drawing.Point(388, 148);

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using PcHostGui.Localization;
-using PcHostGui.Panels.Basic_TypeSpecific;
 using PcHostGui.Templates.OLT_Templates;
 using Utilities;
 

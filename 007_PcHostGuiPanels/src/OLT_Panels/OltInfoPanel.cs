@@ -8,10 +8,8 @@ using System.Threading;
 using System.Windows.Forms;
 using PcHostGui.Templates;
 using System.Reflection;
-using StateManagerLib;
 using PcHostGui.Templates.OLT_Templates;
 using PcHostGui.Localization;
-using UpgradeOltControlLib;
 
 namespace PcHostGui.Panels.OLT_Panels {
 	public class OltInfoPanel : TemplatedControl {

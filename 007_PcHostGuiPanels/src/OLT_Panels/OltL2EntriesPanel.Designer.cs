@@ -18,7 +18,7 @@ namespace PcHostGui.Panels.OLT_Panels
         System.Windows.Forms.Button ButtonAddDelete;
         PcHostGui.Panels.LinkSelectorCombo LinkSelectorComboStatic;
         System.Windows.Forms.Label LabelStaticLink;
-        PcHostGui.Utilities.MacAddrControl MacAddrControlMain;
+        Utilities.MacAddrControl MacAddrControlMain;
         System.Windows.Forms.Label LabelMac;
         System.Windows.Forms.Button ButtonRefreshStatic;
         System.Windows.Forms.LinkLabel LinkLabelClearDynamicAll;
@@ -74,7 +74,7 @@ namespace PcHostGui.Panels.OLT_Panels
             this.GroupBoxStatic = new System.Windows.Forms.GroupBox();
             this.ButtonRefreshStatic = new System.Windows.Forms.Button();
             this.LabelMac = new System.Windows.Forms.Label();
-            this.MacAddrControlMain = new PcHostGui.Utilities.MacAddrControl();
+            this.MacAddrControlMain = new Utilities.MacAddrControl();
             this.LinkSelectorComboStatic = new PcHostGui.Panels.LinkSelectorCombo();
             this.LabelStaticLink = new System.Windows.Forms.Label();
             this.ListViewStatic = new System.Windows.Forms.ListView();
@@ -352,7 +352,7 @@ namespace PcHostGui.Panels.OLT_Panels
 
         private void RefreshDynamic()
         {
-            PcHostGui.Utilities.MacAddress lTempMac = LinkSelectorComboDyn.SelectedMac;
+            Utilities.MacAddress lTempMac = LinkSelectorComboDyn.SelectedMac;
             if (!_t.Olt.IsConnected || lTempMac == null)
             {
                 return;
@@ -367,7 +367,7 @@ namespace PcHostGui.Panels.OLT_Panels
 
             if (lTempEntry != null)
             {
-                foreach (PcHostGui.Utilities.MacAddress lTempMacAddr in lTempEntry.Macs)
+                foreach (Utilities.MacAddress lTempMacAddr in lTempEntry.Macs)
                 {
                     ListViewDynamic.Items.Add(lTempMacAddr.ToString().ToUpper());
                 }
@@ -379,7 +379,7 @@ namespace PcHostGui.Panels.OLT_Panels
 
         private void RefreshStatic()
         {
-            PcHostGui.Utilities.MacAddress lTempMac = LinkSelectorComboStatic.SelectedMac;
+            Utilities.MacAddress lTempMac = LinkSelectorComboStatic.SelectedMac;
             if (!_t.Olt.IsConnected || lTempMac == null)
             {
                 return;
@@ -394,7 +394,7 @@ namespace PcHostGui.Panels.OLT_Panels
 
             if (lTempEntry != null)
             {
-                foreach (PcHostGui.Utilities.MacAddress lTempMacAddr in lTempEntry.Macs)
+                foreach (Utilities.MacAddress lTempMacAddr in lTempEntry.Macs)
                 {
                     ListViewStatic.Items.Add(lTempMacAddr.ToString().ToUpper());
                 }
@@ -409,8 +409,8 @@ namespace PcHostGui.Panels.OLT_Panels
             if (ListViewStatic.SelectedItems.Count > 0)
             {
                 ListViewItem lTempItem = ListViewStatic.SelectedItems[0];
-                PcHostGui.Utilities.MacAddress lTempMac =
-                        PcHostGui.Utilities.MacAddress.Parse(lTempItem.Text);
+                Utilities.MacAddress lTempMac =
+                        Utilities.MacAddress.Parse(lTempItem.Text);
 
                 MacAddrControlMain.Mac = lTempMac;
             }
@@ -420,8 +420,8 @@ namespace PcHostGui.Panels.OLT_Panels
         {
             foreach (ListViewItem lTempItem in ListViewStatic.Items)
             {
-                PcHostGui.Utilities.MacAddress lTempMac =
-                        PcHostGui.Utilities.MacAddress.Parse(lTempItem.Text);
+                Utilities.MacAddress lTempMac =
+                        Utilities.MacAddress.Parse(lTempItem.Text);
 
                 if (MacAddrControlMain.Mac == lTempMac)
                 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Communication;
 using PcHostGui.Localization;
 using PcHostGui.Templates;
 using PcHostGui.Templates.OLT_Templates;

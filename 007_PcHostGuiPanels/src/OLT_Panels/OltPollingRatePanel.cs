@@ -4,7 +4,7 @@ using PcHostGui.Templates.OLT_Templates;
 
 namespace PcHostGui.Panels.OLT_Panels
 {
-   public class OltPollingRatePanel : Templates.TemplatedControl
+   public class OltPollingRatePanel : TemplatedControl
    {
       #region Private Fields
 

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Utilities;
 
 using PcHostGui.Localization;
-using PcHostGui.SharedControls;
+using SharedControls;
 using PcHostGui.Templates;
 using PcHostGui.Templates.ONU_Templates;
 

@@ -4,8 +4,7 @@ using System.Windows.Forms;
 using PcHostGui.Templates;
 using PcHostGui.Templates.ONU_Templates;
 using PcHostGui.Localization;
-using OLTCommunicationLib.Onu;
-using OLTCommunicationLib;
+using OltCommunicationLib;
 
 namespace PcHostGui.Panels.ONU_Panels
 {

@@ -13,8 +13,6 @@ using SharedControls;
 using PcHostGui.Localization;
 using PcHostGui.Templates;
 using PcHostGui.Templates.ONU_Templates;
-using PcHostGui.Functions;
-using PcHostGui.Functions.ONU_Functions;
 
 
 namespace PcHostGui.Panels.ONU_Panels

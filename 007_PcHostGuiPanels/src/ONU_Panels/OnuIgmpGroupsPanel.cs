@@ -9,7 +9,7 @@ namespace PcHostGui.Panels.ONU_Panels
 	/// <summary>
 	/// The panel that lets the user look at and manipulate the IGMP groups joined by an ONU.
 	/// </summary>
-	public class OnuIgmpGroupsPanel : Templates.TemplatedControl
+	public class OnuIgmpGroupsPanel : TemplatedControl
 	{
 		private System.Windows.Forms.ListView ListViewMain;
 		private System.Windows.Forms.ColumnHeader ColumnHeaderGroupId;

@@ -4,7 +4,6 @@ namespace PcHostGui.Panels.ONU_Panels
     using System.ComponentModel;
     using System.Windows.Forms;
     using Localization;
-    using OLT;
     using SharedControls;
     using Templates;
     using Templates.ONU_Templates;

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Utilites;
+using Utilities;
 using PcHostGui.Localization;
 using PcHostGui.Panels;
 using PcHostGui.Templates;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using OltCommunicationLib.OltMessaging;
 using PcHostGui.Localization;
 using PcHostGui.Templates;
 using PcHostGui.Templates.ONU_Templates;

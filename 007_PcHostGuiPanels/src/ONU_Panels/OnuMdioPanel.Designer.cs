@@ -1,4 +1,4 @@
-using Localization;
+using PcHostGui.Localization;
 using PcHostGui.Templates.ONU_Templates;
 using System;
 using System.ComponentModel;

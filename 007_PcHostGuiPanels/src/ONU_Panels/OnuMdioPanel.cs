@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using Localization;
+using PcHostGui.Localization;
 using PcHostGui.Templates.Common_Templates;
 using PcHostGui.Templates.ONU_Templates;
 using SharedControls;

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using PcHostGui.Templates;
 using PcHostGui.Panels;
 using PcHostGui.Templates.ONU_Templates;
-using Localization;
+using PcHostGui.Localization;
 
 #endregion
 

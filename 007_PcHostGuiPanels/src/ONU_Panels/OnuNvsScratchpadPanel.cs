@@ -4,8 +4,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Localization;
-using OLTCommunicationLib;
+using PcHostGui.Localization;
+using OltCommunicationLib;
 using PcHostGui;
 using PcHostGui.Templates;
 using PcHostGui.Templates.ONU_Templates;

@@ -13,7 +13,7 @@ namespace PcHostGui.Panels.ONU_Panels
 	/// <summary>
 	/// OnuPortAutoNegoCapsPanel shows and edits the current and physical auto-negotiation capabilities of an ONU port.
 	/// </summary>
-	public class OnuPortAutoNegoCapsPanel : PcHostGui.Templates.TemplatedControl
+	public class OnuPortAutoNegoCapsPanel : TemplatedControl
 	{
 		#region Member Variables
 		private OnuPortAutoNegoCapsTemplate _t;

@@ -3,17 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using PcHostGui.Communication.HostHwTalk;
-using PcHostGui.Communication.RequestsAndResponses.ONU;
-using PcHostGui.Communication.Types;
-using PcHostGui.GuiUtils;
 using PcHostGui.Localization;
-using PcHostGui.SharedControls;
-using PcHostGui.Splash;
+using SharedControls;
 using PcHostGui.Templates;
 using PcHostGui.Templates.Common_Templates;
 using PcHostGui.Templates.ONU_Templates;
-using PcHostGui.Templates.ONU_Templates.OnuPortIngressPolicingTemplate_SubTemplates;
 
 namespace PcHostGui.Panels.ONU_Panels
 {
@@ -98,13 +92,13 @@ namespace PcHostGui.Panels.ONU_Panels
             this.ComboBoxUnits = new System.Windows.Forms.ComboBox();
             this.LabelUnits = new System.Windows.Forms.Label();
             this.LabelNumShapers = new System.Windows.Forms.Label();
-            this.SpinnerNumRateLevels = new PcHostGui.SharedControls.SpinnerWithUnits();
+            this.SpinnerNumRateLevels = new SharedControls.SpinnerWithUnits();
             this.GroupBoxRateLevels = new System.Windows.Forms.GroupBox();
             this.PanelRateLevelControls = new System.Windows.Forms.Panel();
-            this.SpinnerMaxRate = new PcHostGui.SharedControls.SpinnerWithUnits();
+            this.SpinnerMaxRate = new SharedControls.SpinnerWithUnits();
             this.LabelMaxRate = new System.Windows.Forms.Label();
             this.LabelTrafficTypes = new System.Windows.Forms.Label();
-            this.EnumBitmapSelectorMain = new PcHostGui.SharedControls.EnumBitmapSelector();
+            this.EnumBitmapSelectorMain = new SharedControls.EnumBitmapSelector();
             this.TabControlRateLevels = new System.Windows.Forms.TabControl();
             this.GroupBoxRateLevels.SuspendLayout();
             this.PanelRateLevelControls.SuspendLayout();

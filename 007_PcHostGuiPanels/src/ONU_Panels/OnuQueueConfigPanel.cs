@@ -9,7 +9,7 @@ using PcHostGui.Localization;
 using PcHostGui.Panels.ONU_Panels.Graphical;
 using PcHostGui.Templates;
 using PcHostGui.Templates.ONU_Templates;
-using PcHostGui.Utilities;
+using Utilities;
 using SharedControls;
 
 #endregion

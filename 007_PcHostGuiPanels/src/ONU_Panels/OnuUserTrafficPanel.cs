@@ -6,14 +6,13 @@ using System.Windows.Forms;
 using PcHostGui.Localization;
 using PcHostGui.Templates;
 using PcHostGui.Templates.ONU_Templates;
-using PcHostGui.Templates.ONU_Templates.ONU_Functions;
 
 namespace PcHostGui.Panels.ONU_Panels
 {
 	/// <summary>
 	/// OnuUserTrafficPanel provides access to the OnuFunctions.EnableUserTraffic/DisableUserTraffic functions.
 	/// </summary>
-	public class OnuUserTrafficPanel : PcHostGui.Templates.TemplatedControl
+	public class OnuUserTrafficPanel : TemplatedControl
 	{
 		#region Member Variables
 		// Controls

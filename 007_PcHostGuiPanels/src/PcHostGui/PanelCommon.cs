@@ -4,7 +4,7 @@ using System.Text;
 using System.Windows.Forms;
 
 using PcHostGui.Localization;
-using PcHostGui.SharedControls;
+using SharedControls;
 using PcHostGui.Templates;
 using PcHostGui.Templates.Common_Templates;
 using PcHostGui.Templates.ONU_Templates;

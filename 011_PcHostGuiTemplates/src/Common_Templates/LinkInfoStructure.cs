@@ -1,4 +1,3 @@
-using OLTProtocol.Enums;
 using System;
 using System.Collections.Generic;
 using VelvaLin;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Localization;
+using PcHostGui.Localization;
 using VelvaLin.Classification;
 using Utilities;
 using PcHostGui.Templates.Link_Templates;

@@ -1,6 +1,5 @@
 using System;
 using Utilities;
-using Extensibility;
 using VelvaLin;
 using VelvaLin.PortManagement;
 
@@ -32,7 +31,7 @@ namespace PcHostGui.Templates.Common_Templates
         {
         }
 
-        [AutoPacker.AutoSave]
+        [AutoSave]
         public bool Enabled
         {
             get
@@ -45,7 +44,7 @@ namespace PcHostGui.Templates.Common_Templates
             }
         }
 
-        [AutoPacker.AutoSave]
+        [AutoSave]
         public bool LinkUp
         {
             get
@@ -54,7 +53,7 @@ namespace PcHostGui.Templates.Common_Templates
             }
         }
 
-        [AutoPacker.AutoSave]
+        [AutoSave]
         public Speeds Speed
         {
             get
@@ -72,7 +71,7 @@ namespace PcHostGui.Templates.Common_Templates
             }
         }
 
-        [AutoPacker.AutoSave]
+        [AutoSave]
         public Duplexes Duplex
         {
             get
@@ -90,7 +89,7 @@ namespace PcHostGui.Templates.Common_Templates
             }
         }
 
-        [AutoPacker.AutoSave]
+        [AutoSave]
         public bool FlowControlEnabled
         {
             get
@@ -106,7 +105,7 @@ namespace PcHostGui.Templates.Common_Templates
             }
         }
 
-        [AutoPacker.AutoSave]
+        [AutoSave]
         public bool DiscardFramesWithLengthErrors
         {
             get
@@ -119,7 +118,7 @@ namespace PcHostGui.Templates.Common_Templates
             }
         }
 
-        [AutoPacker.AutoSave]
+        [AutoSave]
         public bool AutoNegotiationEnabled
         {
             get

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using PcHostGui.Localization;
-using PcHostGui.Utilities;
+using Utilities;
 
 namespace PcHostGui.Templates.Common_Templates
 {

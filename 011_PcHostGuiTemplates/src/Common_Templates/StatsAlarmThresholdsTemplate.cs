@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using AutoPacker;
-using Extensibility;
 using PcHostGui.Templates.Link_Templates;
 using PcHostGui.Templates.OLT_Templates;
 using PcHostGui.Templates.ONU_Templates;

@@ -1,6 +1,5 @@
 using VelvaLin.Security;
 using VelvaLin;
-using VelvaLin.Lib;
 using VelvaLin.SlaControl;
 using VelvaLin.OltManagement;
 using System;

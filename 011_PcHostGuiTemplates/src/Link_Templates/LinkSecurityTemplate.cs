@@ -1,6 +1,5 @@
 using VelvaLin.Security;
 using VelvaLin;
-using VelvaLin.Lib;
 using System;
 
 namespace PcHostGui.Templates.Link_Templates {

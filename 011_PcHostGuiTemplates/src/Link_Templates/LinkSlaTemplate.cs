@@ -1,6 +1,5 @@
 using System;
 using PcHostGui.Templates;
-using TkComm;
 using VelvaLin;
 using VelvaLin.SlaControl;
 using VelvaLin.OnuManagement;

@@ -6,7 +6,6 @@ using PcHostGui.Templates.Common_Templates;
 using PcHostGui.Templates.Link_Templates.TELBEZO;
 using PcHostGui.Templates.ONU_Templates;
 using PcHostGui.Templates.OLT_Templates;
-using PcHostGui.Templates.OLT_Templates.ODP_OLT_Templates;
 using Utilities;
 
 namespace PcHostGui.Templates.Link_Templates 

@@ -1,5 +1,4 @@
 using VelvaLin.OltManagement;
-using VelvaLin.Lib;
 
 namespace PcHostGui.Templates.OLT_Templates {
 

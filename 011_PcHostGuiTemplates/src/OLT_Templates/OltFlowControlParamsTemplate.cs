@@ -1,6 +1,4 @@
-using VelvaLin.Lib;
 using System;
-using VelvaLin.Olt.PortManagement;
 
 namespace PcHostGui.Templates.OLT_Templates {
 

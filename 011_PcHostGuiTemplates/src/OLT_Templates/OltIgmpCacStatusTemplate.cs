@@ -11,7 +11,7 @@ namespace PcHostGui.Templates.OLT_Templates
     [OltSettings(OltProductIds.All)]
     public class OltIgmpCacStatusTemplate : OltSettingsTemplate
     {
-        [AutoPacker.AutoSave]
+        [AutoSave]
         public List<UInt32> Bandwidths = new List<uint>();
 
         public OltIgmpCacStatusTemplate(OltTemplate pParent)
@@ -30,7 +30,7 @@ namespace PcHostGui.Templates.OLT_Templates
         protected override bool RevertSingleInner()
         {
             TkOltIgmpCacStatus msg = new TkOltIgmpCacStatus();
-            if (Comm.SendGet(msg) != Extensibility.MessageResult.OK)
+            if (Comm.SendGet(msg) != MessageResult.OK)
             {
                 return false;
             }

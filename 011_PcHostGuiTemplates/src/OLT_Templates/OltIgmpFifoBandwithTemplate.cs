@@ -11,7 +11,7 @@ namespace PcHostGui.Templates.OLT_Templates
     [OltSettings(OltProductIds.All)]
     public class OltIgmpFifoBandwithTemplate : OltSettingsTemplate
     {
-        [AutoPacker.AutoSave]
+        [AutoSave]
         public List<UInt32> FifoBandwidths = new List<uint>();
 
         public OltIgmpFifoBandwithTemplate(OltTemplate pParent)
@@ -30,7 +30,7 @@ namespace PcHostGui.Templates.OLT_Templates
         protected override bool RevertSingleInner()
         {
             TkOltFifoBandwidthInUse msg = new TkOltFifoBandwidthInUse();
-            if (Comm.SendGet(msg) != Extensibility.MessageResult.OK)
+            if (Comm.SendGet(msg) != MessageResult.OK)
             {
                 return false;
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PcHostGui.Localization;
-using PcHostGui.Templates.OLT_Templates.ODP_OLT_Templates;
 
 namespace PcHostGui.Templates.OLT_Templates
 {

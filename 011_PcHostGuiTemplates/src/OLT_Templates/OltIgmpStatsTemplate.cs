@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TkComm;
 using VelvaLin;
 using VelvaLin.Igmp;
 

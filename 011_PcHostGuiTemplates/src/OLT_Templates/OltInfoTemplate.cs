@@ -60,7 +60,7 @@ namespace PcHostGui.Templates.OLT_Templates
         {
             VelvaLin.OltManagement.TkOltInformation info = new VelvaLin.OltManagement.TkOltInformation();
             // Uses a longer timeout than the default send, 2000000 in the units SendMessage takes.
-            if (Comm.SendMessage(AutoPacker.MessageTypes.GetOltInformation, info, 2000000) != MessageResult.OK)
+            if (Comm.SendMessage(AutoPacker.MessageTypes.GetMessage, info, 2000000) != MessageResult.OK)
                 return false;
 
             Mac = new MacAddress(info.info.oltEponMac.LongMac);

@@ -1,4 +1,3 @@
-using VelvaLin.OltLowLevel.Mac6600Management;
 
 namespace PcHostGui.Templates.OLT_Templates
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using VelvaLin.Lib;
-using VelvaLin.Special;
 using VelvaLin.SlaControl;
 
 namespace PcHostGui.Templates.OLT_Templates {

@@ -3,7 +3,6 @@ using VelvaLin;
 using System.Windows.Forms;
 using PcHostGui.Templates.Common_Templates;
 
-using Diag = PcHostGui.Diagnostics.Debug;
 
 namespace PcHostGui.Templates.ONU_Templates
 {

@@ -2,7 +2,6 @@ using System;
 using VelvaLin;
 using VelvaLin.Classification;
 using AutoPacker;
-using PcHostGui.Diagnostics;
 
 namespace PcHostGui.Templates.ONU_Templates
 {

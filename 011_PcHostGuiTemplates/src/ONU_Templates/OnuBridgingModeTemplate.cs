@@ -1,6 +1,4 @@
-using VelvaLin.Lib;
 using System;
-using VelvaLin.Olt.EthernetSwitching;
 using VelvaLin.Classification;
 using PcHostGui.Templates.Common_Templates;
 

@@ -3,7 +3,6 @@ using VelvaLin;
 using VelvaLin.OnuManagement;
 using VelvaLin.OnuLowLevel;
 using VelvaLin.Tftp;
-using PcHostGui.Diagnostics;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using VelvaLin.Statistics;

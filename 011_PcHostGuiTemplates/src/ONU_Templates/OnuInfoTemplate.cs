@@ -1,5 +1,4 @@
 using Utilities;
-using VelvaLin.Telbezo.Management.Operation.Attributes;
 using PcHostGui.Templates.OLT_Templates;
 using PcHostGui.Templates.Common_Templates;
 

@@ -2,7 +2,6 @@ using VelvaLin;
 using VelvaLin.Orphan;
 using PcHostGui.Templates.Common_Templates;
 
-using Diag = PcHostGui.Diagnostics.Debug;
 
 namespace PcHostGui.Templates.ONU_Templates
 {
@@ -26,7 +25,7 @@ namespace PcHostGui.Templates.ONU_Templates
             TkOnuPortLacpConfig msg = new TkOnuPortLacpConfig();
             msg.target = new TkTaggedOnuPortLabel(FirstClassDevice.Mac, (int)Port.PortNum);
             msg.linkBmp = Bitmap;
-            return Comm.SendSet(msg) == VelvaLin.MessageResult.OK;
+            return Comm.SendSet(msg) == MessageResult.OK;
         }
 
         /// <summary>
@@ -36,7 +35,7 @@ namespace PcHostGui.Templates.ONU_Templates
         {
             TkOnuPortLacpConfig msg = new TkOnuPortLacpConfig();
             msg.target = new TkTaggedOnuPortLabel(FirstClassDevice.Mac, (int)Port.PortNum);
-            if (Comm.SendGet(msg) != VelvaLin.MessageResult.OK)
+            if (Comm.SendGet(msg) != MessageResult.OK)
                 return false;
             Bitmap = msg.linkBmp;
             return true;

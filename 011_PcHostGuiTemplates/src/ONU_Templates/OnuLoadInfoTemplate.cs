@@ -1,6 +1,5 @@
 using System;
 using Utilities;
-using Extensibility;
 using VelvaLin.OnuManagement;
 using VelvaLin;
 using AutoPacker;

@@ -1,5 +1,4 @@
 using System;
-using VelvaLin.Lib;
 
 namespace PcHostGui.Templates.ONU_Templates {
   /// <summary>

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using PcHostGui.Localization;
 using OltCommunicationLib;
 using PcHostGui.Templates.Common_Templates;
-using PcHostGui.Templates.ONU_Templates.Propietary;
 using Utilities;
 
 namespace PcHostGui.Templates.ONU_Templates

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TkComm;
 using VelvaLin.OnuManagement;
 using VelvaLin;
 

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using PcHostGui.Templates.OLT_Templates;
 using PcHostGui.Templates.Link_Templates;
 using VelvaLin;
-using VelvaLin.Device;
-using VelvaLin.LinkTable;
 using Utilities;
-using PcHostGui.Diagnostics;
 using PcHostGui.Localization;
 using MacAddr = Utilities.MacAddress;
 

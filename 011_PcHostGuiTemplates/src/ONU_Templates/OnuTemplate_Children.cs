@@ -1,8 +1,5 @@
 using VelvaLin;
-using VelvaLin.Device;
-using VelvaLin.MulticastSettings;
 using VelvaLin.Classification;
-using VelvaLin.LinkTable;
 using AutoPacker;
 using Utilities;
 using PcHostGui.Templates.Link_Templates;

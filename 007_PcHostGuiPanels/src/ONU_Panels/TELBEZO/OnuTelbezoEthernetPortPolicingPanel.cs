@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Utilites;
+using Utilities;
 using PcHostGui.Localization;
 using PcHostGui.Panels;
 using PcHostGui.Templates;

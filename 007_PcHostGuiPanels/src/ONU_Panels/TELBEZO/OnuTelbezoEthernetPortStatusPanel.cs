@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using PcHostGui.Common;
 using PcHostGui.Templates;
 using PcHostGui.Templates.ONU_Templates.TELBEZO;
 using PcHostGui.Localization;

@@ -1,10 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using PcHostGui.GuiElements;
-using PcHostGui.Local_Exceptions;
-using PcHostGui.PONComm.TELBEZO.Onu;
-using PcHostGui.Static_Helpers;
 using PcHostGui.Templates;
 using PcHostGui.Templates.ONU_Templates.TELBEZO;
 

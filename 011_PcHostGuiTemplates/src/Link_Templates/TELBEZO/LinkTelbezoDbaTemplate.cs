@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Utilities.Tlv.Oam;
 using Utilities;
 using PcHostGui.Templates.OLT_Templates;
 using VelvaLin.Telbezo;

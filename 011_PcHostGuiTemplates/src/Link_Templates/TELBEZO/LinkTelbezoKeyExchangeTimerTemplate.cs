@@ -1,4 +1,3 @@
-using Utilities.Tlv.Oam;
 using Utilities;
 using VelvaLin.Telbezo;
 using PcHostGui.Templates.OLT_Templates;

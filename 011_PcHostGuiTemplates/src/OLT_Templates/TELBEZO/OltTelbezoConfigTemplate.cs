@@ -1,8 +1,6 @@
 using PcHostGui.Templates.ONU_Templates;
 using Utilities;
 using VelvaLin.Telbezo;
-using Utilities.Tlv.Oam.Telbezo._2007._11._29.Attributes;
-using VelvaLin.Telbezo.Management.Operation.Attributes;
 
 namespace PcHostGui.Templates.OLT_Templates.TELBEZO
 {

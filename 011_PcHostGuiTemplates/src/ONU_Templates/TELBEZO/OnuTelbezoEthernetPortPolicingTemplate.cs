@@ -1,4 +1,3 @@
-using OLTProtocol.Enums;
 using PcHostGui.Templates.Common_Templates;
 using VelvaLin.Telbezo;
 

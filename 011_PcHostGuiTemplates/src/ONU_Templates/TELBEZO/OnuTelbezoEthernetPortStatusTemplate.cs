@@ -5,7 +5,6 @@ using PcHostGui.Localization;
 using OltCommunicationLib;
 using VelvaLin.Telbezo;
 
-using PcHostGui.TemplateUtilities;
 using VelvaLin;
 
 namespace PcHostGui.Templates.ONU_Templates.TELBEZO

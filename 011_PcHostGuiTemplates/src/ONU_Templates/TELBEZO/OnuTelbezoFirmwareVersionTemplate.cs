@@ -6,7 +6,6 @@ using PcHostGui.Localization;
 using OltCommunicationLib;
 using VelvaLin.OnuManagement;
 
-using PcHostGui.TemplateUtilities;
 using VelvaLin;
 
 

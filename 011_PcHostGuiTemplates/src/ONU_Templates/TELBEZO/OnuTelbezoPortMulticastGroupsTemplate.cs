@@ -1,6 +1,5 @@
 using System;
 using VelvaLin.Telbezo;
-using VelvaLin.Lib;
 
 namespace PcHostGui.Templates.ONU_Templates.TELBEZO {
   [OnuPortSettings(OltProductIds.All, OnuProductIds.All, PortNums.AllUser, OperationModes.Telbezo)]

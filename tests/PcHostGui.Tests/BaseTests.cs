@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using AutoPacker;
+using IniFormat;
+using Utilities;
+using Xunit;
+
+namespace PcHostGui.Tests
+{
+	public class PackedSample : AutoPackable
+	{
+		[MessageField(PackAttributes.AlwaysPackAndUnpack)] public ushort id;
+		[MessageField(PackAttributes.AlwaysPackAndUnpack | PackAttributes.CountFieldU8)] public ushort[] values;
+		[MessageField(PackAttributes.AlwaysPackAndUnpack | PackAttributes.CountField)] public byte count;
+		[MessageField(PackAttributes.AlwaysPackAndUnpack)] public byte[] data;
+		[MessageField(PackAttributes.UnpackOnGet)] public uint onlyInResponse;
+	}
+
+	public class BaseTests
+	{
+		[Fact]
+		public void AutoPackerPacksBigEndianWithCountsAndUnpacksBack()
+		{
+			var msg = new PackedSample { id = 0x1234, values = new ushort[] { 1, 0xABCD }, count = 3, data = new byte[] { 7, 8, 9 }, onlyInResponse = 5 };
+			var ms = new MemoryStream();
+			new SendingUtil(new ClassificationContext(1, 1)).AutoPack(msg, new BigEndianBinaryWriter(ms), MessageTypes.SetMessage);
+			Assert.Equal(new byte[] { 0x12, 0x34, 2, 0, 1, 0xAB, 0xCD, 3, 7, 8, 9 }, ms.ToArray());
+
+			var back = new PackedSample();
+			new SendingUtil(new ClassificationContext(1, 1)).AutoUnpack(back, new BigEndianBinaryReader(new MemoryStream(ms.ToArray())), MessageTypes.SetMessage, MessageTypes.OnlyUnpack);
+			Assert.Equal(new ushort[] { 1, 0xABCD }, back.values);
+			Assert.Equal(new byte[] { 7, 8, 9 }, back.data);
+			Assert.Equal(0u, back.onlyInResponse);
+		}
+
+		[Fact]
+		public void AutoPackerRefusesACountThatDoesNotMatchItsArray()
+		{
+			var msg = new PackedSample { values = new ushort[0], count = 2, data = new byte[] { 1 } };
+			Assert.ThrowsAny<Exception>(() => new SendingUtil(new ClassificationContext(1, 1)).AutoPack(msg, new BigEndianBinaryWriter(new MemoryStream()), MessageTypes.SetMessage));
+		}
+
+		[Fact]
+		public void IniFileReadsChangesAndWritesAFile()
+		{
+			string path = Path.GetTempFileName();
+			File.WriteAllText(path, "[Settings]\r\nINI Version=1\r\n[Connections]\r\nConnections=[127.0.0.1:14113:127.0.0.1:14114]\r\n");
+			var ini = new IniFile(path);
+			ini.Load();
+			Assert.Equal("1", ini["Settings", "INI Version"]);
+			ini["Generic Parameters", "note"] = "two\tparts";
+			ini.Save();
+
+			var again = new IniFile(path);
+			again.Load();
+			Assert.Equal("two\tparts", again["Generic Parameters", "note"]);
+			Assert.Equal("[127.0.0.1:14113:127.0.0.1:14114]", again["Connections", "Connections"]);
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void AddressesParsePrintAndRejectMalformedValues()
+		{
+			MacAddress mac = MacAddress.Parse("00-0d-b6-01:02:03");
+			Assert.Equal("00:0D:B6:01:02:03", mac.ToString());
+			Assert.Equal(mac, MacAddress.Parse(mac.ToString()));
+			Assert.Equal(0x000DB6010203L, mac.ToLong());
+			Assert.Throws<FormatException>(() => MacAddress.Parse("00:0D:B6:01:02"));
+
+			IpAddress ip = IpAddress.Parse("127.0.0.1");
+			Assert.Equal(0x7F000001u, ip.Address);
+			Assert.Equal("127.0.0.1", ip.ToString());
+			Assert.Throws<FormatException>(() => IpAddress.Parse("127.0.1"));
+			Assert.ThrowsAny<Exception>(() => IpAddress.Parse("127.0.0.300"));
+		}
+	}
+}
