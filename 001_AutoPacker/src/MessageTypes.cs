@@ -22,6 +22,26 @@ namespace AutoPacker {
         /// Equals 1&lt;&lt;28 alone, the bit shared by OnlyPack, OnlyUnpack and AutoMessage.
         /// </summary>
         AutonomousFlag = AutoMessage - (1<<7),
+
+		// Names the old OltMessages family uses; the operation is the one its MessageIds name shows
+		// (e.g. RequestParameter with GetOnuPortVlan, MessageResponse with GetIGMPParameters).
+		Get = GetMessage, GET = GetMessage, PS_GET_ONU = GetMessage, TelbezoOamGetMessage = GetMessage,
+		RequestParameter = GetMessage, corrTagNoTestNoCount = GetMessage, GetResponse = GetMessage,
+		MessageResponse = GetMessage, REQUEST = GetMessage,
+		Set = SetMessage, SET = SetMessage, PS_SET_ONU = SetMessage, TelbezoOamSetMessage = SetMessage,
+		SetParameter = SetMessage, Parameter = SetMessage, MessageRequest = SetMessage, RESPONSE = SetMessage,
+		Add = AddMessage, ADD = AddMessage, PS_ADD = AddMessage, AddItem = AddMessage,
+		Delete = DeleteMessage, DELETE = DeleteMessage, DEL = DeleteMessage, PS_DEL = DeleteMessage, ClearMessage = DeleteMessage,
+		ENABLE = EnableMessage, PS_ENABLE = EnableMessage,
+		DISABLE = DisableMessage, PS_DISABLE = DisableMessage,
+		Act = ActMessage,
+		/// <summary>Size hints of the multicast group messages; no bit of their own.</summary>
+		FourByteMessage = 0, TwoByteMessage = 0,
+		/// <summary>The seven unpack bits: as a mask it keeps what any reply may carry.</summary>
+		Response = OnlyUnpack & ~AutonomousFlag,
+		AnyDataAndTag = OnlyUnpack,
+		/// <summary>Every unpack bit plus AutonomousFlag, so an indication is read whatever type the instance holds.</summary>
+		AnyReceive = OnlyUnpack,
     }		
 
 }

@@ -456,7 +456,7 @@ namespace PcHostGui
                         // rule is repeated wherever a link leaves a unit.
                         if (pLink.Onu.Links.Count == 0)
                         {
-                            pLink.Onu.State = OnuTemplate.States.Discovered;
+                            pLink.Onu.State = OnuTemplate.States.Discovering;
                         }
                     }
                     pLink.State = LinkTemplate.States.Undiscovered;
@@ -487,7 +487,7 @@ namespace PcHostGui
                     }
                     if (pLink.Onu.Links.Count == 0)
                     {
-                        pLink.Onu.State = OnuTemplate.States.Discovered;
+                        pLink.Onu.State = OnuTemplate.States.Discovering;
                     }
 
                     lock (_olt.UnassociatedLinks)
@@ -534,7 +534,7 @@ namespace PcHostGui
         public void ResetOnu(OnuTemplate pOnu)
         {
             pOnu.Functions.Reset();
-            pOnu.State = OnuTemplate.States.Discovered;
+            pOnu.State = OnuTemplate.States.Discovering;
             OnOnuStateChanged(pOnu);
         }
 
@@ -545,14 +545,14 @@ namespace PcHostGui
         public void ResetOlt()
         {
             _olt.Functions.Reset();
-            _olt.State = OltTemplate.States.Discovered;
+            _olt.State = OltTemplate.States.NotReady;
             OnOltStateChanged(_olt);
 
             lock (_olt.Onus)
             {
                 foreach (OnuTemplate onu in _olt.Onus)
                 {
-                    onu.State = OnuTemplate.States.Discovered;
+                    onu.State = OnuTemplate.States.Discovering;
                     OnOnuStateChanged(onu);
 
                     lock (onu.Links)
@@ -658,14 +658,14 @@ namespace PcHostGui
                     // this pass is skipped, so no queued work is sent to an unreachable device.
                     if (commFailure)
                     {
-                        _olt.State = OltTemplate.States.Discovered;
+                        _olt.State = OltTemplate.States.NotReady;
                         OnOltStateChanged(_olt);
 
                         lock (_olt.Onus)
                         {
                             foreach (OnuTemplate onu in _olt.Onus)
                             {
-                                onu.State = OnuTemplate.States.Discovered;
+                                onu.State = OnuTemplate.States.Discovering;
                                 OnOnuStateChanged(onu);
 
                                 lock (onu.Links)
@@ -896,7 +896,7 @@ namespace PcHostGui
                         }
                         if (link.Onu.Links.Count == 0)
                         {
-                            link.Onu.State = OnuTemplate.States.Discovered;
+                            link.Onu.State = OnuTemplate.States.Discovering;
                         }
 
                         lock (_olt.UnassociatedLinks)
@@ -1097,7 +1097,7 @@ namespace PcHostGui
 
             if (Settings.Current.AuthenticateLinks)
             {
-                pLink.State = LinkTemplate.States.Discovered;
+                pLink.State = LinkTemplate.States.Authenticating;
                 OnLinkStateChanged(pLink);
                 Eap.SendRequest(pLink);
             }
@@ -1386,7 +1386,7 @@ namespace PcHostGui
                     }
                     if (linkTempl.Onu.Links.Count == 0)
                     {
-                        linkTempl.Onu.State = OnuTemplate.States.Discovered;
+                        linkTempl.Onu.State = OnuTemplate.States.Discovering;
                     }
                 }
             }
@@ -1495,7 +1495,7 @@ namespace PcHostGui
             {
                 foreach (OnuTemplate onu in _olt.Onus)
                 {
-                    onu.State = OnuTemplate.States.Discovered;
+                    onu.State = OnuTemplate.States.Discovering;
                     OnOnuStateChanged(onu);
 
                     lock (onu.Links)
@@ -1612,7 +1612,7 @@ namespace PcHostGui
                             }
                             if (onu.Links.Count == 0)
                             {
-                                onu.State = OnuTemplate.States.Discovered;
+                                onu.State = OnuTemplate.States.Discovering;
                             }
 
                             lock (olt.UnassociatedLinks)

@@ -235,10 +235,10 @@ namespace PcHostGui.Templates
 
 				// Hardware that lacks the feature and an unknown target are reported separately
 				// from other device errors.
-				if(brce.returnCode == OltMessages.ReturnCodes.NotSupportedOnThisHardware)
+				if(brce.returnCode == OltMessages.ReturnCodes.CommandNotSupported)
 					return MessageResult.NotSupported;
 
-				if(brce.returnCode == OltMessages.ReturnCodes.InvalidTag)
+				if(brce.returnCode == OltMessages.ReturnCodes.IdUnknown)
 					return MessageResult.UnknownDevice;
 
 				return MessageResult.ReturnedError;

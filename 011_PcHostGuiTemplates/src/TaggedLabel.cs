@@ -120,7 +120,7 @@ namespace PcHostGui.Templates
             
             // For VlanIpv4 the label is cast to the VLAN/IPv4 subtype; a base object of another
             // class with that type throws InvalidCastException.
-            LabelType = ttrLabel.labelType;
+            LabelType = (MulticastLabelTypes)ttrLabel.labelType;
             switch (LabelType)
             {
                 case MulticastLabelTypes.None:
@@ -175,7 +175,7 @@ namespace PcHostGui.Templates
         public AlarmInfo(TaggedLabel entity, VelvaLin.Alarms.TkAlarmInfoBase tkMsg)
         {
             Entity = entity;
-            Alarm = tkMsg.alarmId;
+            Alarm = (AlarmCodes)tkMsg.alarmId;
             if (tkMsg is VelvaLin.Alarms.TkAlarmInfoNonStat)
             {
                 State = ((VelvaLin.Alarms.TkAlarmInfoNonStat)tkMsg).alarmState;
@@ -184,8 +184,8 @@ namespace PcHostGui.Templates
             else if (tkMsg is VelvaLin.Alarms.TkAlarmInfoStat)
             {
                 State = ((VelvaLin.Alarms.TkAlarmInfoStat)tkMsg).alarmState;
-                StatId = ((VelvaLin.Alarms.TkAlarmInfoStat)tkMsg).statId;
-                StatDirection = ((VelvaLin.Alarms.TkAlarmInfoStat)tkMsg).dir;
+                StatId = (StatisticsIds)((VelvaLin.Alarms.TkAlarmInfoStat)tkMsg).statId;
+                StatDirection = (Directions)((VelvaLin.Alarms.TkAlarmInfoStat)tkMsg).dir;
                 Count = ((VelvaLin.Alarms.TkAlarmInfoStat)tkMsg).alarmCount;
             }
         }

@@ -11,4 +11,8 @@ namespace PcHostGui.Templates
     /// <param name="t">The template</param>
     /// <returns>Return true if satisfactory, false otherwise</returns>
     public delegate bool TemplatePredicate(Template t);
+    /// <summary>
+    /// Tells whether two list elements count as the same (TemplateCommon.RemoveDuplicates).
+    /// </summary>
+    public delegate bool EqualityComparison(object obj1, object obj2);
 }

@@ -16,7 +16,7 @@ namespace OltMessages
 			OltMessages.ReturnCodes returnCode;
 			ushort transId;
 			byte maxTries;
-            Constants.OltCommunicationLib.MessageVersion msgVersion;
+            OltCommunicationLib.MessageVersion msgVersion;
 
 			OltMessages.Message.UnpackHeader(messageBytes, out messageId, out length, out crc, out returnCode, out maxTries, out msgVersion, out transId);
 

@@ -88,9 +88,9 @@ namespace OltMessages
 
 	public class UnknownOrUnavailableStatException : Exception
 	{
-		private Constants.OltCommunicationLib.StatisticsIds unknownStat;
+		private OltCommunicationLib.StatisticsIds unknownStat;
 		
-		public UnknownOrUnavailableStatException(Constants.OltCommunicationLib.StatisticsIds unknownStat)
+		public UnknownOrUnavailableStatException(OltCommunicationLib.StatisticsIds unknownStat)
 		{
 			this.unknownStat = unknownStat;
 		}

@@ -429,7 +429,7 @@ namespace PcHostGui.Panels.Common_Panels
 					// A port row shows as "MAC: port", for example port 2 gives "<mac>: 2".
 					pLabel = string.Format("{0}: {1}", pLbl.Mac, pLbl.PortNumber);
 					break;
-				case TaggedLabel.Types.OnuLog:
+				case TaggedLabel.Types.OnuLink:
 					pEntity = Loc.Str("strOnu") + " " + Loc.Str("strLogLnk");
 					pLabel = pLbl.Mac.ToString();
 					break;
@@ -439,11 +439,11 @@ namespace PcHostGui.Panels.Common_Panels
 					// port".
 					pLabel = string.Format("{0}: {1} {2} {3}", pLbl.Mac, pLbl.PortNumber, Loc.Str("strQ"), pLbl.QueueNumber);
 					break;
-				case TaggedLabel.Types.OltPon:
+				case TaggedLabel.Types.OltPort:
 					pEntity = Loc.Str("strOlt") + " " + Loc.Str("strPrt");
 					pLabel = string.Format("{0}: {1}", pLbl.Mac, pLbl.PortNumber);
 					break;
-				case TaggedLabel.Types.OltLog:
+				case TaggedLabel.Types.OltLink:
 					pEntity = Loc.Str("strOlt") + " " + Loc.Str("strLogLnk");
 					pLabel = pLbl.Mac.ToString();
 					break;

@@ -232,7 +232,7 @@ namespace PcHostGui.Panels.Common_Panels
     public class FifoStatsPanelOnuLinkUpstream : FifoStatsPanel
     {
         public FifoStatsPanelOnuLinkUpstream(LinkTemplate pLink)
-            : base(pLink.Olt, new TaggedLabel(TaggedLabel.Types.Link, pLink.Mac), Directions.Upstream)
+            : base(pLink.Olt, new TaggedLabel(TaggedLabel.Types.OnuLink, pLink.Mac), Directions.Upstream)
         {
         }
     }
@@ -240,7 +240,7 @@ namespace PcHostGui.Panels.Common_Panels
     public class FifoStatsPanelOnuLinkDownstream : FifoStatsPanel
     {
         public FifoStatsPanelOnuLinkDownstream(LinkTemplate pLink)
-            : base(pLink.Olt, new TaggedLabel(TaggedLabel.Types.Link, pLink.Mac), Directions.Downstream)
+            : base(pLink.Olt, new TaggedLabel(TaggedLabel.Types.OnuLink, pLink.Mac), Directions.Downstream)
         {
         }
     }
@@ -252,7 +252,7 @@ namespace PcHostGui.Panels.Common_Panels
         /// ONU MAC and port number.
         /// </summary>
         public FifoStatsPanelOnuPortDownstream(OnuPortTemplate pPort)
-            : base(pPort.Onu.Olt, new TaggedLabel(TaggedLabel.Types.Port, pPort.Onu.Mac, pPort.PortNum), Directions.Downstream)
+            : base(pPort.Onu.Olt, new TaggedLabel(TaggedLabel.Types.OnuPort, pPort.Onu.Mac, pPort.PortNum), Directions.Downstream)
         {
         }
     }

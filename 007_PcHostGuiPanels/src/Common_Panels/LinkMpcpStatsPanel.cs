@@ -350,7 +350,7 @@ namespace PcHostGui.Panels.Common_Panels
 			{
 				TaggedLabel scope=new TaggedLabel();
 				// The scope pairs the chosen side (OLT or ONU) with this link's MAC.
-				scope.Type=RadioButtonOlt.Checked?TaggedLabel.Types.OltMac:TaggedLabel.Types.OnuMac;
+				scope.Type=RadioButtonOlt.Checked?TaggedLabel.Types.OltLink:TaggedLabel.Types.OnuLink;
 				scope.Mac=_t.Mac;
 				Directions dir=RadioButtonUpstream.Checked?Directions.Upstream:Directions.Downstream;
 

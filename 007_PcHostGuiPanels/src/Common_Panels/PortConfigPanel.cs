@@ -345,13 +345,13 @@ namespace PcHostGui.Panels.Common_Panels
 			// it was.
 			switch (_t.Speed)
 			{
-				case PortConfigTemplate.Speeds.Speed10:
+				case PortConfigTemplate.Speeds.Mbps10:
 					RadioButton10.Checked = true;
 					break;
-				case PortConfigTemplate.Speeds.Speed100:
+				case PortConfigTemplate.Speeds.Mbps100:
 					RadioButton100.Checked = true;
 					break;
-				case PortConfigTemplate.Speeds.Speed1000:
+				case PortConfigTemplate.Speeds.Mbps1000:
 					RadioButton1000.Checked = true;
 					break;
 			}
@@ -451,7 +451,7 @@ namespace PcHostGui.Panels.Common_Panels
 			// checked one writes the speed.
 			if (RadioButton10.Checked)
 			{
-				_t.Speed = PortConfigTemplate.Speeds.Speed10;
+				_t.Speed = PortConfigTemplate.Speeds.Mbps10;
 			}
 		}
 
@@ -461,7 +461,7 @@ namespace PcHostGui.Panels.Common_Panels
 
 			if (RadioButton100.Checked)
 			{
-				_t.Speed = PortConfigTemplate.Speeds.Speed100;
+				_t.Speed = PortConfigTemplate.Speeds.Mbps100;
 			}
 		}
 		
@@ -471,7 +471,7 @@ namespace PcHostGui.Panels.Common_Panels
 
 			if (RadioButton1000.Checked)
 			{
-				_t.Speed = PortConfigTemplate.Speeds.Speed1000;
+				_t.Speed = PortConfigTemplate.Speeds.Mbps1000;
 			}
 		}
 

@@ -269,43 +269,39 @@ namespace PcHostGui.Panels.Link_Panels
 			{
 				default:
 					break;
-				case BridgingModes.Standard8011Q:
-				case BridgingModes.Standard8011QCrossConnect0:
-				case BridgingModes.Standard8011QSubnet:
-				case BridgingModes.Standard8011QTagged0:
+				case BridgingModes.DedicatedSingle:
+				case BridgingModes.DedicatedDouble:
+				case BridgingModes.PriorityCopySingle:
+				case BridgingModes.PriorityCopyDouble:
 					this.StandardVlanPanelMain.ListVisible = false;
 					controlToShow = this.StandardVlanPanelMain;
 					break;
 				// Translated 802.1Q modes reuse the standard VLAN panel with its list shown. The
 				// panel's ListVisible setting alone tells them apart from the plain 802.1Q modes.
-				case BridgingModes.Translated8011Q:
-				case BridgingModes.Translated8011QCrossConnect0:
-				case BridgingModes.Translated8011QAutoTranslate:
+				case BridgingModes.Shared:
+				case BridgingModes.PriorityCopyShared:
 					this.StandardVlanPanelMain.ListVisible = true;
 					controlToShow = this.StandardVlanPanelMain;
 					break;
 				case BridgingModes.Transparent:
-				case BridgingModes.TransparentTaggedRange:
+				case BridgingModes.TransparentSharedWithBroadcast:
 					controlToShow = this.TransparentVlanPanelMain;
 					break;
 				case BridgingModes.Translated:
 					controlToShow = this.TranslatedVlanPanelMain;
 					break;
-				case BridgingModes.CrossConnect:
+				case BridgingModes.LinkCrossConnect:
 					controlToShow = this.CrossConnectPanelMain;
 					break;
-				case BridgingModes.Priority:
+				case BridgingModes.Prioritized:
+				case BridgingModes.PrioritySimpleBridged:
 					this.PriorityVlanPanelMain.ListVisible = false;
 					this.PriorityVlanPanelMain.VlanSelectVisible = true;
 					controlToShow = this.PriorityVlanPanelMain;
 					break;
-				case BridgingModes.PriorityDscpRewrite:
-					this.PriorityVlanPanelMain.ListVisible = false;
-					this.PriorityVlanPanelMain.VlanSelectVisible = false;
-					controlToShow = this.PriorityVlanPanelMain;
-					break;
-				case BridgingModes.PriorityVlan:
-				case BridgingModes.PriorityVlanRange:
+				case BridgingModes.PriorityShared:
+				case BridgingModes.TransparentPriorityShared:
+				case BridgingModes.DoubleTagShared:
 					this.PriorityVlanPanelMain.ListVisible = true;
 					this.PriorityVlanPanelMain.VlanSelectVisible = true;
 					controlToShow = this.PriorityVlanPanelMain;

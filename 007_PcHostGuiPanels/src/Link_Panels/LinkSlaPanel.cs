@@ -745,12 +745,12 @@ namespace PcHostGui.Panels.Link_Panels
 					_t.Link.BridgingMode.Revert();
 				switch (_t.Link.BridgingMode.BridgeMode)
 				{
-					case BridgingModes.Multicast:
-					case BridgingModes.DualSplittingMulticast:
-					case BridgingModes.LowPriorityMulticasting:
-					case BridgingModes.LowPriorityMulticastFlooding:
-					case BridgingModes.LowPriorityMulticasting2:
-					case BridgingModes.LowPriorityMulticastFlooding2:
+					case BridgingModes.Shared:
+					case BridgingModes.PriorityCopyShared:
+					case BridgingModes.PriorityShared:
+					case BridgingModes.TransparentPriorityShared:
+					case BridgingModes.TransparentSharedWithBroadcast:
+					case BridgingModes.DoubleTagShared:
 						this.Enabled = true;
 						break;
 					default:

@@ -417,24 +417,8 @@ namespace PcHostGui.Panels.OLT_Panels
             {
                 case SharedLayer3Modes.DhcpRelayAgent:
                     return null;
-                case SharedLayer3Modes.ArpReqToLocalMac:
-                case SharedLayer3Modes.SourceGuard:
-                case SharedLayer3Modes.ProxyArp:
+                case SharedLayer3Modes.ArpProxy:
                     return new object[] {SharedLayer3Modes.DhcpRelayAgent};
-                case SharedLayer3Modes.DhcpL2RelayAgent:
-                    return new object[] {SharedLayer3Modes.ArpReqToLocalMac};
-                case SharedLayer3Modes.DynamicArpInspection:
-                case SharedLayer3Modes.RipProxy:
-                case SharedLayer3Modes.RipPassthrough:
-                case SharedLayer3Modes.OspfProxy:
-                case SharedLayer3Modes.OspfPassthrough:
-                    return new object[] {SharedLayer3Modes.DhcpL2RelayAgent};
-                case SharedLayer3Modes.DynArpInspMatchSes:
-                case SharedLayer3Modes.DynArpInspWarnSes:
-                case SharedLayer3Modes.VrrpPassthrough:
-                    return new object[] {SharedLayer3Modes.DynamicArpInspection};
-                case SharedLayer3Modes.ProxyArpReply:
-                    return new object[] {SharedLayer3Modes.SourceGuard};
             }
             // Modes not listed above have no prerequisite.
             return null;

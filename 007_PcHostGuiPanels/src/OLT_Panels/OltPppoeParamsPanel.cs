@@ -46,11 +46,11 @@ namespace PcHostGui.Panels.OLT_Panels
             }
 
             switch ((OltPppoeParamsTemplate.PppoeParamsMode)pObj) {
-                case OltPppoeParamsTemplate.PppoeParamsMode.PppoeMode:
+                case OltPppoeParamsTemplate.PppoeParamsMode.SnoopingEnable:
                     return Loc.Str("strOltPppoeModeBits0");
-                case OltPppoeParamsTemplate.PppoeParamsMode.PppoePassThrough:
+                case OltPppoeParamsTemplate.PppoeParamsMode.SendPadtToServerOnTimeout:
                     return Loc.Str("strOltPppoeModeBits1");
-                case OltPppoeParamsTemplate.PppoeParamsMode.PppoeDiscardBroadcasts:
+                case OltPppoeParamsTemplate.PppoeParamsMode.SendPadtToClientOnTimeout:
                     return Loc.Str("strOltPppoeModeBits2");
             }
 

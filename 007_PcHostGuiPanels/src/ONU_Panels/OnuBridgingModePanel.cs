@@ -305,10 +305,10 @@ namespace PcHostGui.Panels.ONU_Panels
 
 			SpinnerNumEntries.Value = _t.EntryLimit;
 			SpinnerAgeLimit.Value = _t.AgeLimit;
-			RadioButton8021d.Checked = (_t.ForwardingMode == OnuBridgingForwardingMode.Mode8021d);
+			RadioButton8021d.Checked = (_t.ForwardingMode == OnuBridgingForwardingMode.Forward8021d);
 			// Both radios are set explicitly so a mode matching neither leaves both unchecked
 			// instead of keeping a stale choice.
-			RadioButtonMacAccessControl.Checked = (_t.ForwardingMode == OnuBridgingForwardingMode.ModeMacAccessControl);
+			RadioButtonMacAccessControl.Checked = (_t.ForwardingMode == OnuBridgingForwardingMode.MacAccessControl);
 			SpinnerLearnLimit.Value = _t.MinGuaranteedMacLearningLimit;
 
 			_suspendEvents = false;
@@ -360,7 +360,7 @@ namespace PcHostGui.Panels.ONU_Panels
 				return;
 
 			_t.ForwardingMode = RadioButton8021d.Checked ?
-								OnuBridgingForwardingMode.Mode8021d : OnuBridgingForwardingMode.ModeMacAccessControl;
+								OnuBridgingForwardingMode.Forward8021d : OnuBridgingForwardingMode.MacAccessControl;
 		}
 
 		private void SpinnerLearnLimit_ValueChanged(object pSender, System.EventArgs e)

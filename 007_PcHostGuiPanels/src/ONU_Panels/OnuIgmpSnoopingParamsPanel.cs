@@ -493,11 +493,11 @@ namespace PcHostGui.Panels.ONU_Panels
 		private string GetGroupForwardingName(object pEnumVal)
 		{
 			switch ((Templates.ONU_Templates.OnuIgmpSnoopingParamsGroupForwarding)pEnumVal) {
-				case Templates.ONU_Templates.OnuIgmpSnoopingParamsGroupForwarding.All:
+				case Templates.ONU_Templates.OnuIgmpSnoopingParamsGroupForwarding.L2Da:
 					return Loc.Str("strOnuIgmpParamsGrpFrwrd0");
-				case Templates.ONU_Templates.OnuIgmpSnoopingParamsGroupForwarding.Registered:
+				case Templates.ONU_Templates.OnuIgmpSnoopingParamsGroupForwarding.Vid:
 					return Loc.Str("strOnuIgmpParamsGrpFrwrd1");
-				case Templates.ONU_Templates.OnuIgmpSnoopingParamsGroupForwarding.Unknown:
+				case Templates.ONU_Templates.OnuIgmpSnoopingParamsGroupForwarding.IpDa:
 					if (_t != null) {
 						// The Unknown option gets a name only on devices where Is3713Plus is set.
 						// Otherwise this returns null, as it does for values that are not listed.
@@ -514,9 +514,9 @@ namespace PcHostGui.Panels.ONU_Panels
 		private string GetAtuoForwardingName(object pEnumVal)
 		{
 			switch ((Templates.ONU_Templates.OnuIgmpSnoopingParamsOptions)pEnumVal) {
-				case Templates.ONU_Templates.OnuIgmpSnoopingParamsOptions.ResetLocalMember:
+				case Templates.ONU_Templates.OnuIgmpSnoopingParamsOptions.DisableAutoForwardingDownstream:
 					return Loc.Str("strOnuIgmpParamsAutoFrwrd0");
-				case Templates.ONU_Templates.OnuIgmpSnoopingParamsOptions.ClearLocalMember:
+				case Templates.ONU_Templates.OnuIgmpSnoopingParamsOptions.DisableAutoForwardingUpstream:
 					return Loc.Str("strOnuIgmpParamsAutoFrwrd1");
 				default:
 					return null;

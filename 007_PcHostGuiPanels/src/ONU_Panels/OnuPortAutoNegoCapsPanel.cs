@@ -207,7 +207,7 @@ namespace PcHostGui.Panels.ONU_Panels
 		private static string GetAutoNegoCapsName(object autoNegoCaps)
 		{
 			AutoNegoCaps anc=(AutoNegoCaps)autoNegoCaps;
-			if (anc==AutoNegoCaps.Unspecified) return null;
+			if (anc==AutoNegoCaps.None) return null;
 
 			try {
 				return Loc.Str("strOnuPrtAutoNegoCapsEnum"+anc.ToString());

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using PcHostGui.Localization;
 using VelvaLin.Classification;
 using Utilities;
+using OltMessages;
+using OltCommunicationLib;
 using PcHostGui.Templates.Link_Templates;
 using PcHostGui.Templates.OLT_Templates;
 
@@ -99,7 +101,7 @@ namespace PcHostGui.Templates.Common_Templates
 
     public override FirstClassDeviceTemplate FirstClassDevice
     {
-      get { return Parent.FirstClassDevice; }
+      get { return ((DeviceTemplate)Parent).FirstClassDevice; }
     }
 
     /// <summary>
@@ -139,6 +141,32 @@ namespace PcHostGui.Templates.Common_Templates
 
 
 
+    private bool ApplyWithoutNotice(GlobalFlags pFlags)
+    {
+      TkOltGlobalRuleParams param = new TkOltGlobalRuleParams();
+      param.flags = (TkOltGlobalRulesFlags)(int)pFlags;
+      param.rules.AddRange(Rules.ConvertAll<TkOltRuleEntry>(delegate(Rule r) { return r.ToTtrRule(); }));
+      MessageResult result;
+      if (PortNum < 0)
+      {
+        TkOltLinkGlobalRules linkSet = new TkOltLinkGlobalRules();
+        linkSet.oltLink = new VelvaLin.TkTaggedOltLinkLabel(LinkMac);
+        linkSet.param = param;
+        result = Comm.SendSet(linkSet);
+      }
+      else
+      {
+        TkOltPortGlobalRules portSet = new TkOltPortGlobalRules();
+        portSet.oltPort = new VelvaLin.TkTaggedOltPortLabel(FirstClassDevice.Mac, (ushort)PortNum);
+        portSet.param = param;
+        result = Comm.SendSet(portSet);
+      }
+      if (result != MessageResult.OK)
+        return false;
+      _onLastRevert = Clone();
+      return true;
+    }
+
     // Used in Revert
     private OltAdvFiltersTemplate Clone()
     {
@@ -163,7 +191,7 @@ namespace PcHostGui.Templates.Common_Templates
         linkSet.oltLink = new VelvaLin.TkTaggedOltLinkLabel(LinkMac);
         linkSet.param = new TkOltGlobalRuleParams();
         // Goes through int because the two flag enums do not share an underlying type.
-        linkSet.param.flags = (TkOltFilterFlags)(int)pFlags;
+        linkSet.param.flags = (TkOltGlobalRulesFlags)(int)pFlags;
         return Comm.SendSet(linkSet) == MessageResult.OK;
       }
       else
@@ -172,7 +200,7 @@ namespace PcHostGui.Templates.Common_Templates
         TkOltPortGlobalRules portSet = new TkOltPortGlobalRules();
         portSet.oltPort = new VelvaLin.TkTaggedOltPortLabel(FirstClassDevice.Mac, (ushort)PortNum);
         portSet.param = new TkOltGlobalRuleParams();
-        portSet.param.flags = (TkOltFilterFlags)(int)pFlags;
+        portSet.param.flags = (TkOltGlobalRulesFlags)(int)pFlags;
         return Comm.SendSet(portSet) == MessageResult.OK;
       }
     }
@@ -206,7 +234,7 @@ namespace PcHostGui.Templates.Common_Templates
       [AutoSave]
       public byte Precedence = 0;
       [AutoSave]
-      public OltRuleResult Action = OltRuleResult.SetDiscardFlag;
+      public OltRuleResult Action = OltRuleResult.HxOltAdvRuleSetDiscardFlag;
       [AutoSave]
       public uint ActionParameter = 0;
       [AutoSave]
@@ -222,10 +250,10 @@ namespace PcHostGui.Templates.Common_Templates
       public static Rule FromTtrRule(TkOltRuleEntry pRule)
       {
         Rule ruleTemplate = new Rule();
-        ruleTemplate.Flags = pRule.flags;
+        ruleTemplate.Flags = (RuleFlags)pRule.flags;
         // Narrowed to byte; ToTtrRule casts it back, so the value must fit in 0 to 255.
         ruleTemplate.Precedence = (byte)pRule.pri;
-        ruleTemplate.Action = pRule.action;
+        ruleTemplate.Action = (OltRuleResult)pRule.action;
         ruleTemplate.ActionParameter = pRule.actionParam;
         ruleTemplate.Clauses.Clear();
         foreach (TkOltRuleClause clause in pRule.clauses)
@@ -239,7 +267,7 @@ namespace PcHostGui.Templates.Common_Templates
       public TkOltRuleEntry ToTtrRule()
       {
         TkOltRuleEntry ruleParam = new TkOltRuleEntry();
-        ruleParam.flags = (TkOltRuleFlags)(int)Flags;
+        ruleParam.flags = (TkOltPerRuleFlags)(int)Flags;
         ruleParam.pri = (TkTosCos)Precedence;
         ruleParam.action = (TkOltRuleCmd)(byte)Action;
         ruleParam.actionParam = ActionParameter;
@@ -330,9 +358,9 @@ namespace PcHostGui.Templates.Common_Templates
       {
         return new Clause()
         {
-          FieldSelect = pClause.fieldSelect,
+          FieldSelect = (OltFieldSelect)pClause.fieldSelect,
           MatchValue = pClause.lookupValue,
-          Operator = pClause.op
+          Operator = (FilterOperators)pClause.op
         };
       }
 

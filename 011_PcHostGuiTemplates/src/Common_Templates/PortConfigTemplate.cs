@@ -212,7 +212,7 @@ namespace PcHostGui.Templates.Common_Templates
 		private bool ApplySpeedAndDuplex ()
 		{
 			TkPortParameters info = new TkPortParameters ();
-			info.speed = _speed;
+			info.speed = (VelvaLin.PortManagement.TkPortSpeed)_speed;
 			info.duplex = (_duplex == Duplexes.Full);
 			info.flowControl = _flowCtrlEnabled;
 			info.autonegotiate = _autoNegotiationEnabled;
@@ -258,7 +258,7 @@ namespace PcHostGui.Templates.Common_Templates
                 }
                 info = msg.info;
             }
-            _speed = info.speed;
+            _speed = (Speeds)info.speed;
             _duplex = info.duplex ? Duplexes.Full : Duplexes.Half;
             _flowCtrlEnabled = info.flowControl;
             _autoNegotiationEnabled = info.autonegotiate;

@@ -47,7 +47,7 @@ namespace PcHostGui.Templates.Common_Templates
 
     public override FirstClassDeviceTemplate FirstClassDevice
     {
-      get { return Parent.FirstClassDevice; }
+      get { return ((DeviceTemplate)Parent).FirstClassDevice; }
     }
     #endregion Construction
 
@@ -61,7 +61,7 @@ namespace PcHostGui.Templates.Common_Templates
       // Cast between the template enum and the message enum, so the two must keep matching numeric
       // values.
       param.trafficTypes = (TkOnuTrafficType)TypesToControl;
-      param.rateUnits = RateUnits;
+      param.rateUnits = (VelvaLin.SwitchProvisioning.TkOnuRateUnits)RateUnits;
       // Shapers are sent in list order; an empty list sends a parameter set with no shapers.
       foreach (Shaper shp in Shapers)
       {
@@ -70,7 +70,7 @@ namespace PcHostGui.Templates.Common_Templates
         // BurstSize is never copied into the message, so it is saved with the template but not
         // sent to the device.
         tkShp.maxRate = shp.MaxRate;
-        tkShp.schedAlgorithm = shp.SchedulingAlgorithm;
+        tkShp.schedAlgorithm = (VelvaLin.SwitchProvisioning.TkOnuSchedAlgorithm)shp.SchedulingAlgorithm;
         tkShp.weights.AddRange(shp.Weights);
         param.shapers.Add(tkShp);
       }
@@ -117,8 +117,8 @@ namespace PcHostGui.Templates.Common_Templates
         param = portGet.param;
       }
 
-      TypesToControl = param.trafficTypes;
-      RateUnits = param.rateUnits;
+      TypesToControl = (TrafficToControlType)param.trafficTypes;
+      RateUnits = (PortShapingRateUnits)param.rateUnits;
       // The device reply replaces the whole list; shapers from earlier edits are discarded.
       Shapers.Clear();
       foreach (TkOnuEgressShaper tkShp in param.shapers)
@@ -126,7 +126,7 @@ namespace PcHostGui.Templates.Common_Templates
         Shaper shp = new Shaper();
         shp.QueueBitmap = tkShp.queueBmp;
         shp.MaxRate = tkShp.maxRate;
-        shp.SchedulingAlgorithm = tkShp.schedAlgorithm;
+        shp.SchedulingAlgorithm = (SchedulingAlgorithms)tkShp.schedAlgorithm;
         // Copied into a new list so template edits do not alter the reply message's list.
         shp.Weights = new List<byte>(tkShp.weights);
         Shapers.Add(shp);

@@ -137,7 +137,7 @@ namespace PcHostGui.Templates.Link_Templates
             // the add requests below are made under the new mode.
             tkMsg.link = new TkLogLink(Link.Mac);
             tkMsg.macTableEntryLimit = EntryLimit;
-            tkMsg.bridgingType = BridgeMode;
+            tkMsg.bridgingType = (VelvaLin.Classification.TkOltBridgingType)BridgeMode;
             if (Comm.SendSet(tkMsg) != MessageResult.OK)
             { return false; }
             
@@ -197,7 +197,7 @@ namespace PcHostGui.Templates.Link_Templates
                         request.upCos = (TkTosCos)PriCos;
                         // The same priority fields carry either TOS or CoS values depending on
                         // priSelect.
-                        request.priSelect = PriTosInsteadOfCos ? TkPriSelect.TOS : TkPriSelect.PRI;
+                        request.priSelect = PriTosInsteadOfCos ? TkPriSelect.TOS : TkPriSelect.COS;
                         request.minPri = (TkTosCos)PriMinPri;
                         request.maxPri = (TkTosCos)PriMaxPri;
                         request.transmitNonTos = PriTransmitNonTosFrames;
@@ -225,7 +225,7 @@ namespace PcHostGui.Templates.Link_Templates
             // Fields for other modes keep their previous values; only the block for the mode that
             // was read is refreshed.
             EntryLimit = tkMsg.macTableEntryLimit;
-            BridgeMode = tkMsg.bridgingType;
+            BridgeMode = (BridgingModes)tkMsg.bridgingType;
             
             // Read bridging rules for certain modes
             switch (BridgeMode)
@@ -322,7 +322,7 @@ namespace PcHostGui.Templates.Link_Templates
             { return false; }
 
             // Deprovision specific modes
-            switch (request.bridgingType)
+            switch ((BridgingModes)request.bridgingType)
             {
                 case BridgingModes.SimpleBridged:
                 default:

@@ -101,7 +101,7 @@ namespace PcHostGui.Templates.Link_Templates
                 lReqMc.target = new TkOltQueueLabel(Link.Mac);
                 lReqMc.minBw = MinBandwidth;
                 lReqMc.maxBw = MaxBandwidth;
-                lReqMc.delay = DelaySensitive ? TkDelayMode.Sensitive : TkDelayMode.Insensitive;
+                lReqMc.delay = DelaySensitive ? TkDelayMode.Sensitive : TkDelayMode.Tolerant;
                 lReqMc.maxBurst = MaxBurst;
                 // With TDM off, rate and grant length go out as zero, but the stored TdmRate and
                 // TdmGrantLength are kept so they return when TDM is switched back on.
@@ -126,7 +126,7 @@ namespace PcHostGui.Templates.Link_Templates
                 lReq.dir = (TkDirection)_dir;
                 lReq.minBw = MinBandwidth;
                 lReq.maxBw = MaxBandwidth;
-                lReq.delay = DelaySensitive ? TkDelayMode.Sensitive : TkDelayMode.Insensitive;
+                lReq.delay = DelaySensitive ? TkDelayMode.Sensitive : TkDelayMode.Tolerant;
                 lReq.maxBurst = MaxBurst;
                 if (TdmEnabled)
                 {

@@ -55,7 +55,7 @@ namespace PcHostGui.Templates.OLT_Templates
             sla.minBw = MinBandwidth;
             sla.maxBw = MaxBandwidth;
             // The flag maps to Sensitive when true and to Insensitive otherwise.
-            sla.delay = DelaySensitive == true ? TkDelayMode.Sensitive : TkDelayMode.Insensitive;
+            sla.delay = DelaySensitive == true ? TkDelayMode.Sensitive : TkDelayMode.Tolerant;
             sla.maxBurst = MaxBurst;
 
             return Comm.SendSet(sla) == MessageResult.OK;

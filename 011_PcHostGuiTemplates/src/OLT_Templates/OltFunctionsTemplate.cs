@@ -138,7 +138,7 @@ namespace PcHostGui.Templates.OLT_Templates
             try
             {
                 TkOltRestoreDefaults req = new TkOltRestoreDefaults();
-                AutoPacker.MessageTypes reqTypes = AutoPacker.MessageTypes.Set;
+                AutoPacker.MessageTypes reqTypes = AutoPacker.MessageTypes.SetMessage;
 
                 // The restore is sent as a Set with an explicit, longer timeout instead of through
                 // SendAct.
@@ -417,7 +417,7 @@ namespace PcHostGui.Templates.OLT_Templates
                 req.param = param;
                 // An integrated loopback gets a very long timeout, since the device answers only
                 // after the test frames have been sent and checked.
-                if (Comm.SendMessage(AutoPacker.MessageTypes.Get, req, 300000000) != MessageResult.OK)
+                if (Comm.SendMessage(AutoPacker.MessageTypes.GetMessage, req, 300000000) != MessageResult.OK)
                     return null;
                 // The request's param is read back after the exchange, because the results arrive
                 // in the reply rather than in the object sent.
@@ -429,7 +429,7 @@ namespace PcHostGui.Templates.OLT_Templates
                 req.target = new TkTaggedOnuLinkLabel(entity.Mac);
                 req.loc = (TkLoopbackLocation)place;
                 req.param = param;
-                if (Comm.SendMessage(AutoPacker.MessageTypes.Get, req, 300000000) != MessageResult.OK)
+                if (Comm.SendMessage(AutoPacker.MessageTypes.GetMessage, req, 300000000) != MessageResult.OK)
                     return null;
                 param = req.param;
             }
@@ -870,7 +870,7 @@ namespace PcHostGui.Templates.OLT_Templates
 
             // Heartbeats use a short fixed timeout, so a slow or missing reply fails quickly
             // instead of holding up the caller.
-            MessageResult rslt = Comm.SendMessage( AutoPacker.MessageTypes.Set, req, 500000);
+            MessageResult rslt = Comm.SendMessage( AutoPacker.MessageTypes.SetMessage, req, 500000);
             switch (rslt)
             {
                 case MessageResult.OK:

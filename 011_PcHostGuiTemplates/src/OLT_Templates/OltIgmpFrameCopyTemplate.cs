@@ -31,7 +31,7 @@ namespace PcHostGui.Templates.OLT_Templates
 			settingsStruct.perOlt = 0;
 			// perOlt starts at zero, so clearing CaptureAllFrames drops the flag rather than
 			// leaving an older value set.
-			if(CaptureAllFrames) settingsStruct.perOlt |= VelvaLin.Igmp.TkOltIgmpFwdConPerOlt.OLT_IGMP_PASS_ALL_FLAG;
+			if(CaptureAllFrames) settingsStruct.perOlt |= VelvaLin.Igmp.TkOltIgmpFwdConPerOlt.CaptureAll;
 
 			// Entries go out in list order, and an empty list sends no per-VLAN configuration at
 			// all.
@@ -48,8 +48,8 @@ namespace PcHostGui.Templates.OLT_Templates
 				// The mode is rebuilt from zero so only the two booleans below decide which bits
 				// are sent.
 				oneVlan.perVlanMode = 0;
-				if(entry.NotifyOnForwardingRuleRemoval) oneVlan.perVlanMode |= VelvaLin.Igmp.TkOltIgmpPerVlanOpt.OLT_IGMP_NOTIFY_ON_FR_REMOVAL_FLAG;
-				if(entry.SuppressQueriesOnVlan) oneVlan.perVlanMode |= VelvaLin.Igmp.TkOltIgmpPerVlanOpt.OLT_IGMP_SUPPRESS_Q_IDLE_FLAG;
+				if(entry.NotifyOnForwardingRuleRemoval) oneVlan.perVlanMode |= VelvaLin.Igmp.TkOltIgmpPerVlanOpt.NotifyOnRemoval;
+				if(entry.SuppressQueriesOnVlan) oneVlan.perVlanMode |= VelvaLin.Igmp.TkOltIgmpPerVlanOpt.SuppressQueries;
 
 				settingsStruct.vlanConfig.Add(oneVlan);
 			}
@@ -66,7 +66,7 @@ namespace PcHostGui.Templates.OLT_Templates
 			// On a failed read the local values are left untouched and false is returned.
 			if(Comm.SendGet(settingsStruct) != MessageResult.OK) return false;
 
-			CaptureAllFrames = ((settingsStruct.perOlt & VelvaLin.Igmp.TkOltIgmpFwdConPerOlt.OLT_IGMP_PASS_ALL_FLAG) != 0);
+			CaptureAllFrames = ((settingsStruct.perOlt & VelvaLin.Igmp.TkOltIgmpFwdConPerOlt.CaptureAll) != 0);
 			
 			// Clearing first stops entries read earlier from piling up next to the ones the device
 			// returns.
@@ -82,8 +82,8 @@ namespace PcHostGui.Templates.OLT_Templates
 				entry.ReceivedLeave = Convert(oneVlan.recvLeave);
 				entry.ReceivedQuery = Convert(oneVlan.recvQuery);
 				entry.AllOther = Convert(oneVlan.recvOther);
-				entry.NotifyOnForwardingRuleRemoval = ((oneVlan.perVlanMode & VelvaLin.Igmp.TkOltIgmpPerVlanOpt.OLT_IGMP_NOTIFY_ON_FR_REMOVAL_FLAG) != 0);
-				entry.SuppressQueriesOnVlan = ((oneVlan.perVlanMode & VelvaLin.Igmp.TkOltIgmpPerVlanOpt.OLT_IGMP_SUPPRESS_Q_IDLE_FLAG) != 0);
+				entry.NotifyOnForwardingRuleRemoval = ((oneVlan.perVlanMode & VelvaLin.Igmp.TkOltIgmpPerVlanOpt.NotifyOnRemoval) != 0);
+				entry.SuppressQueriesOnVlan = ((oneVlan.perVlanMode & VelvaLin.Igmp.TkOltIgmpPerVlanOpt.SuppressQueries) != 0);
 				
 				Entries.Add(entry);
 			}

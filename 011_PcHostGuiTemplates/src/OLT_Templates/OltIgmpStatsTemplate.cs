@@ -83,7 +83,7 @@ namespace PcHostGui.Templates.OLT_Templates
 
             // ResetAfterGet zeroes the counters on the device after this read, so the next read
             // shows only what happened since.
-            lReq.flags = pClearOnRead ? TkIgmpStatsFlags.ResetAfterGet : TkIgmpStatsFlags.None;
+            lReq.flags = pClearOnRead ? TkIgmpStatsFlags.Reset : TkIgmpStatsFlags.None;
 
             if (Comm.SendGet(lReq) != MessageResult.OK)
                 return false;
@@ -142,7 +142,7 @@ namespace PcHostGui.Templates.OLT_Templates
         {
             TkOltIgmpFifoStats lReq = new TkOltIgmpFifoStats();
 
-            lReq.flags = pClearOnRead ? TkIgmpStatsFlags.ResetAfterGet : TkIgmpStatsFlags.None;
+            lReq.flags = pClearOnRead ? TkIgmpStatsFlags.Reset : TkIgmpStatsFlags.None;
 
             if (Comm.SendGet(lReq) != MessageResult.OK)
                 return false;
@@ -251,7 +251,7 @@ namespace PcHostGui.Templates.OLT_Templates
             lReq.numQueues = NumIgmpQueues;
             lReq.minBw = SlaMinBw;
             lReq.maxAllowedBw = SlaMaxBw;
-            lReq.delayMode = SlaSensitive ? VelvaLin.SlaControl.TkDelayMode.Sensitive : VelvaLin.SlaControl.TkDelayMode.Insensitive;
+            lReq.delayMode = SlaSensitive ? VelvaLin.SlaControl.TkDelayMode.Sensitive : VelvaLin.SlaControl.TkDelayMode.Tolerant;
             lReq.maxBurst = SlaMaxBurstSize;
             lReq.proxyIpAddr = new TkIpV4Addr(SourceIp);
 
@@ -259,9 +259,9 @@ namespace PcHostGui.Templates.OLT_Templates
             // checkbox adds one bit.
             lReq.optionBits = TkOltIgmpOptions.None;
             if (EnableIgmpFrameChecksumValidation)
-                lReq.optionBits |= TkOltIgmpOptions.ValidateChecksum;
+                lReq.optionBits |= TkOltIgmpOptions.CheckIgmpCheckSum;
             if (EnableIpHeaderChecksumValidation)
-                lReq.optionBits |= TkOltIgmpOptions.ValidateIpHeaderChecksum;
+                lReq.optionBits |= TkOltIgmpOptions.CheckIgmpIpCheckSum;
 
             return Comm.SendSet(lReq) == MessageResult.OK;
         }
@@ -293,8 +293,8 @@ namespace PcHostGui.Templates.OLT_Templates
             SlaMaxBurstSize = lReq.maxBurst;
             SourceIp = new Utilities.IpAddress(lReq.proxyIpAddr.ip);
             // Each option is true when its own bit is set, whatever other bits hold.
-            EnableIgmpFrameChecksumValidation = (lReq.optionBits & TkOltIgmpOptions.ValidateChecksum) != 0;
-            EnableIpHeaderChecksumValidation = (lReq.optionBits & TkOltIgmpOptions.ValidateIpHeaderChecksum) != 0;
+            EnableIgmpFrameChecksumValidation = (lReq.optionBits & TkOltIgmpOptions.CheckIgmpCheckSum) != 0;
+            EnableIpHeaderChecksumValidation = (lReq.optionBits & TkOltIgmpOptions.CheckIgmpIpCheckSum) != 0;
 
             return true;
         }

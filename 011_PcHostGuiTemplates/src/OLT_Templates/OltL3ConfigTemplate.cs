@@ -81,7 +81,7 @@ namespace PcHostGui.Templates.OLT_Templates
 
             // ModeBits takes the device mode directly; the set path casts the other way, so the
             // two enums are assumed to share values.
-            ModeBits = get.mode;
+            ModeBits = (SharedLayer3Modes)get.mode;
             MaxLearnedIps = get.maxLearnedIps;
             DhcpTimerInterval = get.timerInterval;
             DhcpRespTimerTicks = get.respTimerTicks;

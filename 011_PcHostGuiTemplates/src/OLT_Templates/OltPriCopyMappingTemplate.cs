@@ -63,7 +63,7 @@ namespace PcHostGui.Templates.OLT_Templates
 
             PriModeA = (UInt16)lMessage.modeA;
             PriModeB = (UInt16)lMessage.modeB;
-            ABPrecedence = lMessage.prec;
+            ABPrecedence = (ABPrecedences)lMessage.prec;
             DefaultCos = (Byte)lMessage.defaultCos;
             PriATable.Clear();
             foreach (TkTosCos elem in lMessage.mapA)

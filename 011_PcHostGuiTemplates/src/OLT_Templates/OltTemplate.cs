@@ -134,7 +134,7 @@ namespace PcHostGui.Templates.OLT_Templates
 			OperationModes outModes = OperationModes.Ixnedex;
 
 			// The forced setting adds TELBEZO mode without checking the product code.
-			if(OLT_Templates.TemplateSettings.ForceTelbezoModeOlt)
+			if(TemplateSettings.ForceTelbezoModeOlt)
 				outModes |= OperationModes.Telbezo;
 			else
 			{

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using VelvaLin.SlaControl;
 
 namespace PcHostGui.Templates.OLT_Templates {
@@ -103,12 +104,12 @@ namespace PcHostGui.Templates.OLT_Templates {
     protected override bool ApplySingleInner() {
 
       TkDbaShaperDropDownWeights msg = new TkDbaShaperDropDownWeights();
-      msg.dir = VelvaLin.TkDirection.UPSTREAM;
+      msg.dir = VelvaLin.TkDirection.Upstream;
       msg.weights.SetRange(UpWeights);
       if (Comm.SendSet(msg) != MessageResult.OK)
         return false;
       TkDbaShaperDropDownWeights msg2 = new TkDbaShaperDropDownWeights();
-      msg2.dir = VelvaLin.TkDirection.DOWNSTREAM;
+      msg2.dir = VelvaLin.TkDirection.Downstream;
       msg2.weights.SetRange(DownWeights);
       return Comm.SendSet(msg2) == MessageResult.OK;
     }
@@ -119,12 +120,12 @@ namespace PcHostGui.Templates.OLT_Templates {
     /// </summary>
     protected override bool RevertSingleInner() {
       TkDbaShaperDropDownWeights msg = new TkDbaShaperDropDownWeights();
-      msg.dir = VelvaLin.TkDirection.UPSTREAM;
+      msg.dir = VelvaLin.TkDirection.Upstream;
       if (Comm.SendGet(msg) != MessageResult.OK)
         return false;
       UpWeights = msg.weights.ToList();
       TkDbaShaperDropDownWeights msg2 = new TkDbaShaperDropDownWeights();
-      msg2.dir = VelvaLin.TkDirection.DOWNSTREAM;
+      msg2.dir = VelvaLin.TkDirection.Downstream;
       if (Comm.SendGet(msg2) != MessageResult.OK)
         return false;
       DownWeights = msg2.weights.ToList();

@@ -32,7 +32,7 @@ namespace PcHostGui.Templates.ONU_Templates
             public TkOnuPortCosTable ToTtrTable()
             {
                 TkOnuPortCosTable table = new TkOnuPortCosTable();
-                table.inputPri = PriType;
+                table.inputPri = (VelvaLin.PortManagement.TkOnuPriType)PriType;
                 for (int i = 0; i < 8; i++)
                 {
                     table.cos[i].minPri = MinPri[i];
@@ -48,7 +48,7 @@ namespace PcHostGui.Templates.ONU_Templates
             public static Table FromTtrTable(TkOnuPortCosTable pTable)
             {
                 Table ret = new Table();
-                ret.PriType = pTable.inputPri;
+                ret.PriType = (OnuCosInputPriorityTypes)pTable.inputPri;
                 for (int i = 0; i < 8; i++)
                 {
                     ret.MinPri[i] = pTable.cos[i].minPri;

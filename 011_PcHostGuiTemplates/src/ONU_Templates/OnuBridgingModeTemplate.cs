@@ -31,7 +31,7 @@ namespace PcHostGui.Templates.ONU_Templates {
       msg.port = new VelvaLin.TkOnuPortLabel(FirstClassDevice.Mac, PortNum);
       msg.learnLimit= EntryLimit;
       msg.ageLimit = AgeLimit;
-      msg.fwMode = ForwardingMode;
+      msg.fwMode = (VelvaLin.Classification.TkOnuForwardMode)ForwardingMode;
       msg.minLearnLimit = MinGuaranteedMacLearningLimit;
 
       return Comm.SendSet(msg) == MessageResult.OK;
@@ -48,7 +48,7 @@ namespace PcHostGui.Templates.ONU_Templates {
         return false;
       EntryLimit = msg.learnLimit;
       AgeLimit = msg.ageLimit;
-      ForwardingMode = msg.fwMode;
+      ForwardingMode = (OnuBridgingForwardingMode)msg.fwMode;
       MinGuaranteedMacLearningLimit = msg.minLearnLimit;
       return true;
     }

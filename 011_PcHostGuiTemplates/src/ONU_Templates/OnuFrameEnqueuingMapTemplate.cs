@@ -93,7 +93,7 @@ namespace PcHostGui.Templates.ONU_Templates
 			public TkOnuPortPriMapping ToTtrTable()
 			{
 				TkOnuPortPriMapping t = new TkOnuPortPriMapping();
-				t.inputPri = PriType;
+				t.inputPri = (VelvaLin.PortManagement.TkOnuPriType)PriType;
 				t.map.AddRange(Entries.ConvertAll<TkOnuPriAndQueue>(e => e.ToTtrEntry()));
 
 				return t;
@@ -102,7 +102,7 @@ namespace PcHostGui.Templates.ONU_Templates
 			public static Table FromTtrTable(TkOnuPortPriMapping pTable)
 			{
 				Table t = new Table();
-				t.PriType = pTable.inputPri;
+				t.PriType = (OnuCosInputPriorityTypes)pTable.inputPri;
 				// New tables start empty, so this Clear has no effect here.
 				t.Entries.Clear();
 				foreach(TkOnuPriAndQueue e in pTable.map)

@@ -56,8 +56,8 @@ namespace PcHostGui.Templates.ONU_Templates
 				pMessage.portCfg.Add(tkp);
 			}
 
-			pMessage.fwdMode= this.ForwardingBmp;
-			pMessage.snoopMode= this.Options;
+			pMessage.fwdMode= (VelvaLin.Igmp.TkOnuIgmpFwdWays)this.ForwardingBmp;
+			pMessage.snoopMode= (VelvaLin.Igmp.TkOnuIgmpSnoopingOpt)this.Options;
 
 			TkOnuIgmpLeaveForwarding pLeaveMessage= new TkOnuIgmpLeaveForwarding();
 			pLeaveMessage.onu= new VelvaLin.TkMacAddr(Onu.Mac);
@@ -94,8 +94,8 @@ namespace PcHostGui.Templates.ONU_Templates
 					this.Ports.Add(p);
 				}
 
-				this.ForwardingBmp= pMessage.fwdMode;
-				this.Options= pMessage.snoopMode;
+				this.ForwardingBmp= (OnuIgmpSnoopingParamsGroupForwarding)pMessage.fwdMode;
+				this.Options= (OnuIgmpSnoopingParamsOptions)pMessage.snoopMode;
 
 				TkOnuIgmpLeaveForwarding pLeaveMessage= new TkOnuIgmpLeaveForwarding();
 				pLeaveMessage.onu= new VelvaLin.TkMacAddr(Onu.Mac);

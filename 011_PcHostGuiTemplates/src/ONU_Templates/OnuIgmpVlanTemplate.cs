@@ -37,7 +37,7 @@ namespace PcHostGui.Templates.ONU_Templates
 		{
 			TkOnuIgmpVlanProv pMessage= new TkOnuIgmpVlanProv();
 			pMessage.onu= new TkMacAddr(Onu.Mac);
-			pMessage.actionForUnmanaged= this.ActionForUnkownGroups;
+			pMessage.actionForUnmanaged= (VelvaLin.Igmp.TkOnuIgmpVlanGroupAction)this.ActionForUnkownGroups;
 			// List order is kept in the message. An empty list is still sent, which provisions no
 			// VLANs.
 			foreach(IgmpVlan v in this.Vlans)
@@ -65,7 +65,7 @@ namespace PcHostGui.Templates.ONU_Templates
 			}
 			else
 			{
-				this.ActionForUnkownGroups= pMessage.actionForUnmanaged;
+				this.ActionForUnkownGroups= (OnuIgmpActionsForUnkownGroups)pMessage.actionForUnmanaged;
 
 				// The local list is replaced, not merged, with what the device reports.
 				this.Vlans.Clear();

@@ -17,7 +17,7 @@ namespace PcHostGui.Templates.ONU_Templates
             TkOnuRstpControl set = new TkOnuRstpControl();
             set.onuMac = new VelvaLin.TkMacAddr(Onu.Mac);
             // Enabled maps to Switch bridge mode. Disabled maps to NoStp.
-            set.bridgeMode = Enabled ? TkOnuRstpBridgeMode.Switch : TkOnuRstpBridgeMode.NoStp;
+            set.bridgeMode = Enabled ? TkOnuRstpBridgeMode.Enabled : TkOnuRstpBridgeMode.Disabled;
             return Comm.SendSet(set) == MessageResult.OK;
         }
 
@@ -31,7 +31,7 @@ namespace PcHostGui.Templates.ONU_Templates
             }
             // Any mode other than Switch reads back as disabled. A later apply then sets the
             // device to NoStp.
-            Enabled = (msg.bridgeMode == TkOnuRstpBridgeMode.Switch);
+            Enabled = (msg.bridgeMode == TkOnuRstpBridgeMode.Enabled);
             return true;
         }
 

@@ -31,7 +31,7 @@ namespace PcHostGui.Templates.ONU_Templates
             TkOnuPortIngressPolicing set = new TkOnuPortIngressPolicing();
             set.onuPort = new VelvaLin.TkOnuPortLabel(FirstClassDevice.Mac, (int)PortNum);
             // One unit setting covers every level, so MaxRate values are all read in RateUnits.
-            set.rateUnits = this.RateUnits;
+            set.rateUnits = (VelvaLin.SwitchProvisioning.TkOnuRateUnits)this.RateUnits;
             foreach (RateLevel l in this.RateLevels)
             {
                 TkOnuIngressRateLevel rl = new TkOnuIngressRateLevel();
@@ -51,7 +51,7 @@ namespace PcHostGui.Templates.ONU_Templates
             {
                 return false;
             }
-            this.RateUnits = rev.rateUnits;
+            this.RateUnits = (PortShapingRateUnits)rev.rateUnits;
             this.RateLevels.Clear();
             foreach (TkOnuIngressRateLevel rl in rev.rates)
             {

@@ -52,7 +52,7 @@ namespace PcHostGui.Templates.ONU_Templates
             set.onuPort = new VelvaLin.TkOnuPortLabel(FirstClassDevice.Mac, (int)PortNum);
             set.opts = 0;
             // One policy is used for both directions. Revert reads back only ingressPolicy.
-            set.ingressPolicy = this.ForwardingPolicy;
+            set.ingressPolicy = (VelvaLin.SwitchProvisioning.TkOnuPortVlanPolicy)this.ForwardingPolicy;
             set.egressPolicy = set.ingressPolicy;
             set.portDefaultVlan = new VelvaLin.TkVlanTag(this.DefaultVlan);
             foreach (Vlan v in this.Vlans)
@@ -64,7 +64,7 @@ namespace PcHostGui.Templates.ONU_Templates
                 s.ingressMod = 0;
                 // Only the egress tag change is configurable. Ingress modification is always sent
                 // as 0.
-                s.egressMod = v.TagModification;
+                s.egressMod = (VelvaLin.SwitchProvisioning.TkOnuPortVlanMod)v.TagModification;
                 s.reserved = 0;
                 set.vlans.Add(s);
             }
@@ -78,7 +78,7 @@ namespace PcHostGui.Templates.ONU_Templates
             {
                 return false;
             }
-            this.ForwardingPolicy = rev.ingressPolicy;
+            this.ForwardingPolicy = (OnuPortVlanForwardingPolicies)rev.ingressPolicy;
             this.DefaultVlan = rev.portDefaultVlan.tag;
             this.Vlans.Clear();
             foreach (TkOnuPortVlanSingle s in rev.vlans)

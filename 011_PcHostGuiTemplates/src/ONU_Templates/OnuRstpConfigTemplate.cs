@@ -52,7 +52,7 @@ namespace PcHostGui.Templates.ONU_Templates
             TkOnuRstpControl msg = new TkOnuRstpControl();
             msg.onuMac = new TkMacAddr(Onu.Mac);
             msg.bridgePri = BridgePri;
-            msg.bridgeMode = BridgeMode;
+            msg.bridgeMode = (VelvaLin.Rstp.TkOnuRstpBridgeMode)BridgeMode;
             msg.maxAgeWhenRoot = MaxAgeWhenRoot;
             msg.helloTimeWhenRoot = HelloTimeWhenRoot;
             msg.forwardDelayWhenRoot = ForwardDelayWhenRoot;
@@ -77,7 +77,7 @@ namespace PcHostGui.Templates.ONU_Templates
             if (Comm.SendGet(msg) != MessageResult.OK)
                 return false;
             BridgePri = msg.bridgePri;
-            BridgeMode = msg.bridgeMode;
+            BridgeMode = (OnuRstpBridgeModes)msg.bridgeMode;
             MaxAgeWhenRoot = msg.maxAgeWhenRoot;
             HelloTimeWhenRoot = msg.helloTimeWhenRoot;
             ForwardDelayWhenRoot = msg.forwardDelayWhenRoot;

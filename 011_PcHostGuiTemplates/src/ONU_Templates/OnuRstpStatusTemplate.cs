@@ -80,22 +80,22 @@ namespace PcHostGui.Templates.ONU_Templates
 					string pStatus= Loc.Str("strRstpPortStatStatus0");
 					switch (pPort.state)
 					{
-						case TkOnuRstpState.TK_ONU_RSTP_PORT_STATE_DISABLED:
+						case TkOnuRstpPortState.Disabled:
 							pStatus= Loc.Str("strRstpPortStatStatus1");
 							break;
-						case TkOnuRstpState.TK_ONU_RSTP_PORT_STATE_BLOCKING:
+						case TkOnuRstpPortState.Blocking:
 							pStatus= Loc.Str("strRstpPortStatStatus2");
 							break;
-						case TkOnuRstpState.TK_ONU_RSTP_PORT_STATE_LEARNING:
+						case TkOnuRstpPortState.Learning:
 							pStatus= Loc.Str("strRstpPortStatStatus3");
 							break;
-						case TkOnuRstpState.TK_ONU_RSTP_PORT_STATE_FORWARDING:
+						case TkOnuRstpPortState.Forwarding:
 							pStatus= Loc.Str("strRstpPortStatStatus4");
 							break;
-						case TkOnuRstpState.TK_ONU_RSTP_PORT_STATE_SUBSTITUTE:
+						case TkOnuRstpPortState.Listening:
 							pStatus= Loc.Str("strRstpPortStatStatus5");
 							break;
-						case TkOnuRstpState.TK_ONU_RSTP_PORT_STATE_INACTIVE:
+						case TkOnuRstpPortState.Broken:
 							pStatus= Loc.Str("strRstpPortStatStatus6");
 							break;
 					}

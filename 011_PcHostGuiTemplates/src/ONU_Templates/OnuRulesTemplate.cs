@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using PcHostGui.Templates.Common_Templates;
 using VelvaLin;
 using VelvaLin.Classification;
+using OltCommunicationLib;
 
 namespace PcHostGui.Templates.ONU_Templates
 {
@@ -40,7 +41,7 @@ namespace PcHostGui.Templates.ONU_Templates
             [AutoSave]
             public byte Precedence = 0xF;
             [AutoSave]
-            public RuleAction Action = VelvaLin.Classification.RuleAction.SetDestinationForward;
+            public RuleAction Action = RuleAction.SetDestinationForward;
             [AutoSave]
             public ushort ActionParameter = 0;
             [AutoSave]
@@ -63,7 +64,7 @@ namespace PcHostGui.Templates.ONU_Templates
                 Rule r = new Rule(0);
                 r.Flags = (RuleFlags)pRule.flags;
                 r.Precedence = (byte)pRule.pri;
-                r.Action = pRule.action;
+                r.Action = (RuleAction)pRule.action;
                 r.ActionParameter = pRule.actionParam;
                 r.Clauses.Clear();
                 foreach (TkOnuRuleClause c in pRule.clauses)
@@ -80,7 +81,7 @@ namespace PcHostGui.Templates.ONU_Templates
                 // the message types.
                 r.flags = (TkOnuPerRuleFlags)Flags;
                 r.pri = (TkOnuRulePriority)Precedence;
-                r.action = Action;
+                r.action = (VelvaLin.Classification.TkOnuRuleCmd)Action;
                 r.actionParam = ActionParameter;
                 r.clauses.AddRange(Clauses.ConvertAll(delegate(Clause c) { return c.ToTtrClause(); }));
                 return r;

@@ -118,10 +118,10 @@ namespace PcHostGui.Panels.ONU_Panels.TELBEZO
 			// The list is cleared first so that each revert replaces the rows instead of appending
 			// duplicates.
 			_lstMain.Items.Clear();
-			AddItem("strOnuTelbezoCapsSupGig", (_t.Services & OnuTelbezoCapBits.GigEthernet) != 0);
-			AddItem("strOnuTelbezoCapsSupFast", (_t.Services & OnuTelbezoCapBits.FastEthernet) != 0);
-			AddItem("strOnuTelbezoCapsSupVoip", (_t.Services & OnuTelbezoCapBits.Voip) != 0);
-			AddItem("strOnuTelbezoCapsSupTdm", (_t.Services & OnuTelbezoCapBits.Tdm) != 0);
+			AddItem("strOnuTelbezoCapsSupGig", (_t.Services & TelbezoOnuServicesSupported.GigEthernet) != 0);
+			AddItem("strOnuTelbezoCapsSupFast", (_t.Services & TelbezoOnuServicesSupported.FastEthernet) != 0);
+			AddItem("strOnuTelbezoCapsSupVoip", (_t.Services & TelbezoOnuServicesSupported.Voip) != 0);
+			AddItem("strOnuTelbezoCapsSupTdm", (_t.Services & TelbezoOnuServicesSupported.Tdm) != 0);
 			AddItem("strOnuTelbezoCapsNumGig", _t.NumGigEthernetPorts.ToString());
 			// X16 pads the value to at least 16 uppercase hex digits, e.g. a bitmap of 5 shows as
 			// 0x0000000000000005.

@@ -265,9 +265,9 @@ namespace PcHostGui.Panels.ONU_Panels.TELBEZO
 			{
 				case TelbezoOnuFecModes.Unknown:
 					return Loc.Str("strUnknown");
-				case TelbezoOnuFecModes.Off:
+				case TelbezoOnuFecModes.DisabledOrNotSupported:
 					return Loc.Str("strNo");
-				case TelbezoOnuFecModes.On:
+				case TelbezoOnuFecModes.EnabledOrSupported:
 					return Loc.Str("strYes");
 				default:
 					return "";
@@ -297,7 +297,7 @@ namespace PcHostGui.Panels.ONU_Panels.TELBEZO
 			// redraws the last known state.
 			if (Template != null && Template.IsConnected)
 			{
-				_t.Current = TelbezoOnuFecModes.On;
+				_t.Current = TelbezoOnuFecModes.EnabledOrSupported;
 				// Applied straight away rather than waiting for the panel's Apply, which this
 				// panel never offers.
 				_t.Apply();
@@ -311,7 +311,7 @@ namespace PcHostGui.Panels.ONU_Panels.TELBEZO
 		{
 			if (Template != null && Template.IsConnected)
 			{
-				_t.Current = TelbezoOnuFecModes.Off;
+				_t.Current = TelbezoOnuFecModes.DisabledOrNotSupported;
 				_t.Apply();
 			}
 			// Refreshes the labels whether or not the mode was sent.

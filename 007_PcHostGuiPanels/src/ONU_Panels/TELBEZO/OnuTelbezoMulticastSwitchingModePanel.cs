@@ -136,7 +136,7 @@ namespace PcHostGui.Panels.ONU_Panels.TELBEZO
 			_suspendEvents = true;
 
 			// Any mode other than IgmpSnoop is shown as the controllable option.
-			if (_t.Mode == OnuTelbezoMulticastSwitchingModes.IgmpSnoop)
+			if (_t.Mode == OnuTelbezoMulticastSwitchingModes.IgmpSnooping)
 				_radioIgmpSnooping.Checked = true;
 			else
 				_radioTelbezoControllable.Checked = true;
@@ -168,7 +168,7 @@ namespace PcHostGui.Panels.ONU_Panels.TELBEZO
 				return;
 
 			_t.Mode =
-				_radioIgmpSnooping.Checked ? OnuTelbezoMulticastSwitchingModes.IgmpSnoop : OnuTelbezoMulticastSwitchingModes.TelbezoControlled;
+				_radioIgmpSnooping.Checked ? OnuTelbezoMulticastSwitchingModes.IgmpSnooping : OnuTelbezoMulticastSwitchingModes.TelbezoControllable;
 
 		}
 	}

@@ -429,7 +429,7 @@ namespace PcHostGui.Panels.ONU_Panels.TELBEZO {
                 // Make all the strings for the ListView
                 string sUserId = "0x" + pGroup.UserVid.ToString("X4");
                 string sDa = pGroup.Da.ToString();
-                string sVid = (pGroup.Type == TelbezoOnuPortMulticastGroupTypes.UserIdAndDaAndVid) ? 
+                string sVid = (pGroup.Type == TelbezoOnuPortMulticastGroupTypes.UserIdAndDaAndVlan) ? 
                     "0x" + pGroup.Vlan.ToString("X4") : "";
                 string sSa = (pGroup.Type == TelbezoOnuPortMulticastGroupTypes.UserIdAndDaAndSa) ?
                     pGroup.Sa.ToString() : "";
@@ -553,7 +553,7 @@ namespace PcHostGui.Panels.ONU_Panels.TELBEZO {
 
         private void _comboType_SelectedIndexChanged(object sender, EventArgs e) {
             TelbezoOnuPortMulticastGroupTypes pType = (TelbezoOnuPortMulticastGroupTypes) this._comboType.SelectedIndex;
-            _pnlVid.Visible = (pType == TelbezoOnuPortMulticastGroupTypes.UserIdAndDaAndVid);
+            _pnlVid.Visible = (pType == TelbezoOnuPortMulticastGroupTypes.UserIdAndDaAndVlan);
             _pnlSa.Visible = (pType == TelbezoOnuPortMulticastGroupTypes.UserIdAndDaAndSa);
 
             // Set the group type of each of the the groups, then revert the widgets so

@@ -61,7 +61,7 @@ namespace PcHostGui.Templates.ONU_Templates.TELBEZO
                 if (tlv is TkOnuInfoTlvTelbezo)
                 {
                     TkOnuInfoTlvTelbezo telbezo = (TkOnuInfoTlvTelbezo)tlv;
-                    Services = telbezo.onuCaps.services;
+                    Services = (TelbezoOnuServicesSupported)telbezo.onuCaps.services;
                     NumGigEthernetPorts = telbezo.onuCaps.numGePorts;
                     GigEthernetPortBitmap = telbezo.onuCaps.gePortMap;
                     NumFastEthernetPorts = telbezo.onuCaps.numFePorts;

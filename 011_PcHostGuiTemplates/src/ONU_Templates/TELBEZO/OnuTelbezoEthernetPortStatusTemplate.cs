@@ -64,10 +64,10 @@ namespace PcHostGui.Templates.ONU_Templates.TELBEZO
             AutoNegotiationEnabled = lMessage.autoNegoEnabled;
             ActualAbilities.Clear();
             foreach (TkTelbezoOnuAutoCaps lEntry in lMessage.abilities)
-                ActualAbilities.Add(lEntry);
+                ActualAbilities.Add((OnuTelbezoAutoNegAbilities)lEntry);
             AdvertisedAbilities.Clear();
             foreach (TkTelbezoOnuAutoCaps lEntry in lMessage.advertised)
-                AdvertisedAbilities.Add(lEntry);
+                AdvertisedAbilities.Add((OnuTelbezoAutoNegAbilities)lEntry);
             // Cleared so a later apply does not restart autonegotiation again.
             RestartAutoNegotiationOnNextApply = false;
             return true;

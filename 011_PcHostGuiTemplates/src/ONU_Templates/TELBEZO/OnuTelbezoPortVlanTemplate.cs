@@ -76,7 +76,7 @@ namespace PcHostGui.Templates.ONU_Templates.TELBEZO
 
 			// Mode is taken from the reply even when the config type matches none of the branches
 			// below, leaving the other fields unchanged.
-			this.Mode = msg.config.mode;
+			this.Mode = (TelbezoOnuPortVlanModes)msg.config.mode;
 			if(msg.config is TkTelbezoOnuPortVlanTransparent)
 			{
 			}
