@@ -42,6 +42,18 @@ namespace AutoPacker {
 		AnyDataAndTag = OnlyUnpack,
 		/// <summary>Every unpack bit plus AutonomousFlag, so an indication is read whatever type the instance holds.</summary>
 		AnyReceive = OnlyUnpack,
+
+		// Names in the VelvaLin classifiers; the operation is the one the MessageIds name of the id
+		// shows (e.g. AckResponse with GetONUIGMPGroup, Notify with SetBridgingMode). Tagged and Fixed
+		// only describe the label of the statistics messages.
+		Request = GetMessage, AckResponse = GetMessage, AckRequest = GetMessage, GetAllowed = GetMessage,
+		Notify = SetMessage, ForceRequest = SetMessage,
+		Allocate = AddMessage,
+		Deallocate = DeleteMessage, DeleteRequest = DeleteMessage, SetNoAck = DeleteMessage, ForceResponse = DeleteMessage,
+		Action = ActMessage, Command = ActMessage, Clear = ActMessage, PCClear = ActMessage, QuickCommand = ActMessage,
+		InternalCommand = ActMessage,
+		Autonomous = AutoMessage, AutonomousMessage = AutoMessage, Event = AutoMessage, DebugNotification = AutoMessage,
+		Tagged = 0, Fixed = 0,
     }		
 
 }

@@ -10,7 +10,7 @@ using PcHostGui.Localization;
 
 namespace PcHostGui
 {
-    public static class PcHostGuiCommon
+    public static partial class PcHostGuiCommon
     {
         public const int HeartbeatPeriod = 500;
 

@@ -16,6 +16,12 @@ namespace PcHostGui
         private static List<IPlugin> plugins = null;
 
         /// <summary>
+        /// Set by the -localPlugins command line argument: plugins are then loaded from the
+        /// "plugins" folder next to the program. Without it no plugin is loaded.
+        /// </summary>
+        public static bool LoadLocalPlugins { get; set; }
+
+        /// <summary>
         /// Loads plugins once; later calls return the same cached instances, and dropping new DLLs
         /// needs a restart.
         /// </summary>
@@ -33,7 +39,7 @@ namespace PcHostGui
         private static List<Assembly> LoadPluginAssemblies()
         {
             // A missing plugins folder means no plugins, not an error.
-            if (!Directory.Exists(PluginFolderPath))
+            if (!LoadLocalPlugins || !Directory.Exists(PluginFolderPath))
                 return new List<Assembly>();
 
             List<Assembly> asms = new List<Assembly>();

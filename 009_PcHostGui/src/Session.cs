@@ -11,7 +11,7 @@ namespace PcHostGui
     /// </summary>
     public class Session
     {
-        public ConnectionInfo ConnectionInfo
+        public NamedConnectionInfo ConnectionInfo
         {
             get { return connInfo; }
         }
@@ -47,12 +47,23 @@ namespace PcHostGui
             get { return stateMan; }
         }
         
-        private ConnectionInfo connInfo = null;
+        /// <summary>
+        /// True while the OLT is in a batch update (OltTemplate.StartBatchUpdate); views skip
+        /// refreshing until BatchChangesEnded.
+        /// </summary>
+        public bool BatchChangesRequested
+        {
+            get { return olt != null && olt.InBatchUpdate; }
+        }
+
+        public event EventHandler BatchChangesEnded;
+
+        private NamedConnectionInfo connInfo = null;
         private TemplateConnection conn = null;
         private OltTemplate olt = null;
         private StateManager stateMan = null;
 
-        public Session(ConnectionInfo connInfo)
+        public Session(NamedConnectionInfo connInfo)
         {
             if (connInfo == null)
                 throw new ArgumentNullException("connInfo");
@@ -84,6 +95,7 @@ namespace PcHostGui
                 {
                     olt = new OltTemplate();
                     olt.SetComm(conn);
+                    olt.BatchUpdateEnded += (sender, e) => { if (BatchChangesEnded != null) BatchChangesEnded(this, EventArgs.Empty); };
                     stateMan = new StateManager(olt);
                 }
                 else
@@ -98,6 +110,16 @@ namespace PcHostGui
                 if (!succeeded)
                     this.Disconnect();
             }
+        }
+
+        /// <summary>
+        /// Pushes the OLT connection settings (response timeout, retries) to the driver, which
+        /// keeps them for all connections.
+        /// </summary>
+        public void ApplyOltConnectionSettings()
+        {
+            OltCommunicationLib.OltMessaging.DriverSettings.responseTimeoutMs = Settings.Current.OltResponseTimeout;
+            OltCommunicationLib.OltMessaging.DriverSettings.maxRetryCount = Settings.Current.NumRetries;
         }
 
         public void Disconnect()

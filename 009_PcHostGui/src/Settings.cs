@@ -205,18 +205,24 @@ namespace PcHostGui
         public bool LogStatsGathering = false;
         public bool LogGpioChangeAlerts = false;
         public List<ushort> SupressedMessageIds = new List<ushort>();
+        public bool ShowTimestamps = true;
+        public bool LogAutoAlarms = true;
+        public bool LogOamDebugMessages = false;
 
         /// <summary>
         /// List of OLT connection setups saved by the UI.
         /// </summary>
         [Category("Connections")]
-        public List<ConnectionInfo> Connections = new List<ConnectionInfo>(
-                    new ConnectionInfo[] { new ConnectionInfo() });
+        public List<NamedConnectionInfo> Connections = new List<NamedConnectionInfo>(
+                    new NamedConnectionInfo[] { new NamedConnectionInfo() });
 
         [Category("UI Config")]
         public bool RememberSelectedTabs = true;
         public bool RememberWindowPositions = false;
         public bool RememberWindowSizes = false;
+        public bool ShowOnuSpeeds = false;
+        public bool EnumerateDevices = false;
+        public bool ShowLegacyFeatures = false;
 
         [Category("Heartbeat")]
         public bool SendHeartbeat = false;
@@ -241,6 +247,45 @@ namespace PcHostGui
         public int OltResponseTimeout = 1500;
         public bool ForceTelbezoOlt = false;
         public bool ForceTelbezoOnu = false;
+        public bool ForceKtOnu = false;
+        public bool ForceDasanOnu = false;
+        public bool ForcePmcOnu = false;
+
+        /// <summary>
+        /// Developer-only features (e.g. the firmware upgrade options); off in this build.
+        /// </summary>
+        public static bool IxnedexDeveloperFeaturesEnabled = false;
+
+        /// <summary>Connections whose Enabled flag is set, in list order.</summary>
+        public List<NamedConnectionInfo> GetAllEnabledConnections()
+        {
+            return Connections.FindAll(c => c.Enabled);
+        }
+
+        public bool GetIsConnectionEnabled(NamedConnectionInfo pConnection)
+        {
+            return pConnection.Enabled;
+        }
+
+        public void SetIsConnectionEnabled(NamedConnectionInfo pConnection, bool pEnabled)
+        {
+            pConnection.Enabled = pEnabled;
+        }
+
+        public void ToggleIsConnectionEnabled(NamedConnectionInfo pConnection)
+        {
+            pConnection.Enabled = !pConnection.Enabled;
+        }
+
+        public void AddConnection(NamedConnectionInfo pConnection)
+        {
+            Connections.Add(pConnection);
+        }
+
+        public void RemoveConnection(NamedConnectionInfo pConnection)
+        {
+            Connections.Remove(pConnection);
+        }
 
         // This forces people to use the init method
         private Settings()

@@ -25,7 +25,7 @@ namespace PcHostGui
     /// Events are raised on the thread that caused the change (the state thread, the message
     /// callback or the caller), so handlers that touch controls must marshal to the UI thread.
     /// </summary>
-    public class StateManager
+    public partial class StateManager
     {
         private OltTemplate _olt;
         private Thread _thr;
@@ -95,10 +95,10 @@ namespace PcHostGui
         public event LinkStatisticAlarmHandler LinkStatisticAlarmSet;
         public event LinkStatisticAlarmHandler LinkStatisticAlarmClear;
 
-        public event ProductIdHandler NewOltProductIdEncountered;
-        public event ProductIdHandler NewOnuProductIdEncountered;
+        public event EventHandler<OltProductIDEventArgs> NewOltProductIdEncountered;
+        public event EventHandler<OnuProductIDEventArgs> NewOnuProductIdEncountered;
 
-        public event StringSender ErrorEncountered;
+        public event EventHandler<SkippableErrorEventArgs> ErrorEncountered;
 
         public AlarmLog MainLog
         {
@@ -148,6 +148,7 @@ namespace PcHostGui
             // Subscribes to its own event so a link-point activation alarm moves the link out of
             // its subscriber unit; see StateManager_LinkAlarmSet.
             LinkAlarmSet += new LinkAlarmHandler(StateManager_LinkAlarmSet);
+            BridgeDeviceEvents();
         }
 
         /// <summary>
@@ -1748,7 +1749,7 @@ namespace PcHostGui
         {
             if (NewOltProductIdEncountered != null)
             {
-                NewOltProductIdEncountered(opMode, productId);
+                NewOltProductIdEncountered(this, new OltProductIDEventArgs(opMode, productId));
             }
         }
         private void OnAnyOnuProductIdEncountered(OperationModes opMode, UInt16 productId)
@@ -1762,14 +1763,14 @@ namespace PcHostGui
         {
             if (NewOnuProductIdEncountered != null)
             {
-                NewOnuProductIdEncountered(opMode, productId);
+                NewOnuProductIdEncountered(this, new OnuProductIDEventArgs(opMode, productId));
             }
         }
         private void OnErrorEncountered(string error)
         {
             if (ErrorEncountered != null)
             {
-                ErrorEncountered(error);
+                ErrorEncountered(this, new SkippableErrorEventArgs(error));
             }
         }
     }

@@ -9,7 +9,7 @@ using PcHostGui.Templates.OLT_Templates;
 namespace PcHostGui.Templates
 {
 
-	public abstract class TemplateConnection : IDisposable
+	public abstract partial class TemplateConnection : IDisposable
 	{
 		#region Members
 		ConnectionInfo info = null;

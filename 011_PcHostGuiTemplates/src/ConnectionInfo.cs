@@ -1,5 +1,5 @@
 namespace PcHostGui.Templates {
-  public class ConnectionInfo {
+  public partial class ConnectionInfo {
 
     public Utilities.IpAddress HostIp = new Utilities.IpAddress("192.168.1.100");
     public int HostPort = 14113;

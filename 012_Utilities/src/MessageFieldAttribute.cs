@@ -20,7 +20,49 @@ namespace Utilities
 		{
 			this.packAttrs = packAttrs;
 		}
+
+		/// <summary>
+		/// A data field: sent with every operation but Get, read from a Get reply.
+		/// </summary>
+		public MessageFieldAttribute() : this(PackAttributes.Param) { }
+
+		/// <summary>
+		/// False: the field is only read from replies, never sent.
+		/// </summary>
+		public bool Pack
+		{
+			get { return (packAttrs & PackAttributes.PackAlways) != 0; }
+			set { if (!value) packAttrs &= ~PackAttributes.PackAlways; }
+		}
+
+		/// <summary>
+		/// True: the field is the label a request is looked up by, sent and echoed with every
+		/// operation.
+		/// </summary>
+		public bool Search
+		{
+			get { return (packAttrs & PackAttributes.Id) != 0; }
+			set { if (value) packAttrs |= PackAttributes.IdField; }
+		}
+
+		public string Description { get; set; }
+
+		/// <summary>
+		/// Name of the field that holds this array's element count.
+		/// </summary>
+		public string LinkedCount { get; set; }
 	}
+
+    /// <summary>
+    /// Field roles under the names of the port management messages: Atomic the label a request is
+    /// looked up by, DontCare a data field, ReadOnly a field only a Get reply carries.
+    /// </summary>
+    public static class MessageFieldOptions
+    {
+        public const PackAttributes Atomic = PackAttributes.IdField;
+        public const PackAttributes DontCare = PackAttributes.Param;
+        public const PackAttributes ReadOnly = PackAttributes.UnpackOnGet;
+    }
 
     /// <summary>
     /// Gives meta data used for the GUI element

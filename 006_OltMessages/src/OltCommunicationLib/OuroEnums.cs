@@ -22,7 +22,10 @@ namespace OltCommunicationLib
         oltEpon = 0,
         oltLNP = 1,
         oltLNP1 = 1,
-        oltLNP2 = 2
+        oltLNP2 = 2,
+        // names old OltMessages files use: a link addressed as its own (EPON-side) port; the first UNI Ethernet port
+        LinkLayer = 0,
+        ONU_UNI_ENET = 1
     }
 
     /// <summary>

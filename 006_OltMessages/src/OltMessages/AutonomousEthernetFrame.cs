@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using AutoPacker;
+using Utilities;
+using OltCommunicationLib;
 
 namespace OltMessages
 {

@@ -1,5 +1,6 @@
 using System.IO;
 using AutoPacker;
+using Utilities;
 using OltCommunicationLib;
 
 namespace OltMessages

@@ -131,12 +131,12 @@ namespace OltMessages
         {
             // The index ranges refer to the declaration order of the MessageField members above,
             // so reordering those fields changes the wire layout.
-            new SendingUtil().AutoUnpack(this, b, type, 0, 1, mask);
+            new SendingUtil(new ClassificationContext(1,1)).AutoUnpack(this, b, type, 0, 1, mask);
             if (id == AlarmCodes.StatisticsAlarm)
             {
-                new SendingUtil().AutoUnpack(this, b, type, 1, 3, mask);
+                new SendingUtil(new ClassificationContext(1,1)).AutoUnpack(this, b, type, 1, 3, mask);
             }
-            new SendingUtil().AutoUnpack(this, b, type, 3, 5, mask);
+            new SendingUtil(new ClassificationContext(1,1)).AutoUnpack(this, b, type, 3, 5, mask);
         }
     }
 

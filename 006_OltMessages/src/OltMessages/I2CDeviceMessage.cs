@@ -28,7 +28,7 @@ namespace OltMessages
 
         public void SetToReadMessage()
         {
-            msgId = (ushort)MessageIds.ReadI2CDevice;
+            msgId = (ushort)MessageIds.ReadOnuI2CDevice;
         }
 
         #endregion
@@ -37,7 +37,7 @@ namespace OltMessages
 
         public void SetToWriteMessage()
         {
-            msgId = (ushort)MessageIds.WriteI2CDevice;
+            msgId = (ushort)MessageIds.WriteOnuI2CDevice;
         }
 
         #endregion
@@ -49,7 +49,7 @@ namespace OltMessages
             MemoryStream ms = new MemoryStream();
             BigEndianBinaryWriter bw = new BigEndianBinaryWriter(ms);
 
-            if (msgId == (ushort)MessageIds.ReadI2CDevice)
+            if (msgId == (ushort)MessageIds.ReadOnuI2CDevice)
             {
                 OnuLabel.Pack(bw);
                 bw.Write(DeviceAddress);
@@ -62,7 +62,7 @@ namespace OltMessages
                     bw.Write(Address[i]);
                 }
             }
-            else if (msgId == (ushort)MessageIds.WriteI2CDevice)
+            else if (msgId == (ushort)MessageIds.WriteOnuI2CDevice)
             {
                 OnuLabel.Pack(bw);
                 bw.Write(DeviceAddress);
@@ -84,7 +84,7 @@ namespace OltMessages
             BinaryReader br;
             base.Unpack(data, out br);
 
-            if (msgId == (ushort)MessageIds.ReadI2CDevice)
+            if (msgId == (ushort)MessageIds.ReadOnuI2CDevice)
             {
                 MacAddress label = new MacAddress(br);
                 if (label != OnuLabel)
@@ -106,7 +106,7 @@ namespace OltMessages
                     Data[i] = br.ReadByte();
                 }
             }
-            else if (msgId == (ushort)MessageIds.WriteI2CDevice)
+            else if (msgId == (ushort)MessageIds.WriteOnuI2CDevice)
             {
                 // A write reply is accepted without reading or checking its body.
                 return;

@@ -13,12 +13,12 @@ namespace OltMessages
         {
             this.portToGet = portToGet;
             // Only one message id applies, so SetToGetMessage sets it again to that same value.
-            msgId = MessageIds.GetBridgeDynamicEntries;
+            msgId = (ushort)MessageIds.GetOnuDynamicEntries;
         }
         public GetOnuDynamicEntriesMessage()
         {
             this.portToGet = PortLabel.Default;
-            msgId = MessageIds.GetBridgeDynamicEntries;
+            msgId = (ushort)MessageIds.GetOnuDynamicEntries;
         }
         /// <summary>
         /// The onu whose dynamic entries to get Id nibble must be onu id
@@ -65,7 +65,7 @@ namespace OltMessages
 
         public void SetToGetMessage()
         {
-            msgId = MessageIds.GetBridgeDynamicEntries;
+            msgId = (ushort)MessageIds.GetOnuDynamicEntries;
         }
 
         #endregion
@@ -94,12 +94,12 @@ namespace OltMessages
         public GetOnuStaticEntriesMessage(PortLabel portToGet)
         {
             this.portToGet = portToGet;
-            msgId = MessageIds.GetBridgeStaticEntries;
+            msgId = (ushort)MessageIds.GetOnuStaticEntries;
         }
         public GetOnuStaticEntriesMessage()
         {
             this.portToGet = PortLabel.Default;
-            msgId = MessageIds.GetBridgeStaticEntries;
+            msgId = (ushort)MessageIds.GetOnuStaticEntries;
         }
         /// <summary>
         /// The onu whose static list to get
@@ -144,7 +144,7 @@ namespace OltMessages
 
         public void SetToGetMessage()
         {
-            msgId = MessageIds.GetBridgeStaticEntries;
+            msgId = (ushort)MessageIds.GetOnuStaticEntries;
         }
 
         #endregion
@@ -274,12 +274,12 @@ namespace OltMessages
         public GetOltDynamicEntriesMessage(MacAddress linkMac)
         {
             this.linkToGet = new LogicalLinkLabel(linkMac);
-            msgId = MessageIds.GetOltDynamicEntries;
+            msgId = (ushort)MessageIds.GetOltDynamicEntries;
         }
         public GetOltDynamicEntriesMessage()
         {
             this.linkToGet = LogicalLinkLabel.Default;
-            msgId = MessageIds.GetOltDynamicEntries;
+            msgId = (ushort)MessageIds.GetOltDynamicEntries;
         }
     }
     /// <summary>
@@ -293,12 +293,12 @@ namespace OltMessages
         public GetOltStaticEntriesMessage(MacAddress linkMac)
         {
             this.linkToGet = new LogicalLinkLabel(linkMac);
-            msgId = MessageIds.GetOltStaticEntries;
+            msgId = (ushort)MessageIds.GetOltStaticEntries;
         }
         public GetOltStaticEntriesMessage()
         {
             this.linkToGet = LogicalLinkLabel.Default;
-            msgId = MessageIds.GetOltStaticEntries;
+            msgId = (ushort)MessageIds.GetOltStaticEntries;
         }
     }
     /// <summary>
@@ -329,12 +329,12 @@ namespace OltMessages
 
         public void SetToAddMessage()
         {
-            msgId = MessageIds.AddOltStaticEntry;
+            msgId = (ushort)MessageIds.AddOltStaticBridgingEntry;
         }
 
         public void SetToDeleteMessage()
         {
-            msgId = MessageIds.DeleteOltStaticEntry;
+            msgId = (ushort)MessageIds.DeleteOltStaticBridgingEntry;
         }
         /// <summary>
         /// Pack the message into a byte array
@@ -388,12 +388,12 @@ namespace OltMessages
 
         public void SetToAddMessage()
         {
-            msgId = MessageIds.AddOnuStaticEntries;
+            msgId = (ushort)MessageIds.AddOnuStaticEntry;
         }
 
         public void SetToDeleteMessage()
         {
-            msgId = MessageIds.DeleteOnuStaticEntries;
+            msgId = (ushort)MessageIds.DeleteOnuStaticEntry;
         }
 
         /// <summary>

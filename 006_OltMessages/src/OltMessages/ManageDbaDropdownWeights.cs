@@ -19,12 +19,12 @@ namespace OltMessages
 
         public void SetToGetMessage()
         {
-            msgId = (ushort)MessageIds.GetDbaDropDownValues;
+            msgId = (ushort)MessageIds.GetDBADropdownWeights;
         }
 
         public void SetToSetMessage()
         {
-            msgId = (ushort)MessageIds.SetDbaDropDownValues;
+            msgId = (ushort)MessageIds.SetDBADropdownWeights;
         }
 
         #endregion
@@ -38,7 +38,7 @@ namespace OltMessages
 
             // The body is whatever WritePublicFields emits for the public fields, currently only
             // the level array.
-            new SendingUtil().WritePublicFields(this, bw);
+            new SendingUtil(new ClassificationContext(1,1)).WritePublicFields(this, bw);
 
             return base.Pack(corrTag, ms.ToArray());
         }
@@ -50,7 +50,7 @@ namespace OltMessages
 
             // Any reply other than a set reply is taken to carry the seven weights, 14 bytes in
             // all.
-            if (msgId != (ushort)MessageIds.SetDbaDropDownValues)
+            if (msgId != (ushort)MessageIds.SetDBADropdownWeights)
             {
                 for (int i = 0; i < 7; i++)
                 {

@@ -36,13 +36,13 @@ namespace OltMessages
         public void SetToGetMessage()
         {
             setMsg = false;
-            msgId = MessageIds.GetDiscoveryParameters;
+            msgId = (ushort)MessageIds.GetDiscoveryParameters;
         }
 
         public void SetToSetMessage()
         {
             setMsg = true;
-            msgId = MessageIds.SetDiscoveryParameters;
+            msgId = (ushort)MessageIds.SetDiscoveryParameters;
         }
         /// <summary>
         /// Pack the message into a byte array

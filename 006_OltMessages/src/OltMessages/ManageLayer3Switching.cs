@@ -13,7 +13,7 @@ namespace OltMessages
 		/// <summary>
 		/// Layer3ModeBits
 		/// </summary>
-		public SharedLayer3Modes Layer3ModeBits = SharedLayer3Modes.None;
+		public SharedLayer3Modes Layer3ModeBits = SharedLayer3Modes.Off;
 
 		/// <summary>
 		/// Maximum number of learned IP addresses.
@@ -132,7 +132,7 @@ namespace OltMessages
 				this.DhcpTimerInterval = br.ReadUInt16();
 				this.DhcpResponseTimerTicks = br.ReadUInt16();
 				this.ArpRetryTicks = br.ReadUInt16();
-				this.DhcpRelayAgentIpSourceAddress = br.ReadUInt32();
+				this.DhcpRelayAgentIpSourceAddress = (IpAddress)br.ReadUInt32();
 				this.MaximumDhcpLeaseTime = br.ReadUInt32();
 				this.Reserved = br.ReadUInt32();
 			}

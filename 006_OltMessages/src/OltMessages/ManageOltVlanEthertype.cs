@@ -27,7 +27,7 @@ namespace OltMessages
         {
             // A get request has an empty body, and its reply has no label, just the ethertype and
             // two flags.
-            msgId = ((ushort)MessageIds.GetOltVlanencapsulation);
+            msgId = ((ushort)MessageIds.GetOltVlanEthertype);
         }
 
         #endregion
@@ -39,11 +39,11 @@ namespace OltMessages
             MemoryStream ms = new MemoryStream();
             BigEndianBinaryWriter bw = new BigEndianBinaryWriter(ms);
 
-            if (msgId == (ushort)MessageIds.GetOltVlanencapsulation)
+            if (msgId == (ushort)MessageIds.GetOltVlanEthertype)
             {
                 // no data
             }
-            else if (msgId == (ushort)MessageIds.SetOltVlanencapsulation)
+            else if (msgId == (ushort)MessageIds.SetOltVlanEthertype)
             {
                 // The body is 4 bytes: the 16-bit ethertype written big-endian, then the upstream
                 // and downstream bytes.
@@ -61,7 +61,7 @@ namespace OltMessages
 
         public void SetToSetMessage()
         {
-            msgId = (ushort)MessageIds.SetOltVlanencapsulation;
+            msgId = (ushort)MessageIds.SetOltVlanEthertype;
         }
 
         #endregion
@@ -71,13 +71,13 @@ namespace OltMessages
             BinaryReader br;
             base.Unpack(data, out br);
 
-            if (msgId == ((ushort)MessageIds.GetOltVlanencapsulation))
+            if (msgId == ((ushort)MessageIds.GetOltVlanEthertype))
             {
                 VlanEthertype = br.ReadUInt16();
                 UseForUpstream = br.ReadByte();
                 UseForDownStream = br.ReadByte();
             }
-            else if (msgId == (ushort)MessageIds.SetOltVlanencapsulation)
+            else if (msgId == (ushort)MessageIds.SetOltVlanEthertype)
             {
                 // do nothing...exactly what was sent
             }

@@ -19,7 +19,7 @@ namespace OltMessages
             }
             set
             {
-                IGMPGroupAddress = value.ToArray();
+                IGMPGroupAddress = value.GetBytes();
             }
         }
 

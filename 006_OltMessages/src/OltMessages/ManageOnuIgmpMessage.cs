@@ -30,12 +30,12 @@ namespace OltMessages
 
         public void SetToGetMessage()
         {
-            msgId = (ushort)MessageIds.GetONUIGMPSetup;
+            msgId = (ushort)MessageIds.GetIGMPSnoopingParameters;
         }
 
         public void SetToSetMessage()
         {
-            msgId = (ushort)MessageIds.SetONUIGMPSetup;
+            msgId = (ushort)MessageIds.SetIGMPSnoopingParameters;
         }
         #endregion
 
@@ -64,7 +64,7 @@ namespace OltMessages
             // IGMP settings after it.
             OnuLabel.Pack(bw);
 
-            if (msgId == (ushort)MessageIds.SetONUIGMPSetup)
+            if (msgId == (ushort)MessageIds.SetIGMPSnoopingParameters)
             {
 
                 bw.Write(RobustnessCount);
@@ -95,7 +95,7 @@ namespace OltMessages
             // with OnuLabel.
             MacAddress label = new MacAddress(br);
 
-            if(msgId == (ushort)MessageIds.GetONUIGMPSetup)
+            if(msgId == (ushort)MessageIds.GetIGMPSnoopingParameters)
             {
                 RobustnessCount = br.ReadByte();
                 LastMemberQueryCount = br.ReadByte();

@@ -126,12 +126,12 @@ namespace OltMessages
 
         public void SetToSetMessage()
         {
-            msgId = (ushort)MessageIds.SetPortFieldSelector;
+            msgId = (ushort)MessageIds.SetOnuLueFieldSelectors;
         }
 
         public void SetToGetMessage()
         {
-            msgId = (ushort)MessageIds.GetPortFieldSelector;
+            msgId = (ushort)MessageIds.GetOnuLueFieldSelectors;
         }
         #endregion
 
@@ -144,7 +144,7 @@ namespace OltMessages
 
             Port.Pack(bw);
 
-            if (msgId == (ushort)MessageIds.SetPortFieldSelector)
+            if (msgId == (ushort)MessageIds.SetOnuLueFieldSelectors)
             {
                 bw.Write(NumberOfFields);
                 // Each field goes out as 5 bytes in the order reference count, layer, DWORD
@@ -171,7 +171,7 @@ namespace OltMessages
 
             PortLabel label;
 
-            if (msgId == (ushort)MessageIds.GetPortFieldSelector)
+            if (msgId == (ushort)MessageIds.GetOnuLueFieldSelectors)
             {
                 label = new PortLabel(br);
                 if (label != Port)
@@ -196,7 +196,7 @@ namespace OltMessages
                 }
 
             }
-            else if (msgId == (ushort)MessageIds.SetPortFieldSelector)
+            else if (msgId == (ushort)MessageIds.SetOnuLueFieldSelectors)
             {
                 // A set reply echoes only the port label, and that label is checked like the get
                 // reply's.

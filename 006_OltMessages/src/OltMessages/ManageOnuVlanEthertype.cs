@@ -20,7 +20,7 @@ namespace OltMessages
 
         public void SetToGetMessage()
         {
-            msgId = (ushort)MessageIds.GetONUVlanencapsulation;
+            msgId = (ushort)MessageIds.GetOnuVlanEthertype;
         }
 
         #endregion
@@ -37,12 +37,12 @@ namespace OltMessages
             MemoryStream ms = new MemoryStream();
             BigEndianBinaryWriter bw = new BigEndianBinaryWriter(ms);
 
-            if (msgId == (ushort)MessageIds.GetONUVlanencapsulation)
+            if (msgId == (ushort)MessageIds.GetOnuVlanEthertype)
             {
                 // Unlike the OLT message, both get and set requests lead with the ONU label.
                 OnuLabel.Pack(bw);
             }
-            else if (msgId == (ushort)MessageIds.SetONUVlanencapsulation)
+            else if (msgId == (ushort)MessageIds.SetOnuVlanEthertype)
             {
                 OnuLabel.Pack(bw);
                 bw.Write(VlanEthertype);
@@ -59,7 +59,7 @@ namespace OltMessages
 
         public void SetToSetMessage()
         {
-            msgId = (ushort)MessageIds.SetONUVlanencapsulation;
+            msgId = (ushort)MessageIds.SetOnuVlanEthertype;
         }
 
         #endregion
@@ -69,7 +69,7 @@ namespace OltMessages
             BinaryReader br;
             base.Unpack(data, out br);
 
-            if (msgId == (ushort)MessageIds.GetONUVlanencapsulation)
+            if (msgId == (ushort)MessageIds.GetOnuVlanEthertype)
             {
                 MacAddress label = new MacAddress(br);
                 // The reply must echo the same ONU label, otherwise the unpack throws.
@@ -81,7 +81,7 @@ namespace OltMessages
                 UseForUpstream = br.ReadByte();
                 UseForDownStream = br.ReadByte();
             }
-            else if (msgId == (ushort)MessageIds.SetONUVlanencapsulation)
+            else if (msgId == (ushort)MessageIds.SetOnuVlanEthertype)
             {
                 MacAddress label = new MacAddress(br);
                 // A set reply carries only the echoed label, which is checked but no settings are

@@ -377,7 +377,29 @@ namespace OltMessages
         HxAutoOamDebugFrame = 0x8013,
         HxAutoUnallowedLinkRegisterAttempt = 0x8014,
         HxAutoCapturedFrameForHost = 0x8015,
-		
+
+
+        // Names the VelvaLin OltLowLevel/Orphan messages use for the commands above.
+        HxPcieMailboxGetReg32 = GetRegister,
+        HxPcieMailboxSetReg32 = SetRegister,
+        HxCmdGetOltGpioLegacy = GetGPIO,
+        HxCmdSetOltGpioLegacy = SetGPIO,
+        HxCmdVendorVarFrame = TransmitVendorOAMPDU,
+        HxCmdGetOltMdioReg = GetMDIORegister,
+        HxCmdSetOltMdioReg = SetMIDIORegister,
+        HxCmdGetOltScratchpad = GetUniversalScratchPad,
+        HxCmdSetOltScratchpad = SetUniversalScratchPad,
+        HxCmdTransmitFrameToLink = TransmitEthernetFrame,
+        HxCmdTransmitFrameUpstream = TxFrameToLnp,
+        HxCmdGetOnuArpReplication = GetOnuArpReplication,
+        HxCmdSetOnuArpReplication = SetOnuArpReplication,
+        HxCmdGetOltPortLacp = GetOltLacpPassThrough,
+        HxCmdSetOltPortLacp = SetOltLacpPassThrough,
+        HxCmdGetOnuPortLacp = GetOnuLacpPassThrough,
+        HxCmdSetOnuPortLacp = SetOnuLacpPassThrough,
+        HxCmdOltPortLacpStatistics = GetOltLacpPassThroughStats,
+        HxAutoGpioChangeAlert = OltGPIOChangeAlert,
+        HxAutoVendorFrameToHost = VendorOAMPDU,		
 		/// <summary>
 		/// 0xffff is the maximum ushort, used as a "no ID" value that no real message uses.
 		/// </summary>

@@ -681,13 +681,13 @@ namespace OltMessages
 
 			// Reads only fields 0 through 6 first. Fields 7 to 9 (jedecId, chipId, chipVersion,
 			// vendorInfo) are optional tail data, and older responses end before them.
-			new SendingUtil().AutoUnpack(this, r, myType, 0, 7, MessageTypes.Response);
+			new SendingUtil(new ClassificationContext(1,1)).AutoUnpack(this, r, myType, 0, 7, MessageTypes.Response);
 
 			// A longer packet may be available, but must check length
 			// to ensure backwards compatibility
 			if (r.BaseStream.Position - 6 < this.msgLength)
 			{
-				new SendingUtil().AutoUnpack(this, r, myType, 7, 10, MessageTypes.Response);
+				new SendingUtil(new ClassificationContext(1,1)).AutoUnpack(this, r, myType, 7, 10, MessageTypes.Response);
 			}
 		}
 
@@ -766,7 +766,7 @@ namespace OltMessages
 		public ushort length; //TLV Length
 	}
 
-	[InfoTlvClassifier(Oui.Telbezo)]
+	[InfoTlvClassifier("111111")]
 	public class InfoTlvTelbezo : InfoTlv
 	{
 		[MessageField]
@@ -782,13 +782,13 @@ namespace OltMessages
 		public byte[] fwver = new byte[0];
 
 		[MessageField]
-		public TelbezoOam.TelbezoChipsetIdTlv chipId = new TelbezoOam.TelbezoChipsetIdTlv();
+		public VelvaLin.Telbezo.TkTelbezoOnuChipsetIdParams chipId = new VelvaLin.Telbezo.TkTelbezoOnuChipsetIdParams();
 
 		[MessageField]
-		public TelbezoOam.TelbezoSerialNumberTlv sn = new TelbezoOam.TelbezoSerialNumberTlv();
+		public VelvaLin.Telbezo.TkTelbezoOnuSerialNumberParams sn = new VelvaLin.Telbezo.TkTelbezoOnuSerialNumberParams();
 
 		[MessageField]
-		public TelbezoOam.TelbezoOnuCapsTlv caps = new TelbezoOam.TelbezoOnuCapsTlv();
+		public VelvaLin.Telbezo.TkTelbezoOnuCapabilitiesParams caps = new VelvaLin.Telbezo.TkTelbezoOnuCapabilitiesParams();
 
 		public static object GetClassifier()
 		{

@@ -10,7 +10,7 @@ namespace OltMessages
     /// Reads and writes the DHCP option 82 data for one OLT logical link; msgId 159 selects a get
     /// and 160 a set, and Pack and Unpack refuse any other id.
     /// </summary>
-    public class ManageDhcpOption82Data:OltCommunicationLib.Message,ISetMessage,IGetMessage
+    public class ManageDhcpOption82Data:Message,ISetMessage,IGetMessage
     {
         public void SetToSetMessage()
         {
@@ -190,7 +190,7 @@ namespace OltMessages
     /// starts a new collection and UnpackMore appends to it, and entries stays null until a frame
     /// arrives whose data indicator is 0.
     /// </summary>
-    public abstract class GetLayer3EntriesBase : OltCommunicationLib.Message,  ICanUnpackMoreThanOnce
+    public abstract class GetLayer3EntriesBase :Message,  ICanUnpackMoreThanOnce
     {
         public LogicalLinkLabel Link = null;
         byte sequenceNumber = 0;
@@ -376,7 +376,7 @@ namespace OltMessages
     /// A get or set of the whole layer-3 IP table grouped by link. A get reply may arrive over
     /// several frames, and moreToCome going to 0 marks the last one.
     /// </summary>
-    public class ManageAllLayer3IpBridgingEntries : OltCommunicationLib.Message, IGetMessage, ISetMessage, ICanUnpackMoreThanOnce
+    public class ManageAllLayer3IpBridgingEntries :Message, IGetMessage, ISetMessage, ICanUnpackMoreThanOnce
     {
         public byte sequenceNumber = 1;
 
@@ -592,7 +592,7 @@ namespace OltMessages
     /// port label, and a set or delete then carries the flags, the rule count and each rule
     /// section.
     /// </summary>
-    public class OnuAdvancedRulesManagement : OltCommunicationLib.Message, IGetMessage, ISetMessage, IDeleteMessage
+    public class OnuAdvancedRulesManagement :Message, IGetMessage, ISetMessage, IDeleteMessage
     {
         public PortLabel OnuPort = null;
         public byte GlobalFlags = 0x00;

@@ -21,7 +21,7 @@ namespace OltMessages {
         /// </summary>
         public GetLogicalLinksForVlanTag(ushort vlanIdToGet) {
             this.vlanIdToGet = vlanIdToGet;
-            msgId = MessageIds.GetLogicalLinksForVlanTag;
+            msgId = (ushort)MessageIds.GetLogicalLinksforVLANTag;
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace OltMessages {
         /// </summary>
         public GetLogicalLinksForVlanTag() {
             vlanIdToGet = 0;
-            msgId = MessageIds.GetLogicalLinksForVlanTag;
+            msgId = (ushort)MessageIds.GetLogicalLinksforVLANTag;
         }
         /// <summary>
         /// The request body is only the two-byte VLAN ID, written big-endian by the writer.
@@ -443,13 +443,13 @@ namespace OltMessages {
         public PriorityCopyMappingMessage() {
             vlanPriModeA= vlanPriModeB = PriModes.COS;
             ABPrecedence = ABPrecedences.AOnly;
-            msgId = MessageIds.GetPriorityCopyMapping;
+            msgId = (ushort)MessageIds.GetPriorityCopyMapping;
         }
         public void SetToGetMessage() {
-            msgId = MessageIds.GetPriorityCopyMapping;
+            msgId = (ushort)MessageIds.GetPriorityCopyMapping;
         }
         public void SetToSetMessage() {
-            msgId = MessageIds.SetPriorityCopyMapping;
+            msgId = (ushort)MessageIds.SetPriorityCopyMapping;
         }
                
         public override byte[] Pack(ushort corrTag) {
@@ -460,7 +460,7 @@ namespace OltMessages {
             Byte[] shortTxt = new Byte[10];
             writer1.Write(shortTxt);
 
-            if (msgId == MessageIds.SetPriorityCopyMapping) {
+            if (msgId == (ushort)MessageIds.SetPriorityCopyMapping) {
                 writer1.Write((ushort)vlanPriModeA);
                 writer1.Write((ushort)vlanPriModeB);
                 writer1.Write((byte)ABPrecedence);
@@ -481,7 +481,7 @@ namespace OltMessages {
             base.Unpack(data, out reader1);
             // The reply's first ten bytes are skipped; for a set, nothing further is read.
             reader1.ReadBytes(10);
-            if (msgId == MessageIds.SetPriorityCopyMapping) return;
+            if (msgId == (ushort)MessageIds.SetPriorityCopyMapping) return;
             vlanPriModeA = (PriModes)reader1.ReadUInt16();
             vlanPriModeB= (PriModes)reader1.ReadUInt16();
             ABPrecedence = (ABPrecedences)reader1.ReadByte();
@@ -531,11 +531,11 @@ namespace OltMessages {
         private bool setMsg = false;
 
         public BridgingConfigurationMessage() {
-            msgId = MessageIds.GetBridgeConfiguration;
+            msgId = (ushort)MessageIds.GetBridgingConfiguration;
         }
         public void SetToGetMessage() {
             setMsg = false;
-            msgId = MessageIds.GetBridgeConfiguration;
+            msgId = (ushort)MessageIds.GetBridgingConfiguration;
         }
 
         #region IGetMessage Members
@@ -549,7 +549,7 @@ namespace OltMessages {
 
         public void SetToSetMessage() {
             setMsg = true;
-            msgId = MessageIds.SetBridgeConfiguration;
+            msgId = (ushort)MessageIds.SetBridgingConfiguration;
         }
 
         public override byte[] Pack(ushort corrTag) {
@@ -715,13 +715,13 @@ namespace OltMessages {
         public void SetToAddMessage() {
             isSetMessage = true;
             isGetMessage = false;
-            msgId = MessageIds.AddLinkCrossconnect;
+            msgId = (ushort)MessageIds.AddLinkCrossconnect;
         }
 
         public void SetToDeleteMessage() {
             isSetMessage = true;
             isGetMessage = false;
-            msgId = MessageIds.DeleteLinkCrossconnect;
+            msgId = (ushort)MessageIds.DeleteLinkCrossconnect;
         }
 
         #region IGetMessage Members
@@ -729,7 +729,7 @@ namespace OltMessages {
         public void SetToGetMessage() {
             isSetMessage = false;
             isGetMessage = true;
-            msgId = MessageIds.GetLinkCrossconnect ;
+            msgId = (ushort)MessageIds.GetLinkCrossconnect ;
         }
 
         #endregion
@@ -895,14 +895,14 @@ namespace OltMessages {
 
         public void SetToGetMessage() {
             setMsg = false;
-            msgId = MessageIds.GetFlowControlParameters;
+            msgId = (ushort)MessageIds.GetFlowControlParameters;
         }
 
         #region ISetMessage Members
 
         public void SetToSetMessage() {
             setMsg = true;
-            msgId = MessageIds.SetFlowControlParameters;
+            msgId = (ushort)MessageIds.SetFlowControlParameters;
         }
 
         #endregion

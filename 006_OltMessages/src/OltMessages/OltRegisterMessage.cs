@@ -41,13 +41,13 @@ namespace OltMessages
         public void SetToGetMessage()
         {
             setMsg = false;
-            msgId = MessageIds.GetRegister;
+            msgId = (ushort)MessageIds.GetRegister;
         }
 
         public void SetToSetMessage()
         {
             setMsg = true;
-            msgId = MessageIds.SetRegister;
+            msgId = (ushort)MessageIds.SetRegister;
         }
         /// <summary>
         /// Pack the message into a byte array

@@ -42,12 +42,12 @@ namespace OltMessages
         public void SetToGetMessage()
         {
             setMsg = false;
-            msgId = MessageIds.GetOnuMdioReg;
+            msgId = (ushort)MessageIds.GetOnuMDIO;
         }
         public void SetToSetMessage()
         {
              setMsg = true;
-             msgId = MessageIds.SetOnuMdioReg;
+             msgId = (ushort)MessageIds.SetOnuMDIO;
         }
         /// <summary>
         /// Pack the message into a byte array

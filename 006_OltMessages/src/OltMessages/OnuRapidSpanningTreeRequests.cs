@@ -84,13 +84,13 @@ namespace OltMessages
 
 		public void Pack(System.IO.BinaryWriter b)
 		{
-			new AutoPacker.SendingUtil().WritePublicFields(this, b);
+			new AutoPacker.SendingUtil(new AutoPacker.ClassificationContext(1,1)).WritePublicFields(this, b);
 			
 		}
 
 		public void Unpack(System.IO.BinaryReader b)
 		{
-			new AutoPacker.SendingUtil().ReadPublicFields(this, b);
+			new AutoPacker.SendingUtil(new AutoPacker.ClassificationContext(1,1)).ReadPublicFields(this, b);
 		}
 
 		#endregion
@@ -135,12 +135,12 @@ namespace OltMessages
 		#region IPackable Members
 		public void Pack(System.IO.BinaryWriter b)
 		{
-			new AutoPacker.SendingUtil().WritePublicFields(this, b);
+			new AutoPacker.SendingUtil(new AutoPacker.ClassificationContext(1,1)).WritePublicFields(this, b);
 		}
 
 		public void Unpack(System.IO.BinaryReader b)
 		{
-			new AutoPacker.SendingUtil().ReadPublicFields(this, b);
+			new AutoPacker.SendingUtil(new AutoPacker.ClassificationContext(1,1)).ReadPublicFields(this, b);
 		}
 		#endregion
 		#endregion	

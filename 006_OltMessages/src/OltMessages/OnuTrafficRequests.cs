@@ -61,7 +61,7 @@ namespace OltMessages
 
 		public void Pack(System.IO.BinaryWriter b)
 		{
-			new AutoPacker.SendingUtil().WritePublicFields(this, b);
+			new AutoPacker.SendingUtil(new AutoPacker.ClassificationContext(1,1)).WritePublicFields(this, b);
 		}
 		
 		#region unpacking
@@ -102,13 +102,13 @@ namespace OltMessages
 
 		public void Pack(System.IO.BinaryWriter b)
 		{
-			new AutoPacker.SendingUtil().WritePublicFields(this, b);
+			new AutoPacker.SendingUtil(new AutoPacker.ClassificationContext(1,1)).WritePublicFields(this, b);
 		}
 		
 		#region unpacking
 		public void Unpack(System.IO.BinaryReader b)
 		{
-			new AutoPacker.SendingUtil().ReadPublicFields(this, b);
+			new AutoPacker.SendingUtil(new AutoPacker.ClassificationContext(1,1)).ReadPublicFields(this, b);
 		}
 
 		/// <summary>
@@ -182,12 +182,12 @@ namespace OltMessages
 
 		public void Pack(System.IO.BinaryWriter b)
 		{
-			new AutoPacker.SendingUtil().WritePublicFields(this, b);
+			new AutoPacker.SendingUtil(new AutoPacker.ClassificationContext(1,1)).WritePublicFields(this, b);
 		}
 
 		public void Unpack(System.IO.BinaryReader b)
 		{
-			new AutoPacker.SendingUtil().ReadPublicFields(this, b);
+			new AutoPacker.SendingUtil(new AutoPacker.ClassificationContext(1,1)).ReadPublicFields(this, b);
 		}
 
 		#endregion
@@ -275,7 +275,7 @@ namespace OltMessages
 		#region IPackable Members
 		public void Pack(System.IO.BinaryWriter b)
 		{
-			new AutoPacker.SendingUtil().WritePublicFields(this, b);
+			new AutoPacker.SendingUtil(new AutoPacker.ClassificationContext(1,1)).WritePublicFields(this, b);
 		}
 
 		public void Unpack(System.IO.BinaryReader b)
@@ -374,12 +374,12 @@ namespace OltMessages
 		#region IPackable Members
 		public void Pack(System.IO.BinaryWriter b)
 		{
-			new AutoPacker.SendingUtil().WritePublicFields(this, b);
+			new AutoPacker.SendingUtil(new AutoPacker.ClassificationContext(1,1)).WritePublicFields(this, b);
 		}
 
 		public void Unpack(System.IO.BinaryReader b)
 		{
-			new AutoPacker.SendingUtil().ReadPublicFields(this, b);		}
+			new AutoPacker.SendingUtil(new AutoPacker.ClassificationContext(1,1)).ReadPublicFields(this, b);		}
 		#endregion
 		#endregion
 	}

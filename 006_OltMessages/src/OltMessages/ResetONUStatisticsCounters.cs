@@ -13,7 +13,7 @@ namespace OltMessages
         public ResetONUStatisticsCounters()
         {
             OnuLabel = MacAddress.Default;
-            msgId = (ushort)MessageIds.ResetONUStatisticsCounters;
+            msgId = (ushort)MessageIds.ResetONUStatisticCounters;
         }
 
 

@@ -11,9 +11,9 @@ namespace OltMessages
     /// </summary>
     public class TelbezoRuleClause : PackedClass
     {
-        public TelbezoOam.TelbezoFieldSelect field;
+        public VelvaLin.Telbezo.TkTelbezoOnuClassifField field;
         public Utilities.MacAddress matchVal;
-        public TelbezoOam.TelbezoRuleOperator op;
+        public VelvaLin.Telbezo.TkTelbezoOnuClassifOperator op;
 
         public TelbezoRuleClause() { }
 
@@ -22,7 +22,7 @@ namespace OltMessages
         /// The UInt64 match value is assigned to a MacAddress field, so it depends on a conversion
         /// from UInt64 that MacAddress provides.
         /// </summary>
-        public TelbezoRuleClause(TelbezoOam.TelbezoFieldSelect field, UInt64 matchVal, TelbezoOam.TelbezoRuleOperator op)
+        public TelbezoRuleClause(VelvaLin.Telbezo.TkTelbezoOnuClassifField field, UInt64 matchVal, VelvaLin.Telbezo.TkTelbezoOnuClassifOperator op)
         {
             this.field = field;
             this.op = op;

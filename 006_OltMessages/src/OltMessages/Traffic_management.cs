@@ -47,13 +47,13 @@ namespace OltMessages
 
         public void SetToSetMessage()
         {
-            msgId = MessageIds.SetAggregateBandwidth;
+            msgId = (ushort)MessageIds.SetAggregateBandwidth;
             setMsg = true;
         }
         public void SetToGetMessage()
         {
             setMsg = false;
-            msgId = MessageIds.GetAggregateBandwidth;
+            msgId = (ushort)MessageIds.GetAggregateBandwidth;
         }
 
         public override byte[] Pack(ushort corrTag)
@@ -129,12 +129,12 @@ namespace OltMessages
 
         public void SetToEnableMessage()
         {
-            msgId = MessageIds.EnableSla;
+            msgId = (ushort)MessageIds.EnableSlaDepericated;
         }
 
         public void SetToDisableMessage()
         {
-            msgId = MessageIds.DisableSla;
+            msgId = (ushort)MessageIds.DisableSlaDepericated;
         }
 
 
@@ -179,7 +179,7 @@ namespace OltMessages
 
         public void SetToDeleteMessage()
         {
-            msgId = MessageIds.DeleteSla;
+            msgId = (ushort)MessageIds.DeleteSlaDepericated;
         }
        
 
@@ -266,12 +266,12 @@ namespace OltMessages
         public void SetToGetMessage()
         {
             setMsg = false;
-            msgId = MessageIds.GetSla;
+            msgId = (ushort)MessageIds.GetSLADepericated;
         }
         public void SetToSetMessage()
         {
             setMsg = true;
-            msgId = MessageIds.SetSla;
+            msgId = (ushort)MessageIds.SetSLADepericated;
         }
         /// <summary>
         /// Pack the message into a byte array

@@ -17,12 +17,12 @@ namespace OltMessages
 
         public void SetToGetMessage()
         {
-            msgId = (ushort)MessageIds.GetStuffing;
+            msgId = (ushort)MessageIds.GetVlanStuffingOption;
         }
 
         public void SetToSetMessage()
         {
-            msgId = (ushort)MessageIds.SetStuffing;
+            msgId = (ushort)MessageIds.SetVlanStuffingOption;
         }
 
         #endregion
@@ -46,7 +46,7 @@ namespace OltMessages
             BinaryReader br;
             base.Unpack(data, out br);
 
-            if (msgId == (ushort)MessageIds.GetStuffing)
+            if (msgId == (ushort)MessageIds.GetVlanStuffingOption)
             {
                 InsertTags = br.ReadByte();
                 // A set reply is not read, so InsertTags keeps the value that was sent.

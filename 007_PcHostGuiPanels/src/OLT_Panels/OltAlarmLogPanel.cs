@@ -7,7 +7,6 @@ using PcHostGui;
 using PcHostGui.Localization;
 using PcHostGui.Templates;
 using PcHostGui.Templates.OLT_Templates;
-using OltCommunicationLib;
 
 namespace PcHostGui.Panels.OLT_Panels
 {
@@ -278,7 +277,7 @@ namespace PcHostGui.Panels.OLT_Panels
 			
 			// Statistic alarms show the statistic name and its direction in place of the plain
 			// alarm name.
-			if (pEntry.Info.Alarm == AlarmType.STATISTIC_RESOLUTION)
+			if (pEntry.Info.Alarm == AlarmCodes.StatisticsAlarm)
 			{
 				var id = PanelCommon.GetNiceName(pEntry.Info.StatId);
 				if (id == null)
@@ -334,32 +333,32 @@ namespace PcHostGui.Panels.OLT_Panels
 			string type = Loc.Str("strNa"), id = Loc.Str("strNa");
 			switch (pLbl.Type)
 			{
-				case TaggedLabel.Types.ONU:
+				case TaggedLabel.Types.Onu:
 					type = Loc.Str("strOnu");
 					id = pLbl.Mac.ToString();
 					break;
-				case TaggedLabel.Types.ONU_PORT:
+				case TaggedLabel.Types.OnuPort:
 					type = Loc.Str("strOnu") + " " + Loc.Str("strPrt");
 					id = string.Format("{0}: {1}", pLbl.Mac, pLbl.PortNumber);
 					break;
-				case TaggedLabel.Types.ONU_LNK:
+				case TaggedLabel.Types.OnuLink:
 					type = Loc.Str("strOnu") + " " + Loc.Str("strLogLnk");
 					id = pLbl.Mac.ToString();
 					break;
-				case TaggedLabel.Types.ONU_Q:
+				case TaggedLabel.Types.OnuQueue:
 					type = Loc.Str("strOnu") + " " + Loc.Str("strQ");
 					id = string.Format("{0}: {1} {2} {3}", pLbl.Mac, pLbl.PortNumber,
 						Loc.Str("strQ"), pLbl.QueueNumber);
 					break;
-				case TaggedLabel.Types.OLT_PORT:
+				case TaggedLabel.Types.OltPort:
 					type = Loc.Str("strOlt") + " " + Loc.Str("strPrt");
 					id = string.Format("{0}: {1}", pLbl.Mac, pLbl.PortNumber);
 					break;
-				case TaggedLabel.Types.OLT_LNK:
+				case TaggedLabel.Types.OltLink:
 					type = Loc.Str("strOlt") + " " + Loc.Str("strLogLnk");
 					id = pLbl.Mac.ToString();
 					break;
-				case TaggedLabel.Types.OLT_Q:
+				case TaggedLabel.Types.OltQueue:
 					type = Loc.Str("strOlt") + " " + Loc.Str("strQ");
 					id = string.Format("{0}: {1} {2} {3}", pLbl.Mac, pLbl.PortNumber,
 						Loc.Str("strQ"), pLbl.QueueNumber);

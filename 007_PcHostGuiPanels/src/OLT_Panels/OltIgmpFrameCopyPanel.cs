@@ -317,16 +317,16 @@ namespace PcHostGui.Panels.OLT_Panels
             if (pCtrl != null)
             {
                 if (GetDirection() == Directions.Upstream)
-                    CheckBoxAllowProcess.Checked = ((byte)(pCtrl.Upstream & OltIgmpFrameCopyTemplate.ForwardingInfo.Suppress) == 0);
-                else CheckBoxAllowProcess.Checked = ((byte)(pCtrl.Downstream & OltIgmpFrameCopyTemplate.ForwardingInfo.Suppress) == 0);
+                    CheckBoxAllowProcess.Checked = ((byte)(pCtrl.Upstream & OltIgmpFrameCopyTemplate.ForwardingInfo.DoNotProcess) == 0);
+                else CheckBoxAllowProcess.Checked = ((byte)(pCtrl.Downstream & OltIgmpFrameCopyTemplate.ForwardingInfo.DoNotProcess) == 0);
 
                 if (GetDirection() == Directions.Upstream)
-                    CheckBoxCaptureIfForwarded.Checked = ((byte)(pCtrl.Upstream & OltIgmpFrameCopyTemplate.ForwardingInfo.Forwarded) != 0);
-                else CheckBoxCaptureIfForwarded.Checked = ((byte)(pCtrl.Downstream & OltIgmpFrameCopyTemplate.ForwardingInfo.Forwarded) != 0);
+                    CheckBoxCaptureIfForwarded.Checked = ((byte)(pCtrl.Upstream & OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfJoined) != 0);
+                else CheckBoxCaptureIfForwarded.Checked = ((byte)(pCtrl.Downstream & OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfJoined) != 0);
 
                 if (GetDirection() == Directions.Upstream)
-                    CheckBoxCaptureIfNotForwarded.Checked = ((byte)(pCtrl.Upstream & OltIgmpFrameCopyTemplate.ForwardingInfo.NotForwarded) != 0);
-                else CheckBoxCaptureIfNotForwarded.Checked = ((byte)(pCtrl.Downstream & OltIgmpFrameCopyTemplate.ForwardingInfo.NotForwarded) != 0);
+                    CheckBoxCaptureIfNotForwarded.Checked = ((byte)(pCtrl.Upstream & OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfNotJoined) != 0);
+                else CheckBoxCaptureIfNotForwarded.Checked = ((byte)(pCtrl.Downstream & OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfNotJoined) != 0);
             }
             _suspendEvents = false;
 
@@ -345,14 +345,14 @@ namespace PcHostGui.Panels.OLT_Panels
                 {
                     // This clears only the Suppress bit and leaves the capture bits as they are.
                     if (GetDirection() == Directions.Upstream)
-                        pCtrl.Upstream &= (OltIgmpFrameCopyTemplate.ForwardingInfo)((byte)pCtrl.Upstream & (~(byte)OltIgmpFrameCopyTemplate.ForwardingInfo.Suppress));
-                    else pCtrl.Downstream &= (OltIgmpFrameCopyTemplate.ForwardingInfo)((byte)pCtrl.Downstream & (~(byte)OltIgmpFrameCopyTemplate.ForwardingInfo.Suppress));
+                        pCtrl.Upstream &= (OltIgmpFrameCopyTemplate.ForwardingInfo)((byte)pCtrl.Upstream & (~(byte)OltIgmpFrameCopyTemplate.ForwardingInfo.DoNotProcess));
+                    else pCtrl.Downstream &= (OltIgmpFrameCopyTemplate.ForwardingInfo)((byte)pCtrl.Downstream & (~(byte)OltIgmpFrameCopyTemplate.ForwardingInfo.DoNotProcess));
                 }
                 else
                 {
                     if (GetDirection() == Directions.Upstream)
-                        pCtrl.Upstream |= OltIgmpFrameCopyTemplate.ForwardingInfo.Suppress;
-                    else pCtrl.Downstream |= OltIgmpFrameCopyTemplate.ForwardingInfo.Suppress;
+                        pCtrl.Upstream |= OltIgmpFrameCopyTemplate.ForwardingInfo.DoNotProcess;
+                    else pCtrl.Downstream |= OltIgmpFrameCopyTemplate.ForwardingInfo.DoNotProcess;
                 }
             }
             // The list is rebuilt so the changed row's status text is refreshed, keeping the
@@ -371,14 +371,14 @@ namespace PcHostGui.Panels.OLT_Panels
                 if (CheckBoxCaptureIfForwarded.Checked)
                 {
                     if (GetDirection() == Directions.Upstream)
-                        pCtrl.Upstream |= OltIgmpFrameCopyTemplate.ForwardingInfo.Forwarded;
-                    else pCtrl.Downstream |= OltIgmpFrameCopyTemplate.ForwardingInfo.Forwarded;
+                        pCtrl.Upstream |= OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfJoined;
+                    else pCtrl.Downstream |= OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfJoined;
                 }
                 else
                 {
                     if (GetDirection() == Directions.Upstream)
-                        pCtrl.Upstream &= (OltIgmpFrameCopyTemplate.ForwardingInfo)((byte)pCtrl.Upstream & (~(byte)OltIgmpFrameCopyTemplate.ForwardingInfo.Forwarded));
-                    else pCtrl.Downstream &= (OltIgmpFrameCopyTemplate.ForwardingInfo)((byte)pCtrl.Downstream & (~(byte)OltIgmpFrameCopyTemplate.ForwardingInfo.Forwarded));
+                        pCtrl.Upstream &= (OltIgmpFrameCopyTemplate.ForwardingInfo)((byte)pCtrl.Upstream & (~(byte)OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfJoined));
+                    else pCtrl.Downstream &= (OltIgmpFrameCopyTemplate.ForwardingInfo)((byte)pCtrl.Downstream & (~(byte)OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfJoined));
                 }
             }
             UpdateListBox(true);
@@ -395,14 +395,14 @@ namespace PcHostGui.Panels.OLT_Panels
                 if (CheckBoxCaptureIfNotForwarded.Checked)
                 {
                     if (GetDirection() == Directions.Upstream)
-                        pCtrl.Upstream |= OltIgmpFrameCopyTemplate.ForwardingInfo.NotForwarded;
-                    else pCtrl.Downstream |= OltIgmpFrameCopyTemplate.ForwardingInfo.NotForwarded;
+                        pCtrl.Upstream |= OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfNotJoined;
+                    else pCtrl.Downstream |= OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfNotJoined;
                 }
                 else
                 {
                     if (GetDirection() == Directions.Upstream)
-                        pCtrl.Upstream &= (OltIgmpFrameCopyTemplate.ForwardingInfo)((byte)pCtrl.Upstream & (~(byte)OltIgmpFrameCopyTemplate.ForwardingInfo.NotForwarded));
-                    else pCtrl.Downstream &= (OltIgmpFrameCopyTemplate.ForwardingInfo)((byte)pCtrl.Downstream & (~(byte)OltIgmpFrameCopyTemplate.ForwardingInfo.NotForwarded));
+                        pCtrl.Upstream &= (OltIgmpFrameCopyTemplate.ForwardingInfo)((byte)pCtrl.Upstream & (~(byte)OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfNotJoined));
+                    else pCtrl.Downstream &= (OltIgmpFrameCopyTemplate.ForwardingInfo)((byte)pCtrl.Downstream & (~(byte)OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfNotJoined));
                 }
             }
             UpdateListBox(true);
@@ -574,11 +574,11 @@ namespace PcHostGui.Panels.OLT_Panels
         {
             // In this method pSuppress is true when the Suppress bit is clear, that is, when
             // processing is allowed. So the "NP" texts are chosen when the bit is set.
-            var pSuppress = (byte)(pInfo & OltIgmpFrameCopyTemplate.ForwardingInfo.Suppress) == 0;
+            var pSuppress = (byte)(pInfo & OltIgmpFrameCopyTemplate.ForwardingInfo.DoNotProcess) == 0;
             // Either capture bit, forwarded or not forwarded, counts as capturing for the summary
             // text.
-            var pFromNotForwardedPkts = (byte)(pInfo & OltIgmpFrameCopyTemplate.ForwardingInfo.Forwarded) != 0
-                || (byte)(pInfo & OltIgmpFrameCopyTemplate.ForwardingInfo.NotForwarded) != 0;
+            var pFromNotForwardedPkts = (byte)(pInfo & OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfJoined) != 0
+                || (byte)(pInfo & OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfNotJoined) != 0;
 
             if (!pSuppress && pFromNotForwardedPkts)
                 return " " + Loc.Str("strOltIgmpFrmCpyNPaC");

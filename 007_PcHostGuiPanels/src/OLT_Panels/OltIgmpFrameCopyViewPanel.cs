@@ -6,6 +6,7 @@ using Utilities;
 using PcHostGui.Localization;
 using PcHostGui.Templates;
 using PcHostGui.Templates.OLT_Templates;
+using static PcHostGui.IgmpFrames;
 
 namespace PcHostGui.Panels.OLT_Panels
 {

@@ -8,6 +8,7 @@ using PcHostGui.Templates;
 using PcHostGui.Templates.ONU_Templates;
 using Utilities;
 using SharedControls;
+using static OltCommunicationLib.OltMessaging;
 
 namespace PcHostGui.Panels.ONU_Panels
 {

@@ -9,10 +9,12 @@ using PcHostGui.Templates;
 using PcHostGui.Templates.Common_Templates;
 using PcHostGui.Templates.ONU_Templates;
 using PcHostGui.Templates.OLT_Templates;
+using FilterOperators = OltCommunicationLib.FilterOperators;
+using OltRuleResult = OltMessages.OltRuleResult;
 
 namespace PcHostGui
 {
-    public class PanelCommon
+    public partial class PanelCommon
     {
         /// <summary>
         /// Names a chip from its id and version; any pair not listed here returns null, and ids
@@ -119,104 +121,6 @@ namespace PcHostGui
 
         #region statistics/rules/etc support
 
-        public static bool IsSupported(TaggedLabel pDevice, UInt16 pChipId, StatisticsIds pStat)
-        {
-            // for convenience
-            bool isEth0 = pDevice.Type == TaggedLabel.Types.EthernetPort
-                && pDevice.PortNumber == 1;
-            bool isEth1 = pDevice.Type == TaggedLabel.Types.EthernetPort
-                && pDevice.PortNumber == 0;
-            bool isGemCtp = pDevice.Type == TaggedLabel.Types.GemCtpConfig;
-            bool is3721V4 = TemplateCommon.IsProductIdSupported(OltProductIds.TK3721_v4, pChipId);
-            // Connection terminations split on port number: non-zero ones are CTPs, port 0 is the
-            // link-zero case, and ConnectionTermZero is a separate device type.
-            bool isCtp = pDevice.Type == TaggedLabel.Types.ConnectionTermination
-                && pDevice.PortNumber != 0;
-            bool isToLinkZero = pDevice.Type == TaggedLabel.Types.ConnectionTermination
-                && pDevice.PortNumber == 0;
-            bool isCtpZero = pDevice.Type == TaggedLabel.Types.ConnectionTermZero;
-            bool is3713Debug = TemplateCommon.IsProductIdSupported(OnuProductIds.TK3713_Debug, pChipId);
-
-            // Each case lists exactly the device kinds that report this counter; unknown counters
-            // fall through to false.
-            switch (pStat)
-            {
-                case StatisticsIds.OCTETS_IN:
-                case StatisticsIds.OCTETS_OUT:
-                    return isEth0 || isEth1
-                        || (isGemCtp && is3721V4)
-                        || isCtp
-                        || isToLinkZero
-                        || isCtpZero;
-                case StatisticsIds.FRAMES_IN:
-                case StatisticsIds.FRAMES_OUT:
-                case StatisticsIds.FRAMES_ERR:
-                case StatisticsIds.FRAMES_INSERTED:
-                    // Frame counters on link zero and on termination zero need the TK3713 debug
-                    // product, unlike the octet counters above.
-                    return isEth0 || isEth1
-                        || (isGemCtp && is3721V4)
-                        || isCtp
-                        || (isToLinkZero && is3713Debug)
-                        || (isCtpZero && is3713Debug);
-                case StatisticsIds.FRAMES_INSERTED_SENT:
-                case StatisticsIds.FRAMES_INSERTED_SINK:
-                    return isEth0 || isEth1
-                        || (isGemCtp && is3721V4)
-                        || isCtp
-                        || (isCtpZero && is3713Debug);
-                case StatisticsIds.FRAMES_INSERTED_BROADCAST:
-                    return isEth0 || isEth1
-                        || isCtp;
-
-                case StatisticsIds.FRAMES_IN_UNICAST:
-                case StatisticsIds.FRAMES_IN_BROADCAST:
-                case StatisticsIds.FRAMES_IN_MULTICAST:
-                case StatisticsIds.FRAMES_IN_DROPPED:
-                case StatisticsIds.FRAMES_IN_OVERFLOW:
-                case StatisticsIds.FRAMES_IN_EXP_BROADCAST:
-                case StatisticsIds.FRAMES_IN_EXP_MULTICAST:
-                    return isEth0
-                        || (isGemCtp && is3721V4)
-                        || isCtp
-                        || (isCtpZero && is3713Debug);
-                case StatisticsIds.FRAMES_IN_OVERSIZED:
-                    return isEth0 || isEth1
-                        || (isGemCtp && is3721V4)
-                        || isCtp
-                        || isToLinkZero
-                        || isCtpZero;
-                case StatisticsIds.FRAMES_IN_UNDERSIZED:
-                case StatisticsIds.FRAMES_OUT_UNICAST:
-                case StatisticsIds.FRAMES_OUT_BROADCAST:
-                    return isEth1
-                        || (isGemCtp && is3721V4)
-                        || isToLinkZero
-                        || isCtpZero;
-
-                case StatisticsIds.FRAMES_OUT_MULTICAST:
-                    return isCtpZero;
-                case StatisticsIds.FRAMES_OUT_ERR_BROADCAST:
-                    // Any GEM CTP config qualifies here, with no product check.
-                    return isGemCtp || isCtpZero;
-                case StatisticsIds.FRAMES_OUT_ERR_MULTICAST:
-                    return isEth1 || isToLinkZero;
-                case StatisticsIds.FRAMES_OUT_OVERFLOW:
-                    return isEth1
-                        || (isGemCtp && is3721V4)
-                        || isToLinkZero;
-                case StatisticsIds.FRAMES_OUT_DROPPED:
-                    return isEth0 || isCtp;
-                case StatisticsIds.FRAMES_OUT_DELAYED:
-                case StatisticsIds.FRAMES_OUT_MTU_ERR:
-                case StatisticsIds.FRAMES_OUT_OVERSIZED:
-                    return isCtpZero;
-                default:
-                    break;
-            }
-            return false;
-        }
-
         public static bool IsSupported(int pPort, UInt16 pChipId, RuleAction pAct)
         {
             // Ports above zero count as the plant side; port 0 and negative ports count as the
@@ -232,50 +136,44 @@ namespace PcHostGui
             // Every action not listed below, and any unknown value, is reported as unsupported.
             switch (pAct)
             {
-                case RuleAction.MARK:
-                case RuleAction.SET_DSCP:
-                case RuleAction.MARK_FWRD:
-                case RuleAction.DROP_FWRD:
-                case RuleAction.SET_DSCP_FWRD:
-                    return false;
-                case RuleAction.NONE:
-                case RuleAction.LOAD_INTO_QUEUE:
-                case RuleAction.DROP:
-                case RuleAction.PERMIT:
+                case RuleAction.ForwardUnaffected:
+                case RuleAction.SetDestination:
+                case RuleAction.Discard:
+                case RuleAction.ForwardClearDiscard:
                     return true;
-                case RuleAction.REMOVE_TAG:
-                case RuleAction.ADD_VID:
-                case RuleAction.REMOVE_TAG_FWRD:
-                case RuleAction.ADD_VID_FWRD:
+                case RuleAction.DeleteVlanTag:
+                case RuleAction.SetVidAddVlanTag:
+                case RuleAction.DeleteTagForward:
+                case RuleAction.SetVidAddTagForward:
                     // TK3713 supports tag removal and adding a VID on every port, TK3712 only on
                     // the plant side, TK3711 only on the other side.
                     return isSupported3713
                         || (isSupported3712 && isPlant)
                         || (isSupported3711 && !isPlant);
-                case RuleAction.INSERT_TAG:
-                case RuleAction.INSERT_VID:
-                case RuleAction.REPLACE_VID:
-                case RuleAction.INSERT_CTAG:
-                case RuleAction.INSERT_SVID:
-                case RuleAction.INSERT_UPDATE_CTAG:
-                case RuleAction.INSERT_TAG_FWRD:
-                case RuleAction.INSERT_VID_FWRD:
-                case RuleAction.REPLACE_VID_FWRD:
-                case RuleAction.INSERT_CTAG_FWRD:
-                case RuleAction.INSERT_SVID_FWRD:
-                case RuleAction.INSERT_UPDATE_CTAG_FWRD:
+                case RuleAction.AddVlanTag:
+                case RuleAction.DeleteTagAddTag:
+                case RuleAction.DeleteTagAddTagSetVid:
+                case RuleAction.ClearAddTag:
+                case RuleAction.ClearDelTag:
+                case RuleAction.ClearDelTagAndAddTag:
+                case RuleAction.AddTagForward:
+                case RuleAction.DeleteTagAddTagReplaceTagForward:
+                case RuleAction.DeleteTagAddTagSetVidForward:
+                case RuleAction.ClearAddTagForward:
+                case RuleAction.ClearDelTagForward:
+                case RuleAction.ClearDelTagAndAddTagForward:
                     // Tag insertion and VID replacement work on any port for TK3713 and TK3712,
                     // and only on the non-plant side for TK3711.
                     return isSupported3713 || isSupported3712
                         || (isSupported3711 && !isPlant);
-                case RuleAction.SET_COS:
-                case RuleAction.REPLACE_CTAG:
-                case RuleAction.REPLACE_SVID:
-                case RuleAction.SET_COS_FWRD:
-                case RuleAction.REPLACE_CTAG_FWRD:
-                case RuleAction.REPLACE_SVID_FWRD:
+                case RuleAction.SetCos:
+                case RuleAction.CopyFieldToCos:
+                case RuleAction.CopyFieldToVid:
+                case RuleAction.SetCosForward:
+                case RuleAction.CopyFieldToCosForward:
+                case RuleAction.CopyFieldToVidForward:
                     return isSupported3713Debug || isSupported3721V4;
-                case RuleAction.LOAD_INTO_QUEUE_FWRD:
+                case RuleAction.SetDestinationForward:
                     // Load-into-queue-and-forward is offered on every chip except one matching
                     // TK3721 v1.
                     return !isSupported3721;
@@ -292,8 +190,8 @@ namespace PcHostGui
             // Only permit and load-into-CPU are offered, whatever the port or chip.
             switch (pAct)
             {
-                case OltRuleResult.PERMIT:
-                case OltRuleResult.LOAD_INTO_CPU:
+                case OltRuleResult.HxOltAdvRuleClearDiscardFlag:
+                case OltRuleResult.HxOltAdvRuleCopyToHost:
                     return true;
                 default:
                     return false;
@@ -349,14 +247,14 @@ namespace PcHostGui
         public static List<FilterOperators> GetFilterOperatorsSorted()
         {
             // This order is the display order for operator lists, not the enum order.
-            FilterOperators[] symbols = { FilterOperators.NEVER,
-                                          FilterOperators.EQUAL_TO,
-                                          FilterOperators.NOT_EQUAL_TO,
-                                          FilterOperators.LESS_THAN_OR_EQUAL,
-                                          FilterOperators.GREATER_THAN_OR_EQUAL,
-                                          FilterOperators.EXCLUDES,
-                                          FilterOperators.NOT_EXCLUDES,
-                                          FilterOperators.ALWAYS };
+            FilterOperators[] symbols = { FilterOperators.NeverMatch,
+                                          FilterOperators.EqualTo,
+                                          FilterOperators.NotEqualTo,
+                                          FilterOperators.LessThanOrEqualTo,
+                                          FilterOperators.GreaterThanOrEqualTo,
+                                          FilterOperators.MatchWhenFieldDoesNotExist,
+                                          FilterOperators.MatchWhenFieldExists,
+                                          FilterOperators.AlwaysMatch };
             return new List<FilterOperators>(symbols);
         }
 
@@ -364,16 +262,16 @@ namespace PcHostGui
         {
             switch (pOperator)
             {
-                case FilterOperators.NEVER:                 return Loc.Str("strOpNever");
-                case FilterOperators.EQUAL_TO:              return "==";
-                case FilterOperators.NOT_EQUAL_TO:          return "!=";
-                case FilterOperators.LESS_THAN_OR_EQUAL:    return "<=";
-                case FilterOperators.GREATER_THAN_OR_EQUAL: return ">=";
-                case FilterOperators.EXCLUDES:
+                case FilterOperators.NeverMatch:                 return Loc.Str("strOpNever");
+                case FilterOperators.EqualTo:              return "==";
+                case FilterOperators.NotEqualTo:          return "!=";
+                case FilterOperators.LessThanOrEqualTo:    return "<=";
+                case FilterOperators.GreaterThanOrEqualTo: return ">=";
+                case FilterOperators.MatchWhenFieldDoesNotExist:
                     return Loc.Str("strOpEx");
-                case FilterOperators.NOT_EXCLUDES:
+                case FilterOperators.MatchWhenFieldExists:
                     return Loc.Str("strOpNex");
-                case FilterOperators.ALWAYS:
+                case FilterOperators.AlwaysMatch:
                     return Loc.Str("strOpAlways");
                 default: return null;
             }
@@ -435,26 +333,26 @@ namespace PcHostGui
                     // link.
                     string linkOrUni = pFieldSelectors.PortNum == 0 ? Loc.Str("strRuleUniShort") : Loc.Str("strRuleLnkShort");
                     actionDesc = Loc.Str("strRuleSetDest") + " [" + linkOrUni + " " + destUpDown + ", " + Loc.Str("strRuleQShort") + " " + destQueue + "]";
-                    if (pRule.Action == RuleAction.LOAD_INTO_QUEUE_FWRD)
+                    if (pRule.Action == RuleAction.SetDestinationForward)
                         actionDesc += " " + Loc.Str("strRuleAndFrwrd");
                     break;
                 case RuleParameterTypes.Vid:
                     var vidParam = pRule.ActionParameter;
                     // Replace actions and add actions share the VID parameter type and differ only
                     // in the label.
-                    if (pRule.Action == RuleAction.REPLACE_VID || pRule.Action == RuleAction.REPLACE_VID_FWRD)
+                    if (pRule.Action == RuleAction.DeleteTagAddTagSetVid || pRule.Action == RuleAction.DeleteTagAddTagSetVidForward)
                         actionDesc = Loc.Str("strRuleReplaceTag") + " [" + vidParam + "]";
                     else
                         actionDesc = Loc.Str("strRuleAddTag") + " [" + vidParam + "]";
                     // Only ADD_VID_FWRD gets the forward suffix here; REPLACE_VID_FWRD is
                     // described without it.
-                    if (pRule.Action == RuleAction.ADD_VID_FWRD)
+                    if (pRule.Action == RuleAction.SetVidAddTagForward)
                         actionDesc += " " + Loc.Str("strRuleAndFrwrd");
                     break;
                 case RuleParameterTypes.Cos:
                     var cos = pRule.ActionParameter;
                     actionDesc = Loc.Str("strRuleSetCos") + " [" + cos + "]";
-                    if (pRule.Action == RuleAction.SET_COS_FWRD)
+                    if (pRule.Action == RuleAction.SetCosForward)
                         actionDesc += " " + Loc.Str("strRuleAndFrwrd");
                     break;
                 default:
@@ -494,21 +392,21 @@ namespace PcHostGui
 
             switch (pClause.Operator)
             {
-                case FilterOperators.NEVER:
+                case FilterOperators.NeverMatch:
                     return Loc.Str("strOpNeverShort");
-                case FilterOperators.EQUAL_TO:
+                case FilterOperators.EqualTo:
                     return sel + " == 0x" + pClause.MatchValue.ToString("X");
-                case FilterOperators.NOT_EQUAL_TO:
+                case FilterOperators.NotEqualTo:
                     return sel + " != 0x" + pClause.MatchValue.ToString("X");
-                case FilterOperators.LESS_THAN_OR_EQUAL:
+                case FilterOperators.LessThanOrEqualTo:
                     return sel + " <= 0x" + pClause.MatchValue.ToString("X");
-                case FilterOperators.GREATER_THAN_OR_EQUAL:
+                case FilterOperators.GreaterThanOrEqualTo:
                     return sel + " >= 0x" + pClause.MatchValue.ToString("X");
-                case FilterOperators.EXCLUDES:
+                case FilterOperators.MatchWhenFieldDoesNotExist:
                     return sel + " " + Loc.Str("strOpExShort");
-                case FilterOperators.NOT_EXCLUDES:
+                case FilterOperators.MatchWhenFieldExists:
                     return sel + " " + Loc.Str("strOpNexShort");
-                case FilterOperators.ALWAYS:
+                case FilterOperators.AlwaysMatch:
                     return Loc.Str("strOpAlwaysShort");
             }
 
@@ -554,21 +452,21 @@ namespace PcHostGui
 
             switch (pClause.Operator)
             {
-                case FilterOperators.NEVER:
+                case FilterOperators.NeverMatch:
                     return Loc.Str("strOpNeverShort");
-                case FilterOperators.EQUAL_TO:
+                case FilterOperators.EqualTo:
                     return sel + " == 0x" + pClause.MatchValue.ToString("X");
-                case FilterOperators.NOT_EQUAL_TO:
+                case FilterOperators.NotEqualTo:
                     return sel + " != 0x" + pClause.MatchValue.ToString("X");
-                case FilterOperators.LESS_THAN_OR_EQUAL:
+                case FilterOperators.LessThanOrEqualTo:
                     return sel + " <= 0x" + pClause.MatchValue.ToString("X");
-                case FilterOperators.GREATER_THAN_OR_EQUAL:
+                case FilterOperators.GreaterThanOrEqualTo:
                     return sel + " >= 0x" + pClause.MatchValue.ToString("X");
-                case FilterOperators.EXCLUDES:
+                case FilterOperators.MatchWhenFieldDoesNotExist:
                     return sel + " " + Loc.Str("strOpExShort");
-                case FilterOperators.NOT_EXCLUDES:
+                case FilterOperators.MatchWhenFieldExists:
                     return sel + " " + Loc.Str("strOpNexShort");
-                case FilterOperators.ALWAYS:
+                case FilterOperators.AlwaysMatch:
                     return Loc.Str("strOpAlwaysShort");
             }
 
@@ -583,16 +481,16 @@ namespace PcHostGui
         {
             switch (pAction)
             {
-                case RuleAction.LOAD_INTO_QUEUE:
-                case RuleAction.LOAD_INTO_QUEUE_FWRD:
+                case RuleAction.SetDestination:
+                case RuleAction.SetDestinationForward:
                     return RuleParameterTypes.QueueDestination;
-                case RuleAction.ADD_VID:
-                case RuleAction.REPLACE_VID:
-                case RuleAction.ADD_VID_FWRD:
-                case RuleAction.REPLACE_VID_FWRD:
+                case RuleAction.SetVidAddVlanTag:
+                case RuleAction.DeleteTagAddTagSetVid:
+                case RuleAction.SetVidAddTagForward:
+                case RuleAction.DeleteTagAddTagSetVidForward:
                     return RuleParameterTypes.Vid;
-                case RuleAction.SET_COS:
-                case RuleAction.SET_COS_FWRD:
+                case RuleAction.SetCos:
+                case RuleAction.SetCosForward:
                     return RuleParameterTypes.Cos;
                 default:
                     break;

@@ -46,7 +46,7 @@ namespace PcHostGui.Templates.OLT_Templates
 		protected override bool ApplySingleInner()
 		{
 			TkOltPppoeParams pMessage= new TkOltPppoeParams();
-			pMessage.mode= this.ModeBits;
+			pMessage.mode= (VelvaLin.Pppoe.TkOltPppoeMode)this.ModeBits;
 			pMessage.maxLearnedMacs= this.MaxNumLearnedMacs;
 			pMessage.minGuaranteedMacs= this.MinGuaranteedClientMacs;
 			pMessage.maxSessionsPerClient= this.MaxSessionsPerClient;
@@ -70,7 +70,7 @@ namespace PcHostGui.Templates.OLT_Templates
 			{
 				// All fields are copied only after a successful read; a failure leaves every local
 				// value unchanged.
-				this.ModeBits= pMessage.mode;
+				this.ModeBits= (PppoeParamsMode)pMessage.mode;
 				this.MaxNumLearnedMacs= pMessage.maxLearnedMacs;
 				this.MinGuaranteedClientMacs= pMessage.minGuaranteedMacs;
 				this.MaxSessionsPerClient= pMessage.maxSessionsPerClient;

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using VelvaLin.Statistics;
 using AutoPacker;
 using System.IO;
+using PcHostGui.Templates.Link_Templates;
 
 namespace PcHostGui.Templates.ONU_Templates
 {

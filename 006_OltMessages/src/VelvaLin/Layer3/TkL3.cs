@@ -15,13 +15,13 @@ namespace VelvaLin.Layer3 {
    {
       [Comment("OLT logical link associated with client")]
       [MessageField( PackAttributes.OutputOnly )]
-      public Utilities.TkLogLink link;
+      public VelvaLin.TkLogLink link;
       [Comment("Client MAC address")]
       [MessageField( PackAttributes.OutputOnly )]
-      public Utilities.TkMacAddr clientMac;
+      public VelvaLin.TkMacAddr clientMac;
       [Comment("Client IP address")]
       [MessageField( PackAttributes.OutputOnly )]
-      public Utilities.TkIpV4Addr clientIp;
+      public VelvaLin.TkIpV4Addr clientIp;
       [Comment("Network VLAN ID")]
       [MessageField( PackAttributes.OutputOnly )]
       public ushort vid;
@@ -36,13 +36,13 @@ namespace VelvaLin.Layer3 {
    {
       [Comment("OLT logical link associated with client")]
       [MessageField( PackAttributes.OutputOnly )]
-      public Utilities.TkLogLink link;
+      public VelvaLin.TkLogLink link;
       [Comment("Client MAC address")]
       [MessageField( PackAttributes.OutputOnly )]
-      public Utilities.TkMacAddr clientMac;
+      public VelvaLin.TkMacAddr clientMac;
       [Comment("Client IP address")]
       [MessageField( PackAttributes.OutputOnly )]
-      public Utilities.TkIpV4Addr clientIp;
+      public VelvaLin.TkIpV4Addr clientIp;
       [Comment("Network VLAN ID")]
       [MessageField( PackAttributes.OutputOnly )]
       public ushort vid;
@@ -57,10 +57,10 @@ namespace VelvaLin.Layer3 {
    {
       [Comment("OLT logical link associated with client")]
       [MessageField( PackAttributes.OutputOnly )]
-      public Utilities.TkLogLink link;
+      public VelvaLin.TkLogLink link;
       [Comment("Client MAC address")]
       [MessageField( PackAttributes.OutputOnly )]
-      public Utilities.TkMacAddr clientMac;
+      public VelvaLin.TkMacAddr clientMac;
       [Comment("Client PPPoE session ID")]
       [MessageField( PackAttributes.OutputOnly )]
       public ushort sessionId;
@@ -78,10 +78,10 @@ namespace VelvaLin.Layer3 {
    {
       [Comment("OLT logical link associated with client")]
       [MessageField( PackAttributes.OutputOnly )]
-      public Utilities.TkLogLink link;
+      public VelvaLin.TkLogLink link;
       [Comment("Client MAC address")]
       [MessageField( PackAttributes.OutputOnly )]
-      public Utilities.TkMacAddr clientMac;
+      public VelvaLin.TkMacAddr clientMac;
       [Comment("Client PPPoE session ID")]
       [MessageField( PackAttributes.OutputOnly )]
       public ushort sessionId;
@@ -103,7 +103,7 @@ namespace VelvaLin.Layer3 {
       /* Msgtype */ MessageTypes.Set )]
    [Comment("OLT L3/DHCP parameters")]
    public class TkOltL3Params :
-      Utilities.TkMessage
+      VelvaLin.TkMessage
    {
       [Comment("Layer 3 mode bits")]
       [MessageField( PackAttributes.GetOpt | PackAttributes.SetOnly )]
@@ -126,7 +126,7 @@ namespace VelvaLin.Layer3 {
       public ushort arpRetryTicks;
       [Comment("DHCP relay agent source address")]
       [MessageField( PackAttributes.GetOpt | PackAttributes.SetOnly )]
-      public Utilities.TkIpV4Addr relayAgentSa;
+      public VelvaLin.TkIpV4Addr relayAgentSa;
       [Comment("Maximum DHCP lease time")]
       [MessageField( PackAttributes.GetOpt | PackAttributes.SetOnly )]
       public uint maxLeaseTime;
@@ -147,7 +147,7 @@ namespace VelvaLin.Layer3 {
       /* Type */ 159,
       /* Msgtype */ MessageTypes.Get )]
    [Comment("OLT DHCP Option 82 data")]
-   public class TkOltDhcpOpt82Data : Utilities.TkMessage
+   public class TkOltDhcpOpt82Data : VelvaLin.TkMessage
    {
       [Comment("Target OLT logical link")]
       [MessageField( PackAttributes.BaseOne )]
@@ -173,14 +173,14 @@ namespace VelvaLin.Layer3 {
       /* Msgtype */ MessageTypes.Delete )]
    [Comment("Add/delete OLT L3 static IP addresses")]
    public class TkOltL3StaticIp :
-      Utilities.TkMessage
+      VelvaLin.TkMessage
    {
       [Comment("Target OLT logical link")]
       [MessageField( PackAttributes.BaseOne )]
       public TkLogLink target;
       [Comment("Static IP address")]
       [MessageField( PackAttributes.GetOpt | PackAttributes.SetOnly )]
-      public Utilities.TkIpV4Addr ip;
+      public VelvaLin.TkIpV4Addr ip;
       [Comment("Network VLAN ID")]
       [MessageField( PackAttributes.GetOpt | PackAttributes.SetOnly )]
       public ushort vid;
@@ -192,14 +192,14 @@ namespace VelvaLin.Layer3 {
    /// age.
    /// </summary>
    [Comment("Data for one OLT L3 entry")]
-   public class TkOltL3EntryData : AutoPacker.TkAutoConstruct
+   public class TkOltL3EntryData : VelvaLin.TkAutoConstruct
    {
       [Comment("IP address")]
       [MessageField( PackAttributes.GetOpt | PackAttributes.SetOnly )]
-      public Utilities.TkIpV4Addr ip;
+      public VelvaLin.TkIpV4Addr ip;
       [Comment("MAC address")]
       [MessageField( PackAttributes.GetOpt | PackAttributes.SetOnly )]
-      public Utilities.TkMacAddr mac;
+      public VelvaLin.TkMacAddr mac;
       [Comment("Network VLAN ID")]
       [MessageField( PackAttributes.GetOpt | PackAttributes.SetOnly )]
       public ushort vid;

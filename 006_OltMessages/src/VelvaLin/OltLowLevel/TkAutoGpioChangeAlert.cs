@@ -7,7 +7,7 @@ namespace VelvaLin.OltLowLevel
     /// <summary>
     /// Sent by the OLT when a GOUI port changes state
     /// </summary>
-    [TkMessageClassifier(MessageIds.HxAutoGpioChangeAlert, AutoPacker.MessageTypes.AutonomousMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxAutoGpioChangeAlert, AutoPacker.MessageTypes.AutonomousMessage)]
     [Comment("Sent by the OLT when a GOUI port changes state")]
 
     public class TkAutoGpioChangeAlert : TkAutonomousMessage

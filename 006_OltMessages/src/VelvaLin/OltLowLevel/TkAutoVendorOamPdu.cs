@@ -7,7 +7,7 @@ namespace VelvaLin.OltLowLevel
     /// <summary>
     /// This message is sent by the OLT when it receives an OAM frame with the generic OUI (i.e. not TK_OUI)
     /// </summary>
-    [TkMessageClassifier(MessageIds.HxAutoVendorFrameToHost, AutoPacker.MessageTypes.AutonomousMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxAutoVendorFrameToHost, AutoPacker.MessageTypes.AutonomousMessage)]
     [Comment("Sent by the OLT when it receives an OAM frame with non-Ixnedex OUI")]
 
     public class TkAutoVendorOamPdu : TkAutonomousMessage

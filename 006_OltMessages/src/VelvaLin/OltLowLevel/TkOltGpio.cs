@@ -9,8 +9,8 @@ namespace VelvaLin.OltLowLevel
     /// </summary>
     /// 
     
-    [TkMessageClassifier(MessageIds.HxCmdGetOltGpioState, AutoPacker.MessageTypes.GetMessage)]
-    [TkMessageClassifier(MessageIds.HxCmdSetOltGpioState, AutoPacker.MessageTypes.SetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdGetOltGpioState, AutoPacker.MessageTypes.GetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdSetOltGpioState, AutoPacker.MessageTypes.SetMessage)]
     [Comment("OLT GPIO state")]
     
     public class TkOltGpioState : TkMessage
@@ -34,8 +34,8 @@ namespace VelvaLin.OltLowLevel
     /// <summary>
     /// Set/Get legacy GPIO 
     /// </summary>
-    [TkMessageClassifier(MessageIds.HxCmdGetOltGpioLegacy, AutoPacker.MessageTypes.GetMessage)]
-    [TkMessageClassifier(MessageIds.HxCmdSetOltGpioLegacy, AutoPacker.MessageTypes.SetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdGetOltGpioLegacy, AutoPacker.MessageTypes.GetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdSetOltGpioLegacy, AutoPacker.MessageTypes.SetMessage)]
     [Comment("OLT GPIO Legacy")]
     public class TkOltGpioLegacy : TkMessage
     {

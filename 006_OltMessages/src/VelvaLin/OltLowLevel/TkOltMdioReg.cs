@@ -6,8 +6,8 @@ namespace VelvaLin.OltLowLevel
     /// <summary>
     /// Sends MDIO read or write
     /// </summary>
-    [TkMessageClassifier(MessageIds.HxCmdGetOltMdioReg, AutoPacker.MessageTypes.GetMessage)]
-    [TkMessageClassifier(MessageIds.HxCmdSetOltMdioReg, AutoPacker.MessageTypes.SetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdGetOltMdioReg, AutoPacker.MessageTypes.GetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdSetOltMdioReg, AutoPacker.MessageTypes.SetMessage)]
     [Comment("OLT MDIO register read/write")]
     public class TkOltMdioReg : TkMessage
     {

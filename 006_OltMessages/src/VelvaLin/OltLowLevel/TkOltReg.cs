@@ -6,8 +6,8 @@ namespace VelvaLin.OltLowLevel
     /// <summary>
     /// Sends a register read or write command
     /// </summary>
-	[TkMessageClassifier(MessageIds.HxPcieMailboxGetReg32, AutoPacker.MessageTypes.GetMessage)]
-    [TkMessageClassifier(MessageIds.HxPcieMailboxSetReg32, AutoPacker.MessageTypes.SetMessage)]
+	[TkMessageClassifier((ushort)OltMessages.MessageIds.HxPcieMailboxGetReg32, AutoPacker.MessageTypes.GetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxPcieMailboxSetReg32, AutoPacker.MessageTypes.SetMessage)]
 	[Comment( "OLT register read/write" )]
 	public class TkOltReg : TkMessage
 	{    

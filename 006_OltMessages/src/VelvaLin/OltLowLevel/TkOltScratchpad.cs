@@ -6,8 +6,8 @@ namespace VelvaLin.OltLowLevel
     /// <summary>
     /// Sets OLT scratchpad
     /// </summary>
-	[TkMessageClassifier(MessageIds.HxCmdGetOltScratchpad, AutoPacker.MessageTypes.GetMessage)]
-    [TkMessageClassifier(MessageIds.HxCmdSetOltScratchpad, AutoPacker.MessageTypes.SetMessage)]	
+	[TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdGetOltScratchpad, AutoPacker.MessageTypes.GetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdSetOltScratchpad, AutoPacker.MessageTypes.SetMessage)]	
 	[Comment( "OLT scratchpad read/write" )]
 	public class TkOltScratchpad : TkMessage
 	{

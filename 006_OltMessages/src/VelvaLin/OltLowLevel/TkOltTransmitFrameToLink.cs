@@ -7,7 +7,7 @@ namespace VelvaLin.OltLowLevel
 	/// Send an Ethernet frame on the OLT to the link
 	/// </summary>
 	/// 
-    [TkMessageClassifier(MessageIds.HxCmdTransmitFrameToLink, AutoPacker.MessageTypes.InternalCommand)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdTransmitFrameToLink, AutoPacker.MessageTypes.InternalCommand)]
 	[Comment( "Send Ethernet frame to link" )]
 	public class TkOltTransmitFrameToLink : TkMessage
 	{

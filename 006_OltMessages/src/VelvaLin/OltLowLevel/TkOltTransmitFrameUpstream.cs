@@ -6,7 +6,7 @@ namespace VelvaLin.OltLowLevel
 	/// <summary>
 	/// Send an Ethernet frame upstream on the OLT port
 	/// </summary>
-    [TkMessageClassifier(MessageIds.HxCmdTransmitFrameUpstream, AutoPacker.MessageTypes.InternalCommand)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdTransmitFrameUpstream, AutoPacker.MessageTypes.InternalCommand)]
 	[Comment( "Send Ethernet frame upstream" )]	
 	public class TkOltTransmitFrameUpstream : TkMessage
 	{

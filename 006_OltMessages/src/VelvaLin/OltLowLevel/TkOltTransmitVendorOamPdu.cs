@@ -7,7 +7,7 @@ namespace VelvaLin.OltLowLevel
 	/// Send an OAM packet in Ethernet format.  The message contents are payload, the source MAC is the OLT management MAC, and the 
 	/// destination MAC is the ONU for the specified logical link.  The EtherType is set by firmware to User OAM. 
 	/// </summary>
-    [TkMessageClassifier(MessageIds.HxCmdVendorVarFrame, AutoPacker.MessageTypes.GetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdVendorVarFrame, AutoPacker.MessageTypes.GetMessage)]
     [Comment("Send vendor OAM pdu")]
     public class TkOltTransmitVendorOamPdu : TkMessage
     {

@@ -117,7 +117,7 @@ namespace VelvaLin.OnuManagement
     /// Matches TLVs whose OUI equals the TELBEZO OUI bytes; GetClassifier must return the same bytes or
     /// packing and parsing disagree.
     /// </summary>
-    [TkOnuInfoTlvClassifier(Oui.Telbezo.ouiBytes)]
+    [TkOnuInfoTlvClassifier(new byte[] { 0x11, 0x11, 0x11 })] // Oui.Telbezo; GetClassifier below gives the value used
     [Comment("Parameters for TELBEZO ONU information TLVs")]
     public class TkOnuInfoTlvTelbezo : TkOnuInfoTlv
     {

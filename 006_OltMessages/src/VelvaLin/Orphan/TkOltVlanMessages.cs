@@ -9,8 +9,8 @@ namespace VelvaLin.Orphan
     /// <summary>
     /// ONU LACP configuration
     /// </summary>
-    [TkMessageClassifier(MessageIds.HxCmdGetOnuPortLacp, AutoPacker.MessageTypes.GetMessage)]
-    [TkMessageClassifier(MessageIds.HxCmdSetOnuPortLacp, AutoPacker.MessageTypes.SetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdGetOnuPortLacp, AutoPacker.MessageTypes.GetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdSetOnuPortLacp, AutoPacker.MessageTypes.SetMessage)]
     [Comment("ONU port LACP pass-through configuration")]
     public class TkOnuPortLacpConfig : TkMessage
     {
@@ -32,8 +32,8 @@ namespace VelvaLin.Orphan
     /// <summary>
     /// ONU link LACP configuration
     /// </summary>
-    [TkMessageClassifier(MessageIds.HxCmdGetOnuPortLacp, AutoPacker.MessageTypes.GetMessage)]
-    [TkMessageClassifier(MessageIds.HxCmdSetOnuPortLacp, AutoPacker.MessageTypes.SetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdGetOnuPortLacp, AutoPacker.MessageTypes.GetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdSetOnuPortLacp, AutoPacker.MessageTypes.SetMessage)]
     [Comment("ONU link LACP pass-through configuration")]
     public class TkOnuLinkLacpConfig : TkMessage
     {
@@ -103,8 +103,8 @@ namespace VelvaLin.Orphan
     /// <summary>
     /// OLT port LACP configuration
     /// </summary>
-    [TkMessageClassifier(MessageIds.HxCmdGetOltPortLacp, AutoPacker.MessageTypes.GetMessage)]
-    [TkMessageClassifier(MessageIds.HxCmdSetOltPortLacp, AutoPacker.MessageTypes.SetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdGetOltPortLacp, AutoPacker.MessageTypes.GetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdSetOltPortLacp, AutoPacker.MessageTypes.SetMessage)]
     [Comment("OLT port LACP pass-through configuration")]
     public class TkOltPortLacpConfig : TkMessage
     {
@@ -188,7 +188,7 @@ namespace VelvaLin.Orphan
     /// <summary>
     /// Pass-through statistics per OLT port
     /// </summary>
-    [TkMessageClassifier(MessageIds.HxCmdOltPortLacpStatistics, AutoPacker.MessageTypes.GetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdOltPortLacpStatistics, AutoPacker.MessageTypes.GetMessage)]
     [Comment("OLT port LACP pass-through statistics")]
     public class TkOltPortLacpStats : TkMessage
     {
@@ -219,8 +219,8 @@ namespace VelvaLin.Orphan
     /// <summary>
     /// ONU broadcast replication destination
     /// </summary>
-    [TkMessageClassifier(MessageIds.HxCmdGetOnuArpReplication, AutoPacker.MessageTypes.GetMessage)]
-    [TkMessageClassifier(MessageIds.HxCmdSetOnuArpReplication, AutoPacker.MessageTypes.SetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdGetOnuArpReplication, AutoPacker.MessageTypes.GetMessage)]
+    [TkMessageClassifier((ushort)OltMessages.MessageIds.HxCmdSetOnuArpReplication, AutoPacker.MessageTypes.SetMessage)]
     [Comment("ONU port ARP replication destination")]
     public class TkOnuArpReplicationDestination : TkMessage
     {

@@ -9,6 +9,9 @@ namespace VelvaLin.Pppoe
 	// --------------------- PPPoE                ------- 0x0100 ---
 	// --------------------------------------------------------------
 	
+	// A second TkOltPppoeMode (route-mode bits): the build keeps the one in TkOltPppoeMode.cs,
+	// whose values the GUI's PppoeParamsMode matches.
+#if TKPPPOE_ROUTE_MODE_BITS
 	/// <summary>
 	/// PPPoE mode bits
 	/// </summary>
@@ -50,6 +53,7 @@ namespace VelvaLin.Pppoe
 		/// </summary>
 		ReflectorEnabled			= 0x0040,		
 	}
+#endif
 	
 	/// <summary>
 	/// OLT PPPoE Set/Get

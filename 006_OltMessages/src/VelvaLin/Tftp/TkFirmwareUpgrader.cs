@@ -4,7 +4,7 @@ using System.Linq;
 using OltCommunicationLib;
 using AutoPacker;
 using System.IO;
-using Utilites;
+using Utilities;
 namespace VelvaLin.Tftp {
 	/// <summary>
 	/// Class for facilitating the upgrading of firmware to an ONU via OLT's CES using TFTP

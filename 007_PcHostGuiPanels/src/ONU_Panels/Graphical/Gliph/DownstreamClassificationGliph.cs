@@ -262,7 +262,7 @@ namespace PcHostGui.Panels.ONU_Panels.Graphical.Gliph
 
             // Now lastly do the user ports and pointers
             int usr_height = height - GAP_BETWEEN_Q_SETS - ((_userPorts.Count - 1) * PortGliph.DefaultSize.Height);
-            int usr_delta = usr_height / (_userPorts.Count - 1);
+            int usr_delta = (_userPorts.Count > 1) ? usr_height / (_userPorts.Count - 1) : 0;
             int usr_bendDelta = 20;
             for (int i = 0; i < _userPorts.Count; i++)
             {

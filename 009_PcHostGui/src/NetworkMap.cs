@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using PcHostGui.Templates;
+using PcHostGui.Templates.Link_Templates;
+using PcHostGui.Templates.OLT_Templates;
+using PcHostGui.Templates.ONU_Templates;
+using Utilities;
+
+namespace PcHostGui
+{
+    /// <summary>
+    /// A snapshot of the devices of the connected sessions (OLT, ONUs, links), taken under the
+    /// template locks so views can rebuild from it on another thread while the StateManager keeps
+    /// changing the live templates. ActualTemplate is the live template of each entry.
+    /// This model has no per-PON placement of ONUs: PonIndex is always null (ONUs hang on the OLT).
+    /// </summary>
+    public class NetworkMap
+    {
+        public abstract class Device
+        {
+            public FirstClassDeviceTemplate ActualTemplate { get; protected set; }
+            public MacAddress Mac { get; protected set; }
+        }
+
+        public class Olt : Device
+        {
+            public OltTemplate.States State { get; private set; }
+            public bool Enabled { get; private set; }
+            public bool IsStandby { get; private set; }
+            public List<Onu> Onus { get; private set; }
+            public List<Link> UnassociatedLinks { get; private set; }
+
+            public Olt(OltTemplate olt)
+            {
+                ActualTemplate = olt;
+                Mac = olt.Mac;
+                State = olt.State;
+                Enabled = olt.Enabled.Enabled;
+                IsStandby = olt.IsStandbyEponPort(0);
+                Onus = new List<Onu>();
+                UnassociatedLinks = new List<Link>();
+                lock (olt.Onus)
+                    foreach (OnuTemplate onu in olt.Onus)
+                        Onus.Add(new Onu(this, onu));
+                lock (olt.UnassociatedLinks)
+                    foreach (LinkTemplate link in olt.UnassociatedLinks)
+                        UnassociatedLinks.Add(new Link(this, null, link));
+            }
+        }
+
+        public class Onu : Device
+        {
+            public OnuTemplate.States State { get; private set; }
+            public Olt Parent { get; private set; }
+            public int? PonIndex { get; private set; }
+            public List<Link> Links { get; private set; }
+
+            public Onu(Olt parent, OnuTemplate onu)
+            {
+                ActualTemplate = onu;
+                Mac = onu.Mac;
+                State = onu.State;
+                Parent = parent;
+                PonIndex = null;
+                Links = new List<Link>();
+                lock (onu.Links)
+                    foreach (LinkTemplate link in onu.Links)
+                        Links.Add(new Link(parent, this, link));
+            }
+        }
+
+        public class Link : Device
+        {
+            public LinkTemplate.States State { get; private set; }
+            public Olt ParentOlt { get; private set; }
+            /// <summary>The ONU of the link; null for an unassociated link.</summary>
+            public Onu Parent { get; private set; }
+
+            public Link(Olt parentOlt, Onu parent, LinkTemplate link)
+            {
+                ActualTemplate = link;
+                Mac = link.Mac;
+                State = link.State;
+                ParentOlt = parentOlt;
+                Parent = parent;
+            }
+        }
+
+        public List<Olt> Olts { get; private set; }
+
+        public NetworkMap()
+        {
+            Olts = new List<Olt>();
+        }
+
+        /// <summary>Replaces the snapshot with the OLTs of the connected sessions.</summary>
+        public void LoadFromLiveNetwork(List<Session> sessions)
+        {
+            List<Olt> olts = new List<Olt>();
+            foreach (Session session in sessions)
+                if (session.Connected && session.Olt != null)
+                    olts.Add(new Olt(session.Olt));
+            Olts = olts;
+        }
+    }
+}
