@@ -21,7 +21,7 @@ namespace PcHostGui
         /// These defaults apply when the parameterless constructor is used, so the message then
         /// shows 0xFFFF.
         /// </summary>
-        private Type _enumType = typeof(OltProductIDs);
+        private Type _enumType = typeof(Templates.OltProductIds);
         private ushort _unfiltered = 0xFFFF;
 
 

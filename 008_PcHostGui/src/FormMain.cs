@@ -966,7 +966,7 @@ namespace PcHostGui
                     get { return this.Session.ConnectionInfo; }
                 }
 
-                public OltCommunication OltComm
+                public OltMessaging OltComm
                 {
                     get { return this.Session.Connection.Comm; }
                 }
@@ -1466,7 +1466,7 @@ namespace PcHostGui
                 return false;
 
             // Finally, any ID the user listed as suppressed is dropped.
-            if (Settings.Current.SupressedMessageIDs.Contains(id))
+            if (Settings.Current.SupressedMessageIds.Contains(id))
                 return false;
 
             return true;
@@ -1724,7 +1724,7 @@ namespace PcHostGui
 
         private void _tsMnuSettings_Click(object sender, EventArgs e)
         {
-            SettingsDialog dlg = new SettingsDialog();
+            FormSettings dlg = new FormSettings();
             dlg.ShowDialog(this);
 
             this.ApplySettings();
@@ -2082,45 +2082,22 @@ namespace PcHostGui
         /// <returns></returns>
         private NamedConnectionInfo ShowConnectionDialog(NamedConnectionInfo initial)
         {
-            string sSettingID = "olt_ip_history";
-            var dlg = new SharedControls.ConnectionSetupWindow();
-            dlg.IsSystemNameVisible = true;
-            var dialogOwner = new WindowInteropHelper(dlg);
-            // Setting the owner keeps the WPF dialog on top of the main form.
-            dialogOwner.Owner = this.Handle;
-            ElementHost.EnableModelessKeyboardInterop(dlg);
-
-            // Load history
-            string hist = Settings.Current.GetGenericParameter(sSettingID);
-            if (hist != null)
+            // FormNewConnection records the OLT IP history in the settings when OK is pressed.
+            using (var dlg = new FormNewConnection())
             {
-                // The history is stored as a comma-separated list of IP addresses under one
-                // generic setting.
-                string[] arr = hist.Split(',');
-                List<IpAddress> lst = arr.Select(s => IpAddress.Parse(s)).ToList();
-                dlg.OltIPHistory = lst;
-            }
+                if (dlg.ShowDialog(this) != DialogResult.OK)
+                    return null;
 
-            // copy in the initial values from the original connection info
-            if (initial != null)
-            {
-                dlg.NamedConnectionInfo = initial;
-            }
-
-            // Show dialog
-            if (dlg.ShowDialog() == true)
-            {
-                // Save OLT IP History and return result
-                var iphist = new List<IpAddress>(dlg.OltIPHistory);
-                // The history is saved only when the dialog is confirmed. Cancelling returns null
-                // and writes nothing.
-                Settings.Current.SetGenericParameter(sSettingID, string.Join(",", iphist.ConvertAll(i => i.ToString()).ToArray()));
+                var connection = new NamedConnectionInfo();
+                connection.CopyFrom(dlg.ConnectionInfos[0]);
+                if (initial != null)
+                {
+                    connection.Name = initial.Name;
+                    connection.Enabled = initial.Enabled;
+                }
                 Settings.Current.Save();
-
-                return dlg.NamedConnectionInfo;
+                return connection;
             }
-
-            return null;
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using Ixnedex.Host.OltCommunication;
+using OltMessages;
 using PcHostGui.Templates.OLT_Templates;
 using PcHostGui.Templates;
 using OltCommunicationLib;
@@ -535,7 +535,7 @@ namespace PcHostGui
 					throw new InvalidOperationException();
 				}
 				// Try to parse.  If this fails, we'll get an exception and won't add the menu option.
-				MessagePacker.Unpack(((FirstClassDeviceTemplate)li.BaseOlt).GetComm().Comm.MessageManagement, li.Bytes, tx);
+				MessagePacker.Unpack(((FirstClassDeviceTemplate)li.BaseOlt).GetComm().Comm, li.Bytes, tx);
 				
 				// The form is built up front and carried in the menu item's Tag, so the click
 				// handler shows that same instance.

@@ -58,7 +58,7 @@ namespace PcHostGui {
 		  }
 		}
 
-		private Ixnedex.Utils.Ixnedex.ImportExportProfile GetProfile() {
+		private ImportExportProfile GetProfile() {
 		  return picker.GetCurrentProfile();
 		}
 
@@ -78,7 +78,7 @@ namespace PcHostGui {
 		  saveFileBox                          = new System.Windows.Forms.TextBox();
 		  saveFileBox.Width                    = 220;
 		  saveFileBox.Location                 = new System.Drawing.Point(129, 4);
-		  saveFileBox.Text                     = System.IO.Path.Combine(Ixnedex.Utils.Ixnedex.ImportExportEngine.NetworkSavesFolder,GetProfile().Name+"_"+device.GetIDString()+".xml");
+		  saveFileBox.Text                     = System.IO.Path.Combine(ImportExportEngine.NetworkSavesFolder,GetProfile().Name+"_"+device.GetIDString()+".xml");
 
 		  System.Windows.Forms.Label label     = new System.Windows.Forms.Label();
 		  label.TextAlign                      = System.Drawing.ContentAlignment.MiddleLeft;
@@ -116,11 +116,11 @@ namespace PcHostGui {
 		}
 
 		private void DoRevertAll() {
-		  Ixnedex.Utils.Ixnedex.BatchOperationEngine.RevertAllDirty(device, GetProfile());
+		  BatchOperationEngine.RevertAllDirty(device, GetProfile());
 		}
 
 		private void DoSave() {
-		  Ixnedex.Utils.Ixnedex.ImportExportEngine.Export(device, GetProfile(), GetSaveFile());
+		  ImportExportEngine.Export(device, GetProfile(), GetSaveFile());
 		}
 	}
 }

@@ -35,7 +35,8 @@ namespace PcHostGui
                 Mac = olt.Mac;
                 State = olt.State;
                 Enabled = olt.Enabled.Enabled;
-                IsStandby = olt.IsStandbyEponPort(0);
+                // The OLT messages of this version have no EPON port standby (protection switching).
+                IsStandby = false;
                 Onus = new List<Onu>();
                 UnassociatedLinks = new List<Link>();
                 lock (olt.Onus)

@@ -8,6 +8,7 @@ namespace Metaforms.Extensions { }
 namespace DebugUtils { }
 namespace BeltaraBuffer { }
 namespace VelvaLin.TkSwitching { }
+// Empty namespaces exist only in the assembly that declares them, so 006 declares its own.
 namespace AutoPacker.UnitTesting.DependencyResolution.Default { }
 
 namespace Constants

@@ -1,0 +1,138 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using PcHostGui.Templates;
+using PcHostGui.Templates.OLT_Templates;
+using PcHostGui.Templates.ONU_Templates.TELBEZO;
+using Utilities;
+using Xunit;
+
+namespace PcHostGui.Tests
+{
+	/// <summary>
+	/// The device templates (011) as the program joins them: an OltTemplate on a TkOltConnection,
+	/// talking over UDP on 127.0.0.1 to the stand-in OLT (stubs/OltStandIn, olt-standin.txt).
+	/// </summary>
+	public class TemplatesTests : IDisposable
+	{
+		readonly Process standIn;
+		readonly TkOltConnection conn = new TkOltConnection();
+		readonly OltTemplate olt = new OltTemplate();
+
+		static int FreeUdpPort()
+		{
+			using (UdpClient u = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+				return ((IPEndPoint)u.Client.LocalEndPoint).Port;
+		}
+
+		public TemplatesTests()
+		{
+			string dir = Path.GetDirectoryName(new Uri(typeof(TemplatesTests).Assembly.CodeBase).LocalPath);
+			int oltPort = FreeUdpPort();
+			ProcessStartInfo psi = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName,
+				string.Format("\"{0}\" {1} \"{2}\"", Path.Combine(dir, "OltStandIn.exe"), oltPort, Path.Combine(dir, "olt-standin.txt")));
+			psi.UseShellExecute = false;
+			psi.RedirectStandardOutput = true;
+			standIn = Process.Start(psi);
+			standIn.StandardOutput.ReadLine();	// "Stand-in OLT on udp ..." once it listens
+			new Thread(delegate() { standIn.StandardOutput.ReadToEnd(); }) { IsBackground = true }.Start();
+
+			OltCommunicationLib.OltMessaging.DriverSettings.responseTimeoutMs = 2000;
+			conn.Info = ConnectionInfo.Parse(string.Format("127.0.0.1:{0}:127.0.0.1:{1}", FreeUdpPort(), oltPort));
+			conn.Connect();
+			olt.SetComm(conn);
+		}
+
+		public void Dispose()
+		{
+			conn.Dispose();
+			if (!standIn.HasExited)
+				standIn.Kill();
+			standIn.Dispose();
+		}
+
+		[Fact]
+		public void OltInfoRevertShowsWhatTheOltHolds()
+		{
+			Assert.True(olt.Info.Revert());
+			Assert.Equal(0x3723, olt.Info.ProductCode);
+			Assert.Equal(MacAddress.Parse("02:00:00:37:23:01"), olt.Mac);
+			Assert.False(olt.Info.Dirty);
+		}
+
+		[Fact]
+		public void ApplyIsReadBackByRevertAndDirtyFollowsChanges()
+		{
+			OltBridgingParamsTemplate t = olt.BridgingParams;
+			t.AgeLimit = 1234;
+			t.NumBridgedVlans = 7;
+			t.DiscardUnknownMac = true;
+			Assert.True(t.Dirty);
+			Assert.True(t.Apply());
+			Assert.False(t.Dirty);
+
+			t.AgeLimit = 1;
+			t.DiscardUnknownMac = false;
+			Assert.True(t.Dirty);
+			Assert.True(t.Revert());
+			Assert.Equal(1234u, t.AgeLimit);
+			Assert.Equal(7, t.NumBridgedVlans);
+			Assert.True(t.DiscardUnknownMac);
+			Assert.False(t.Dirty);
+		}
+
+		[Fact]
+		public void AutoSaveXmlSavesAndLoadsIncludingAddresses()
+		{
+			OltIgmpProxyTemplate src = olt.IgmpProxyConfig;
+			src.SourceIp = IpAddress.Parse("10.1.2.3");
+			src.QueryInterval = 4321;
+			src.SlaSensitive = true;
+
+			OltIgmpProxyTemplate dst = new OltTemplate().IgmpProxyConfig;
+			dst.SetXml(src.GetXml(false));
+			Assert.Equal("10.1.2.3", dst.SourceIp.ToString());
+			Assert.Equal(4321, dst.QueryInterval);
+			Assert.True(dst.SlaSensitive);
+		}
+
+		[Fact]
+		public void NoAnswerMakesRevertFailWithTimeout()
+		{
+			using (UdpClient silent = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+			using (TkOltConnection quiet = new TkOltConnection())
+			{
+				OltCommunicationLib.OltMessaging.DriverSettings.responseTimeoutMs = 300;
+				quiet.Info = ConnectionInfo.Parse(string.Format("127.0.0.1:{0}:127.0.0.1:{1}",
+					FreeUdpPort(), ((IPEndPoint)silent.Client.LocalEndPoint).Port));
+				quiet.Connect();
+				Assert.Equal(MessageResult.Timeout, quiet.SendGet(new VelvaLin.OltManagement.TkOltInformation()));
+				OltTemplate other = new OltTemplate();
+				other.SetComm(quiet);
+				Assert.False(other.Info.Revert());
+			}
+		}
+
+		[Fact]
+		public void ProductIdsAreLookedUpByName()
+		{
+			Assert.True(TemplateCommon.IsProductIdSupported(OnuProductIds.TK3713Plus, 0x3714));
+			Assert.False(TemplateCommon.IsProductIdSupported(OnuProductIds.TK3713Plus, 0x3701));
+			Assert.False(TemplateCommon.IsProductIdSupported(OnuProductIds.ExternalSwitch, 0x1234));
+			Assert.True(TemplateCommon.IsProductIdSupported(OnuProductIds.All, 0x1234));
+			Assert.True(ProductIdMapping.Instance.MappingNeeded(0x1234));
+			Assert.False(ProductIdMapping.Instance.MappingNeeded(0x3723));
+		}
+
+		[Fact]
+		public void TelbezoTemplatesAreValidOnlyInTelbezoMode()
+		{
+			OnuTelbezoMulticastSwitchingModeTemplate t = new OnuTelbezoMulticastSwitchingModeTemplate(null);
+			Assert.True(t.ValidOnOperationMode(OperationModes.Telbezo | OperationModes.Ixnedex));
+			Assert.False(t.ValidOnOperationMode(OperationModes.Ixnedex));
+		}
+	}
+}
