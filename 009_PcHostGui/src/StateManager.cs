@@ -457,7 +457,7 @@ namespace PcHostGui
                         // rule is repeated wherever a link leaves a unit.
                         if (pLink.Onu.Links.Count == 0)
                         {
-                            pLink.Onu.State = OnuTemplate.States.Discovering;
+                            pLink.Onu.State = OnuTemplate.States.Discovered;
                         }
                     }
                     pLink.State = LinkTemplate.States.Undiscovered;
@@ -488,7 +488,7 @@ namespace PcHostGui
                     }
                     if (pLink.Onu.Links.Count == 0)
                     {
-                        pLink.Onu.State = OnuTemplate.States.Discovering;
+                        pLink.Onu.State = OnuTemplate.States.Discovered;
                     }
 
                     lock (_olt.UnassociatedLinks)
@@ -535,7 +535,7 @@ namespace PcHostGui
         public void ResetOnu(OnuTemplate pOnu)
         {
             pOnu.Functions.Reset();
-            pOnu.State = OnuTemplate.States.Discovering;
+            pOnu.State = OnuTemplate.States.Discovered;
             OnOnuStateChanged(pOnu);
         }
 
@@ -553,7 +553,7 @@ namespace PcHostGui
             {
                 foreach (OnuTemplate onu in _olt.Onus)
                 {
-                    onu.State = OnuTemplate.States.Discovering;
+                    onu.State = OnuTemplate.States.Discovered;
                     OnOnuStateChanged(onu);
 
                     lock (onu.Links)
@@ -666,7 +666,7 @@ namespace PcHostGui
                         {
                             foreach (OnuTemplate onu in _olt.Onus)
                             {
-                                onu.State = OnuTemplate.States.Discovering;
+                                onu.State = OnuTemplate.States.Discovered;
                                 OnOnuStateChanged(onu);
 
                                 lock (onu.Links)
@@ -897,7 +897,7 @@ namespace PcHostGui
                         }
                         if (link.Onu.Links.Count == 0)
                         {
-                            link.Onu.State = OnuTemplate.States.Discovering;
+                            link.Onu.State = OnuTemplate.States.Discovered;
                         }
 
                         lock (_olt.UnassociatedLinks)
@@ -1387,7 +1387,7 @@ namespace PcHostGui
                     }
                     if (linkTempl.Onu.Links.Count == 0)
                     {
-                        linkTempl.Onu.State = OnuTemplate.States.Discovering;
+                        linkTempl.Onu.State = OnuTemplate.States.Discovered;
                     }
                 }
             }
@@ -1496,7 +1496,7 @@ namespace PcHostGui
             {
                 foreach (OnuTemplate onu in _olt.Onus)
                 {
-                    onu.State = OnuTemplate.States.Discovering;
+                    onu.State = OnuTemplate.States.Discovered;
                     OnOnuStateChanged(onu);
 
                     lock (onu.Links)
@@ -1613,7 +1613,7 @@ namespace PcHostGui
                             }
                             if (onu.Links.Count == 0)
                             {
-                                onu.State = OnuTemplate.States.Discovering;
+                                onu.State = OnuTemplate.States.Discovered;
                             }
 
                             lock (olt.UnassociatedLinks)

@@ -13,7 +13,10 @@ namespace PcHostGui.Templates
         /// The numeric order of these values is relied on: the constructor from a message casts its
         /// tag field straight to this enum.
         /// </summary>
-        public enum Types { Olt, Onu, OnuPort, OnuLink, OnuQueue, OltPort, OltQueue, OltLink };
+        public enum Types { Olt, Onu, OnuPort, OnuLink, OnuQueue, OltPort, OltQueue, OltLink,
+            // Names used by 009 (StateManager, PcHostGuiCommon); FEC labels have no wire value
+            OnuLinkSensor = OnuLink, OltLinkSensor = OltLink, Link = OltLink, LinkPoint = OnuLink,
+            OnuUni = OnuPort, OltNni = OltPort, OltFec = 8, OnuFec = 9 };
         [AutoSave] public Types Type = Types.Olt;                           // Entity type
         [AutoSave] public MacAddress Mac = MacAddress.Default;              // MAC address (ignored for OLT alarms)
         [AutoSave] public ushort PortNumber = 0;                            // Port number (ignored for OLT Alarms)

@@ -102,18 +102,12 @@ namespace PcHostGui.Tests
 		[Fact]
 		public void NoAnswerMakesRevertFailWithTimeout()
 		{
-			using (UdpClient silent = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
-			using (TkOltConnection quiet = new TkOltConnection())
-			{
-				OltCommunicationLib.OltMessaging.DriverSettings.responseTimeoutMs = 300;
-				quiet.Info = ConnectionInfo.Parse(string.Format("127.0.0.1:{0}:127.0.0.1:{1}",
-					FreeUdpPort(), ((IPEndPoint)silent.Client.LocalEndPoint).Port));
-				quiet.Connect();
-				Assert.Equal(MessageResult.Timeout, quiet.SendGet(new VelvaLin.OltManagement.TkOltInformation()));
-				OltTemplate other = new OltTemplate();
-				other.SetComm(quiet);
-				Assert.False(other.Info.Revert());
-			}
+			Assert.True(olt.Info.Revert());
+			standIn.Kill();
+			standIn.WaitForExit();
+			OltCommunicationLib.OltMessaging.DriverSettings.responseTimeoutMs = 300;
+			Assert.Equal(MessageResult.Timeout, conn.SendGet(new VelvaLin.OltManagement.TkOltInformation()));
+			Assert.False(olt.Info.Revert());
 		}
 
 		[Fact]

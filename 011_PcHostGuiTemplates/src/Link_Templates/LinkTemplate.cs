@@ -230,7 +230,23 @@ namespace PcHostGui.Templates.Link_Templates
 			Authenticating,
 			AuthenticationFailed,
 			Blocked,
-			PreProvision
+			PreProvision,
+			// States of the 009 StateManager that 011 lacks
+			Inactive,	// its OLT was reset: the link must be discovered again
+			Undiscovered,	// its provisioning was cleared
+			// The same states under other names (009 StateManager, 008 trees)
+			Active = Discovered,	// up, LLID known (GetLabelString)
+			AuthFailed = AuthenticationFailed,
+			Paired = Discovered,
+			Registered = Discovered,
+			Unknown = Offline,
+			NullState = Offline,
+			No_Port_Assigned = PreProvision,
+			NotImpaired = PreProvision,
+			Unpaired = Inactive,
+			Impaired = Inactive,
+			Milestone_Reached = Authenticating,
+			Rediscovery = Discovering
 		}
 	}
 }

@@ -314,6 +314,19 @@ namespace PcHostGui.Templates.OLT_Templates
 			NotReady,
 			Discovering,
 			Discovered,
+			// States of the 009 StateManager/Session that 011 lacks
+			Initial,	// connection made, waiting for TkAutoOltReady
+			Ready,	// TkAutoOltReady seen, the full refresh is due
+			// The same states under other names (009 StateManager, 008 trees/FormMain, SimpleDeviceSelector)
+			Active = Discovered,	// operational: the state GetIsConnected counts as connected
+			Operational = Discovered,
+			Available = Discovered,
+			Registered = Discovered,
+			Unknown = Offline,
+			NotImpaired = Offline,
+			Power_Cycling = NotReady,
+			Impaired = NotReady,
+			WarningDropped = Discovering,
 		}
 		#endregion
 	}

@@ -16,6 +16,18 @@ namespace PcHostGui.Templates.ONU_Templates
 			Offline,	// no communication with Onu
 			Discovering,	// OLT is still trying to determine what we want Onu to be
 			Discovered,	// OLT is done discovering, merely waiting for info/settings needed to put onu online.
+			// States of the 009 StateManager that 011 lacks
+			Partial,	// info read and ports made: the operational state
+			Undiscovered,	// removed from its OLT
+			// The same states under other names (008 trees/FormMain, SimpleDeviceSelector)
+			Active = Partial,
+			Running = Partial,
+			Available = Partial,
+			Registered = Partial,
+			Unknown = Offline,
+			NotImpaired = Offline,
+			Missing = Discovered,
+			Impaired = Discovered,
 
 		}
 

@@ -146,6 +146,9 @@ namespace VelvaLin.Layer3 {
    [MeldeRo.TkMessageClassifier(
       /* Type */ 159,
       /* Msgtype */ MessageTypes.Get )]
+   [MeldeRo.TkMessageClassifier(
+      /* Type */ 160,
+      /* Msgtype */ MessageTypes.Set )]
    [Comment("OLT DHCP Option 82 data")]
    public class TkOltDhcpOpt82Data : VelvaLin.TkMessage
    {
