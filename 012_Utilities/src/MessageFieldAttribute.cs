@@ -25,6 +25,11 @@ namespace Utilities
 		/// A data field: sent with every operation but Get, read from a Get reply.
 		/// </summary>
 		public MessageFieldAttribute() : this(PackAttributes.Param) { }
+		public static class Options
+		{
+			// A sub-message is the ID field whose type tells apart the classes that share a message id.
+			public const PackAttributes isSubMessage = PackAttributes.Id;
+		}
 
 		/// <summary>
 		/// False: the field is only read from replies, never sent.
