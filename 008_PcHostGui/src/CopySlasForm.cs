@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Ixnedex.EponUtilities.PhysicalDevices;
 using PcHostGui.Templates;
 using PcHostGui.Templates.Link_Templates;
 using Utilities.ExtensibleObject;
@@ -305,38 +304,7 @@ namespace PcHostGui
 
                 bool myLinkAppliedSucessfull = false;
 
-                //Apply Changes to the source checkbox items before we get the XML
-                if (srcLinks[i].SlaUpLink.Settings[SlaDeviceVariable.SlaUpDynamicEnable].ToInt() == 1)
-                {
-                    srcLinks[i].SlaUpLink.Settings[SlaDeviceVariable.SlaUpLinkEnable].Value = 1;
-                }
-                else
-                {
-                    srcLinks[i].SlaUpLink.Settings[SlaDeviceVariable.SlaUpLinkEnable].Value = 0;
-                }
-                if (srcLinks[i].SlaUpLink.Settings[SlaDeviceVariable.SlaUpMaxEnable].ToInt() == 1)
-                {
-                    srcLinks[i].SlaUpLink.Settings[SlaDeviceVariable.SlaUpLinkMaxEnable].Value = 1;
-                }
-                else
-                {
-                    srcLinks[i].SlaUpLink.Settings[SlaDeviceVariable.SlaUpLinkMaxEnable].Value = 0;
-                }
-                if (srcLinks[i].SlaUpLink.Settings[SlaDeviceVariable.SlaUpMinEnable].ToInt() == 1)
-                {
-                    srcLinks[i].SlaUpLink.Settings[SlaDeviceVariable.SlaUpLinkMinEnable].Value = 1;
-                }
-                else
-                {
-                    srcLinks[i].SlaUpLink.Settings[SlaDeviceVariable.SlaUpLinkMinEnable].Value = 0;
-                }
-
-
-                //Grab Source Xml For each type
-                string upLinkCheck = srcLinks[i].SlaUpLink.GetXml();
-                string upQueueCheck = srcLinks[i].SlaUpQueue.GetXml();
-                string downQueueCheck = srcLinks[i].SlaDownQueue.GetXml();
-
+                // 011's LinkSlaTemplate.Enabled is both the checkbox and the device value: nothing to sync here.
 
                 // Get the two links.  Force the src link to reapply its settings when we read it, regardless
                 // of whether it's dirty or not, because the read-back parameter values may be different from the
@@ -347,38 +315,43 @@ namespace PcHostGui
                 dstLink = dstLinks[i];
                 // Each Revert gets up to three attempts. The copy goes ahead whatever the attempts
                 // return.
-                if (srcLink.SlaUpLink.Dirty)
+                if (srcLink.SlaUp.Dirty)
                 {
-                    TryNTimes(srcLink.SlaUpLink.Revert, 3);
+                    TryNTimes(srcLink.SlaUp.Revert, 3);
                 }
-                if (srcLink.SlaUpQueue.Dirty)
+                if (srcLink.SlaWeightsUp.Dirty)
                 {
-                    TryNTimes(srcLink.SlaUpQueue.Revert, 3);
+                    TryNTimes(srcLink.SlaWeightsUp.Revert, 3);
                 }
-                if (srcLink.SlaDownQueue.Dirty)
+                if (srcLink.SlaDown.Dirty)
                 {
-                    TryNTimes(srcLink.SlaDownQueue.Revert, 3);
+                    TryNTimes(srcLink.SlaDown.Revert, 3);
                 }
+
+                //Grab Source Xml For each type (after the reverts, as the copy below sends it)
+                string upLinkCheck = srcLinks[i].SlaUp.GetXml();
+                string upQueueCheck = srcLinks[i].SlaWeightsUp.GetXml();
+                string downQueueCheck = srcLinks[i].SlaDown.GetXml();
 
                 try
                 {
                     // Repeats the copy until all three destination sections read back the same XML
-                    // as captured above, before the source was reverted. There is no attempt
+                    // as captured above. There is no attempt
                     // limit, so the loop ends only on a match or an exception.
                     do
                     {
                         // Issue commands to set up the get the destination fields back to what the source fields are.
                         // The LinkTemplate class returns its constituitive variables in such a way that we may
                         // manipulate them directly, as we are doing here.
-                        dstLink.SlaUpLink.FromXml(srcLink.SlaUpLink.GetXml());
-                        dstLink.SlaUpQueue.FromXml(srcLink.SlaUpQueue.GetXml());
-                        dstLink.SlaDownQueue.FromXml(srcLink.SlaDownQueue.GetXml());
+                        dstLink.SlaUp.FromXml(srcLink.SlaUp.GetXml());
+                        dstLink.SlaWeightsUp.FromXml(srcLink.SlaWeightsUp.GetXml());
+                        dstLink.SlaDown.FromXml(srcLink.SlaDown.GetXml());
 
 
 
                         //This if statement checking xml data after copy and makes sure xml data are the same
                         //This will try to copy SLA again if it errored before and update the SLA copy accordingly.
-                        if (upLinkCheck == dstLink.SlaUpLink.GetXml() && upQueueCheck == dstLink.SlaUpQueue.GetXml() && downQueueCheck == dstLink.SlaDownQueue.GetXml())
+                        if (upLinkCheck == dstLink.SlaUp.GetXml() && upQueueCheck == dstLink.SlaWeightsUp.GetXml() && downQueueCheck == dstLink.SlaDown.GetXml())
                         {
                             myLinkAppliedSucessfull = true;
                         }

@@ -9,7 +9,7 @@ using PcHostGui.Templates.ONU_Templates.TELBEZO;
 
 namespace PcHostGui.Templates.OLT_Templates
 {
-	public partial class OltTemplate : FirstClassDeviceTemplate
+	public partial class OltTemplate : PhysicalDeviceTemplate
 	{
 		#region Actual template
 		OltTemplate.States _state;

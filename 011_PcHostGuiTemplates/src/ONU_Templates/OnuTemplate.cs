@@ -9,7 +9,7 @@ using MacAddr = Utilities.MacAddress;
 
 namespace PcHostGui.Templates.ONU_Templates
 {
-	public partial class OnuTemplate : FirstClassDeviceTemplate
+	public partial class OnuTemplate : PhysicalDeviceTemplate
 	{
 		public enum States
 		{

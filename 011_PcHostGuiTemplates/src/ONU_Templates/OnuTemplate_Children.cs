@@ -9,7 +9,7 @@ using PcHostGui.Templates.ONU_Templates.TELBEZO;
 
 namespace PcHostGui.Templates.ONU_Templates
 {
-    public partial class OnuTemplate : FirstClassDeviceTemplate
+    public partial class OnuTemplate : PhysicalDeviceTemplate
     {
         /// <summary>
         /// Each public readonly field here whose type carries OnuSettingsAttribute and has a
