@@ -377,8 +377,10 @@ namespace PcHostGui
 					}
 
 					builder.StartTabs (Loc.Str ("strNavOltPrtStats"), Loc.Str ("strNavOltPrtStatsH", name));
+#if OTHER_VERSION
 					builder.AddTab (Loc.Str ("strUpstream"), pOlt.Ports[portNum].StatsAlarmThresholdsUp, typeof (GenericStatsPanel));
 					builder.AddTab (Loc.Str ("strDownstream"), pOlt.Ports[portNum].StatsAlarmThresholdsDown, typeof (GenericStatsPanel));
+#endif
 					builder.EndTabs ();
 
 					builder.EndNode ();
@@ -525,8 +527,10 @@ namespace PcHostGui
 
 					builder.StartTabs (Loc.Str ("strNavOnuPrtStats"), Loc.Str ("strNavOnuPrtStatsH", name));
 					// The tab title is a formatted string built from the localized direction word.
+#if OTHER_VERSION
 					builder.AddTab (Loc.Str ("strNavOnuPrtStatsDir", Loc.Str ("strUpstream")), pOnu.Ports[portNum].StatsAlarmThresholdsUp, typeof (GenericStatsPanel));
 					builder.AddTab (Loc.Str ("strNavOnuPrtStatsDir", Loc.Str ("strDownstream")), pOnu.Ports[portNum].StatsAlarmThresholdsDown, typeof (GenericStatsPanel));
+#endif
 					if (!isUpLink)
 					{
 						builder.AddTab (Loc.Str ("strNavOnuPrtStatsQ"), pOnu.Ports[portNum], typeof (FifoStatsPanelOnuPortDownstream));
@@ -557,7 +561,9 @@ namespace PcHostGui
 				{
 					if (pOnu.Ports[0].EgressShaping != null && pOnu.Ports[0].EgressShaping.ValidOn (pOnu))
 					{
+#if OTHER_VERSION
 						builder.AddNode (Loc.Str ("strNavOnuEgressShp"), Loc.Str ("strNavOnuEgressShpH"), pOnu, typeof (OnuPortEgressShapingPanel));
+#endif
 					}
 					if (pOnu.Ports[0].IngressPolicing != null && pOnu.Ports[0].IngressPolicing.ValidOn (pOnu))
 					{
@@ -569,7 +575,9 @@ namespace PcHostGui
 				builder.StartNode (Loc.Str ("strNavOnuClsf"), Loc.Str ("strNavOnuClsfH"));
 				builder.AddNode (Loc.Str ("strNavOnuFlds"), Loc.Str ("strNavOnuFldsH"), pOnu.Fields, typeof (OnuFieldsPanel));
 				builder.AddNode (Loc.Str ("strNavOnuQCfg"), Loc.Str ("strNavOnuQCfgH"), pOnu.QueueConfig, typeof (OnuQueueConfigPanel));
+#if OTHER_VERSION
 				builder.AddNode (Loc.Str ("strNavOnuRules"), Loc.Str ("strNavOnuRulesH"), pOnu.Rules, typeof (OnuRulesPanel));
+#endif
 				builder.EndNode ();
 
 				builder.StartNode (Loc.Str ("strNavOnuIgmp"), Loc.Str ("strNavOnuIgmpH"));
@@ -579,7 +587,9 @@ namespace PcHostGui
 				builder.AddNode (Loc.Str ("strNavOnuIgmpVlan"), Loc.Str ("strNavOnuIgmpVlanH"), pOnu.IgmpVlan, typeof (OnuIgmpVlanPanel));
 				builder.EndNode ();
 
+#if OTHER_VERSION
 				builder.AddNode (Loc.Str ("strNavOnuPrtVlan"), Loc.Str ("strNavOnuPrtVlanH"), pOnu.PortVlan, typeof (OnuPortVlanPanel));
+#endif
 				builder.AddNode (Loc.Str ("strNavOnuNetParams"), Loc.Str ("strNavOnuNetParamsH"), pOnu.NetworkParams, typeof (OnuNetworkParamsPanel));
 
 				// Units of this class get RSTP pages. Other units get loop-detect pages, whose
@@ -604,7 +614,9 @@ namespace PcHostGui
 				builder.AddTab (Loc.Str ("strNavOnuGpio"), pOnu.GpioMode, typeof(OnuGpioPanel));
 				builder.AddTab (Loc.Str ("strNavOnuMdio"), pOnu, typeof(OnuMdioPanel));
 				builder.AddTab (Loc.Str ("strNavOnuI2C"), pOnu, typeof(OnuI2CPanel));
+#if OTHER_VERSION
 				builder.AddTab (Loc.Str ("strNavOnuTxOamPdu"), pOnu, typeof(OnuTxOamPduPanel));
+#endif
 				builder.AddTab (Loc.Str ("strNavOnuNvsScratch"), pOnu.NvsScratchpad, typeof(OnuNvsScratchpadPanel));
 				builder.EndTabs ();
 
@@ -681,13 +693,17 @@ namespace PcHostGui
 				builder.StartNode (Loc.Str ("strNavLnkStats"), Loc.Str ("strNavLnkStatsH"));
 
 				builder.StartTabs (Loc.Str ("strNavLnkStatsOlt"), Loc.Str ("strNavLnkStatsOltH"));
+#if OTHER_VERSION
 				builder.AddTab (Loc.Str ("strUpstream"), pLink.StatsThresholdsOltUp, typeof (GenericStatsPanel));
 				builder.AddTab (Loc.Str ("strDownstream"), pLink.StatsThresholdsOltDown, typeof (GenericStatsPanel));
+#endif
 				builder.EndTabs ();
 
 				builder.StartTabs (Loc.Str ("strNavLnkStatsOnu"), Loc.Str ("strNavLnkStatsOnuH"));
+#if OTHER_VERSION
 				builder.AddTab (Loc.Str ("strUpstream"), pLink.StatsThresholdsOnuUp, typeof (GenericStatsPanel));
 				builder.AddTab (Loc.Str ("strDownstream"), pLink.StatsThresholdsOnuDown, typeof (GenericStatsPanel));
+#endif
 				builder.EndTabs ();
 
 				builder.StartTabs (Loc.Str ("strNavLnkStatsQ"), Loc.Str ("strNavLnkStatsQH"));

@@ -51,7 +51,7 @@ namespace PcHostGui
             {
                 // This is used when no path was ever stored, e.g. a startup path of C:\App gives
                 // C:\App\domains.xml.
-                path = string.Format("{0}\\domains.xml", Application.StartupPath);
+                path = Path.Combine(Application.StartupPath, "domains.xml");
             }
 
             txtFile.Text = path;

@@ -180,7 +180,7 @@ namespace PcHostGui
 
             var prevPath = Settings.Current.GetGenericParameter("DomainXmlPath");
             // With no saved setting, the default is domains.xml in the application folder.
-            if (prevPath == null) prevPath = string.Format("{0}\\domains.xml", Application.StartupPath);
+            if (prevPath == null) prevPath = Path.Combine(Application.StartupPath, "domains.xml");
             txtFile.Text = prevPath;
         }
 

@@ -143,7 +143,7 @@ namespace PcHostGui
         private void Populate()
         {
             this.comboEditor.ReadOnly = true;
-            this.comboEditor.MessageManagement = OltConnection.MessageManagement;
+            this.comboEditor.MessageManagement = this.baseOlt.Comm.Comm;
 
             // If the message is null, decode the bytes.
             if (this.message == null)

@@ -9,8 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using Ixnedex.Host.Commands;
-using Ixnedex.Host.Messages.Tip.Structures;
+using OltGpioPurpose = VelvaLin.OltLowLevel.TkOltGpioPurpose;
 
 using Media = System.Windows.Media;
 
@@ -414,8 +413,8 @@ namespace PcHostGui {
 					// together.
 					if(value) {
 						if(!group[pon].InputGpioTrigger.HasValue) {
-							group[pon].InputGpioTrigger = OltGpioPurpose.GpioIn0;
-							group[pon].OutGpioFail = OltGpioPurpose.GpioOutI;
+							group[pon].InputGpioTrigger = OltGpioPurpose.UserInput0;
+							group[pon].OutGpioFail = OltGpioPurpose.UserOutput0;
 							ReportPropertyChanged("UseDeferredSwitch");
 							ReportPropertyChanged("SelectedInputGpioEntry");
 							ReportPropertyChanged("SelectedGpioOutFail");

@@ -2,17 +2,11 @@ using System;
 using System.Collections.Generic;
 using PcHostGui.Panels;
 using PcHostGui.Panels.Common_Panels;
-using PcHostGui.Panels.Dest_Panels;
-using PcHostGui.Panels.Domain_Panels;
 using PcHostGui.Panels.Link_Panels;
 using PcHostGui.Panels.Link_Panels.TELBEZO;
 using PcHostGui.Panels.OLT_Panels;
 using PcHostGui.Panels.ONU_Panels;
 using PcHostGui.Panels.ONU_Panels.TELBEZO;
-using PcHostGui.Panels.ONU_Panels.Dasan;
-using PcHostGui.Panels.ONU_Panels.IPN;
-using PcHostGui.Panels.ONU_Panels.KT;
-using PcHostGui.Panels.ONU_Panels.Pmc;
 using PcHostGui.Templates;
 using PcHostGui.Templates.OLT_Templates;
 using PcHostGui.Templates.ONU_Templates;
@@ -175,7 +169,7 @@ namespace PcHostGui
             var entity = new TemplateNavNodeEntity(t);
             return new Node.Branch(entity, "OltPrt")
                 {
-                    new Node.Leaf<OltTelbezoAllowedLinksPanel>(entity, "OltTelbezoAllowedLinks", t.TelbezoAllowedLinks)
+                    new Node.Leaf<OltTelbezoAllowedLinksPanel>(entity, "OltTelbezoAllowedLinks", t.Olt.TelbezoAllowedLinks)
                 };
         }
 
@@ -193,9 +187,10 @@ namespace PcHostGui
                     new Node.Tabs(entity, "OltPrtCfg")
                         {
                             new Node.Leaf<PortConfigPanel>(entity, "OltPrtCfgCfg", t.Config),
-                            new Node.Leaf<OltFlowControlParamsPanel>(entity, "OltPrtCfgFlow", t.FlowControlParams),
-                            new Node.Leaf<PortLoopbackPanel>(entity, "OltPrtCfgLpbk", t.Loopback)
+                            new Node.Leaf<OltFlowControlParamsPanel>(entity, "OltPrtCfgFlow", t.Olt.FlowControlParams),
+                            new Node.Leaf<PortLoopbackPanel>(entity, "OltPrtCfgLpbk", t)
                         },
+#if OTHER_VERSION
                     new Node.Leaf<StatisticsPanel>(entity, "OltPrtStats", t.Stats),
                     new Node.Leaf<StatisticsAlarmThresholdsPanel>(entity, "OltPrtStatsAlmThresh", t.StatsAlarmThresholds),
                     new Node.Leaf<OltPortNetworkParamsPanel>(entity, "OltNetParams", t.NetworkParams),
@@ -203,23 +198,30 @@ namespace PcHostGui
                     new Node.Leaf<OltMpcpParamsPanel>(entity, "OltMpcpParams", t.MpcpParams),
                     new Node.Leaf<OltDiscoveryParamsPanel>(entity, "OltDiscParams", t.DiscoveryParams),
                     new Node.Leaf<OltPortIPv4ParamsPanel>(entity, "OltIPv4Params", t.IPv4Params),
+#endif
                     new Node.Branch(entity, "OltAggShp")
                         {
-                            new Node.Leaf<OltAggregateShaperPanel>(entity, "OltAggShpIngress", t.AggregateShaperIngress),
+                            new Node.Leaf<OltAggregateShaperPanel>(entity, "OltAggShpIngress", t.Olt.AggregateShaper),
+#if OTHER_VERSION
                             new Node.Leaf<OltAggregateShaperPanel>(entity, "OltAggShpEgress", t.AggregateShaperEgress)
+#endif
                         },
                     new Node.Branch(entity, "OltDdWeights")
                         {
-                            new Node.Leaf<OltDropDownWeightsPanel>(entity, "OltDdIngress", t.DropDownIngress),
-                            new Node.Leaf<OltDropDownWeightsPanel>(entity, "OltDdEgress", t.DropDownEgress)
+                            new Node.Leaf<OltDbaDropDownWeightsPanel>(entity, "OltDdIngress", t.Olt.DbaConfig.DbaWeights),
+                            new Node.Leaf<OltShaperDropDownWeightsPanel>(entity, "OltDdEgress", t.Olt.DbaConfig.ShaperWeights)
                         },
-                    new Node.Leaf<OltPollingRatePanel>(entity, "OltDbaPollRt", t.PollingRate),
+                    new Node.Leaf<OltPollingRatePanel>(entity, "OltDbaPollRt", t.Olt.DbaConfig.PollingRate),
+#if OTHER_VERSION
                     new Node.Leaf<EncryptionParamsPanel>(entity, "OltSecurity", t.EncryptionDefaultParams),
+#endif
                     new Node.Branch(entity, "OltOptMonitoring")
                         {
+#if OTHER_VERSION
                             new Node.Leaf<OltOpticalMonitoringConfigPanel>(entity, "OltOptMonitoringConfig", t.OpticalMonitoringConfig),
                             new Node.Leaf<OltOpticalMonitoringControlPanel>(entity, "OltOptMonitoringControl", t.OpticalMonitoringControl),
                             new Node.Leaf<OltOpticalMonitoringLaserInfoPanel>(entity, "OltOptMonitoringLaserInfo", t.OpticalMonitoringLaserInfo)
+#endif
                         }
                 };
         }
@@ -245,27 +247,33 @@ namespace PcHostGui
                                     // then backs two panels.
                                     new Node.Leaf<OltInfoPanel>(entity, "OltInfoCmds", t.Info),
                                     new Node.Leaf<OltLoadInfoPanel>(entity, "OltLoadInfo", t.LoadInfo),
+#if OTHER_VERSION
                                     new Node.Leaf<OamExtensionSetsPanel>(entity, "OltOamExtensions", t.OamExtensionSets),
+#endif
                                 },
                             new Node.Tabs(entity, "OltAlm")
                                 {
-                                    new Node.Leaf<AlarmsPanel>(entity, "OltAlmActive", t.Alarms
+                                    new Node.Leaf<AlarmsPanel>(entity, "OltAlmActive", t
                                 ),
-                                    new Node.Leaf<OltAlarmLogPanel>(entity, "OltAlmLog", t.Alarms), new Node.Leaf<OltAlarmSoakTimesPanel>(entity, "OltAlmSoak", t.AlarmSoakTimes)
+                                    new Node.Leaf<OltAlarmLogPanel>(entity, "OltAlmLog", t), new Node.Leaf<OltAlarmSoakTimesPanel>(entity, "OltAlmSoak", t.AlarmSoakTimes)
                                 },
                             new Node.Leaf<OltNetworkParamsPanel>(entity, "OltNetParams", t.NetworkParams),
+#if OTHER_VERSION
                             new Node.Leaf<OltGreenPonPanel>(entity, "OltGreenPon", t.GreenPon),
                             new Node.Leaf<OltSwitchingParamsPanel>(entity, "OltSwitchingParams", t.SwitchingParams),
                             new Node.Leaf<OltAutoMessageGenerationPanel>(entity, "OltAutoMsgGen", t.AutoMessageGeneration),
-                            new Node.Leaf<OltMulticastSlasPanel>(entity, "OltMcastSlas", t.MulticastSlas),
-                            new Node.Leaf<OltPriorityRangePanel>(entity, "OltDbaPriRng", t.DbaPriRange),
+#endif
+                            new Node.Leaf<OltBroadcastSlaPanel>(entity, "OltMcastSlas", t.BroadcastSla),
+                            new Node.Leaf<OltPriorityRangePanel>(entity, "OltDbaPriRng", t.DbaConfig.PriorityRange),
                             new Node.Branch(entity, "OltPrts", t.Ports.ConvertAll(p => ( GetOltPortBeltara(p)))),
+#if OTHER_VERSION
                             new Node.Leaf<OltPathsPanel>(entity, "OltPaths", t.Paths),
                             new Node.Leaf<OltQueueStatsPanel>(entity, "OltPathQStats", t.QueueStats),
                             new Node.Leaf<OltLueUserStatsPanel>(entity, "OltLueUserStats", t.LueUserStats),
+#endif
                             new Node.Branch(entity, "OltTrfcMgmt")
                                 {
-                                    new Node.Leaf<OltBridgingPanel>(entity, "OltBrdgMode", t.BridgingMode)
+                                    new Node.Leaf<OltBridgingPanel>(entity, "OltBrdgMode", t)
                                         {
                                             // Nested under the bridging-mode leaf rather than a
                                             // branch. Because Leaf is also a list, this tab group
@@ -278,13 +286,16 @@ namespace PcHostGui
                                                     new Node.Leaf<OltPriCopyMappingPanel>(entity, "OltTosCosMapping", t.PriCopyMapping)
                                                 }
                                         },
-                                    new Node.Leaf<OltAdvFiltersPanel>(entity, "OltFiltering", t.Filtering),
+                                    new Node.Leaf<OltAdvFiltersPanel>(entity, "OltFiltering", t.AdvFilters),
+#if OTHER_VERSION
                                     new Node.Leaf<OltFieldsPanel>(entity, "OltFields", t.Fields),
+#endif
                                     new Node.Leaf<OltL2EntriesPanel>(entity, "OltL2Ents", t.L2Entries),
-                                    new Node.Leaf<OltHostCopyFrameViewPanel>(entity, "OltViewCopiedFrms", t.HostFrameCopy)
+                                    new Node.Leaf<OltHostCopyFrameViewPanel>(entity, "OltViewCopiedFrms", t)
                                 },
                             new Node.Branch(entity, "OltL3")
                                 {
+#if OTHER_VERSION
                                     new Node.Leaf<OltIPv4ParamsPanel>(entity, "OltIPv4Cfg", t.IPv4Params),
                                     new Node.Leaf<OltIPv4BindingsPanel>(entity, "OltIPv4Bindings", t.IPv4Bindings),
                                     new Node.Leaf<OltIPv4BindLogPanel>(entity, "OltIPv4BindLog", t.IPv4BindLog),
@@ -292,28 +303,37 @@ namespace PcHostGui
                                     new Node.Leaf<OltIPv6BindingsPanel>(entity, "OltIPv6Bindings", t.IPv6Bindings),
                                     new Node.Leaf<OltIPv6BindLogPanel>(entity, "OltIPv6BindLog", t.IPv6BindLog),
                                     new Node.Leaf<OltIPv6FloatingBindingPanel>(entity, "OltIPv6Floating", t.IPv6FloatingBinding),
+#endif
                                     new Node.Branch(entity, "OltL3Legacy")
                                         {
-                                            new Node.Leaf<OltL3ConfigPanel>(entity, "OltLegacyL3Config", t.LegacyL3Config),
-                                            new Node.Leaf<OltL3EntriesPanel>(entity, "OltLegacyL3Entries", t.LegacyL3Entries)
+                                            new Node.Leaf<OltL3ConfigPanel>(entity, "OltLegacyL3Config", t.L3Config),
+                                            new Node.Leaf<OltL3EntriesPanel>(entity, "OltLegacyL3Entries", t.L3Entries)
                                         }
                                 },
                             new Node.Branch(entity, "OltIgmp")
                                 {
-                                    new Node.Leaf<OltIgmpGlobalPanel>(entity, "OltIgmpGlobal", t.IgmpGlobal),
-                                    new Node.Leaf<StatisticsPanel>(entity, "OltIgmpGlobalStats", t.IgmpStats),
-                                    new Node.Leaf<OltIgmpIpmcBandwidthPanel>(entity, "OltIgmpIpmcBw", t.IgmpIpmcBandwidth),
-                                    new Node.Leaf<OltIgmpFrameCopyViewPanel>(entity, "OltIgmpFrmCpyView", t.IgmpFrameCopyView),
+                                    new Node.Leaf<OltIgmpProxyPanel>(entity, "OltIgmpGlobal", t.IgmpProxyConfig),
+                                    new Node.Leaf<OltIgmpStatsPanel>(entity, "OltIgmpGlobalStats", t.IgmpStats),
+                                    new Node.Leaf<OltIgmpCacStatusPanel>(entity, "OltIgmpIpmcBw", t.IgmpCacStatus),
+                                    new Node.Leaf<OltIgmpFrameCopyViewPanel>(entity, "OltIgmpFrmCpyView", t),
                                 },
+#if OTHER_VERSION
                             new Node.Leaf<OltWdmPanel>(entity, "OltWdm", t.Wdm),
-                            new Node.Leaf<OltGpioPanel>(entity, "OltGpio", t.IxnedexHardware),
+#endif
+                            new Node.Leaf<OltMdioGpioPanel>(entity, "OltGpio", t),
+#if OTHER_VERSION
                             new Node.Leaf<OltMdioPanel>(entity, "OltMdio", t.IxnedexHardware),
                             new Node.Leaf<OltI2CPanel>(entity, "OltI2C", t.IxnedexHardware),
-                            new Node.Leaf<OltRegisterPanel>(entity, "OltReg", t.IxnedexHardware),
+#endif
+                            new Node.Leaf<OltRegisterPanel>(entity, "OltReg", t),
+#if OTHER_VERSION
                             new Node.Leaf<OltDiagnosticTestPanel>(entity, "OltDiagTest", t.DiagnosticTest),
                             new Node.Leaf<OltOnuLaserPanel>(entity, "OltOnuLaser", t.OnuLaserControl),
+#endif
                             new Node.Leaf<OltPppoeParamsPanel>(entity, "OltPppoeParams", t.PppoeParams),
+#if OTHER_VERSION
                             new Node.Leaf<OltLegacyPppoeParamsPanel>(entity, "OltLegacyPppoeParams", t.LegacyPppoeParams)
+#endif
                         },
                     new Node.Branch(entity, "OltTelbezoTop")
                         {
@@ -337,12 +357,14 @@ namespace PcHostGui
                             // The first entry is the first tab in the port configuration group.
                             new Node.Leaf<PortConfigPanel>(entity, "OnuPrtCfgCfg", t.Config),
                             new Node.Leaf<OnuPortAutoNegoCapsPanel>(entity, "OnuPrtCfgAutoNegoCaps", t.AutoNegoCaps),
-                            new Node.Leaf<PortLoopbackPanel>(entity, "OnuPrtCfgLpbk", t.Loopback)
+                            new Node.Leaf<PortLoopbackPanel>(entity, "OnuPrtCfgLpbk", t)
                         },
+#if OTHER_VERSION
                     new Node.Leaf<StatisticsPanel>(entity, "OnuPrtStats", t.Stats),
                     new Node.Leaf<StatisticsAlarmThresholdsPanel>(entity, "OnuPrtStatsAlmThresh", t.StatsAlarmThresholds),
                     new Node.Leaf<OnuPortRateFilteringPanel>(entity, "OnuPrtRateFiltering", t.RateFiltering),
-                    new Node.Leaf<OnuBridgingModePanel>(entity, "OnuPrtBrdgMode", t.BridgingMode),
+#endif
+                    new Node.Leaf<OnuBridgingModePanel>(entity, "OnuPrtBrdgMode", t.BridgingConfig),
                     new Node.Leaf<OnuDynamicEntriesPanel>(entity, "OnuPrtDynEnts", t.DynamicEntries),
                     new Node.Leaf<Onu8021pCosPanel>(entity, "OnuPrt8021Cos", t.CosTranslation),
                     new Node.Leaf<OnuFrameEnqueuingMapPanel>(entity, "OnuPrtEnqMap", t.FrameEnqueuingMap),
@@ -351,7 +373,9 @@ namespace PcHostGui
                             new Node.Leaf<FrameForwardingPanel>(entity, "OnuPrtArpRep", t.ArpReplication),
                             new Node.Leaf<FrameForwardingPanel>(entity, "OnuPrtLacpPt", t.LacpPassThrough)
                         },
+#if OTHER_VERSION
                     new Node.Leaf<Onu10GVlanLlidMappingPanel>(entity, "OnuPrt10GVlanLlidMapping", t.VlanLlidMapping)
+#endif
                 };
         }
 
@@ -372,10 +396,12 @@ namespace PcHostGui
                     new Node.Leaf<OnuTelbezoPortMulticastConfigPanel>(entity, "OnuTelbezoPortMcastCfg", t.TelbezoMulticastConfig),
                     new Node.Leaf<OnuTelbezoPortMulticastVlansPanel>(entity, "OnuTelbezoPortMcastVlans", t.TelbezoMulticastVlans),
                     new Node.Leaf<OnuTelbezoPortGroupMaxPanel>(entity, "OnuTelbezoPortGrpsMax", t.TelbezoGroupMax),
+#if OTHER_VERSION
                     new Node.Leaf<OnuTelbezoDownstreamRateLimitingPanel>(entity, "OnuTelbezoPortDownstreamRateLimiting", t.TelbezoDownstreamRateLimiting),
                     new Node.Leaf<OnuTelbezoPortLoopbackPanel>(entity, "OnuTelbezoPortLoopback", t.TelbezoLoopback),
                     new Node.Leaf<OnuTelbezoAlarmPanel>(entity, "OnuTelbezoPonIfAlarm", t.TelbezoPonIfAlarms),
                     new Node.Leaf<OnuTelbezoAlarmPanel>(entity, "OnuTelbezoUserPortAlarm", t.TelbezoUserPortAlarms)
+#endif
                 };
         }
 
@@ -388,8 +414,10 @@ namespace PcHostGui
             var entity = new TemplateNavNodeEntity(t);
             return new Node.Branch(entity, "OnuPrt")
                 {
+#if OTHER_VERSION
                     new Node.Leaf<OnuKtEgressShapingPanel>(entity, "OnuKtEgressShp", t.KtDownstreamShaping),
                     new Node.Leaf<OnuBridgingModePanel>(entity, "OnuKtBridgingConfig", t.KtMacLimit)
+#endif
                 };
         }
 
@@ -402,10 +430,12 @@ namespace PcHostGui
             var entity = new TemplateNavNodeEntity(t);
             return new Node.Branch(entity, "OnuPrt")
                 {
+#if OTHER_VERSION
                     new Node.Leaf<OnuDasanPortConfigPanel>(entity, "OnuDasanPortConfig", t.DasanPortConfig),
                     new Node.Leaf<OnuKtEgressShapingPanel>(entity, "OnuDasanEgressShp", t.DasanDownstreamShaping),
                     new Node.Leaf<OnuDasanIgmpFilterPanel>(entity, "OnuDasanIgmpFilter", t.DasanIgmpFilter),
                     new Node.Leaf<OnuDasanPortVlanPanel>(entity, "OnuDasanPortVlan", t.DasanPortVlan)
+#endif
                 };
         }
 
@@ -429,23 +459,31 @@ namespace PcHostGui
                                     new Node.Leaf<OnuInfoPanel>(entity, "OnuInfoCmds", t.Info),
                                     new Node.Leaf<OnuLoadInfoPanel>(entity, "OnuLoadInfo", t.LoadInfo)
                                 },
-                            new Node.Leaf<AlarmsPanel>(entity, "OnuAlm", t.Alarms),
+                            new Node.Leaf<AlarmsPanel>(entity, "OnuAlm", t),
                             new Node.Branch(entity, "OnuPrts", t.Ports.ConvertAll(p => ( GetOnuPortBeltara(p)))),
+#if OTHER_VERSION
                             new Node.Leaf<OnuBroadcastQueuePanel>(entity, "OnuBcastQ", t.BroadcastQueue),
                             new Node.Leaf<OnuQueueStatsPanel>(entity, "OnuPrtQStats", t.QueueStats),
+#endif
                             new Node.Leaf<OnuBridgingConfigPanel>(entity, "OnuBrdgCfg", t.BridgingConfig),
+#if OTHER_VERSION
                             new Node.Leaf<OnuSoftwareLearningPanel>(entity, "OnuSoftLearn", t.SoftwareLearning),
                             new Node.Leaf<OnuGreenPonPanel>(entity, "OnuGreenPon", t.GreenPon),
+#endif
                             new Node.Branch(entity, "OnuRateCtrl")
                                 {
+#if OTHER_VERSION
                                     new Node.Leaf<OnuPortEgressShapingPanel>(entity, "OnuEgressShp", t.EgressShaping),
-                                    new Node.Leaf<OnuPortIngressPolicingPanel>(entity, "OnuIngressPol", t.IngressPolicing)
+#endif
+                                    new Node.Leaf<OnuPortIngressPolicingPanel>(entity, "OnuIngressPol", t)
                                 },
                             new Node.Branch(entity, "OnuClsf")
                                 {
                                     new Node.Leaf<OnuFieldsPanel>(entity, "OnuFlds", t.Fields),
                                     new Node.Leaf<OnuQueueConfigPanel>(entity, "OnuQCfg", t.QueueConfig),
+#if OTHER_VERSION
                                     new Node.Leaf<OnuRulesPanel>(entity, "OnuRules", t.Rules)
+#endif
                                 },
                             new Node.Branch(entity, "OnuIgmp")
                                 {
@@ -455,33 +493,41 @@ namespace PcHostGui
                                 },
                             new Node.Branch(entity, "OnuMcast")
                                 {
+#if OTHER_VERSION
                                     new Node.Leaf<OnuMulticastSnoopingParamsPanel>(entity, "OnuMcastParams", t.MulticastSnoopingParams),
                                     new Node.Leaf<OnuMulticastDomainsPanel>(entity, "OnuMcastDomains", t.MulticastDomains),
                                     new Node.Leaf<OnuMulticastGroupsPanel>(entity, "OnuMcastGroups", t.MulticastGroups)
+#endif
                                 },
+#if OTHER_VERSION
                             new Node.Leaf<OnuPortVlanPanel>(entity, "OnuPrtVlan", t.PortVlan),
+#endif
                             new Node.Leaf<OnuNetworkParamsPanel>(entity, "OnuNetParams", t.NetworkParams),
                             new Node.Branch(entity, "OnuRstp")
                                 {
                                     new Node.Leaf<OnuRstpConfigPanel>(entity, "OnuRstpCfg", t.RstpConfig),
                                     new Node.Leaf<OnuRstpStatusPanel>(entity, "OnuRstpStatus", t.RstpStatus)
                                 },
-                            new Node.Leaf<OnuRstpStatusPanel>(entity, "OnuLoopDetectStatus", t.LoopDetectStatus),
+                            new Node.Leaf<OnuRstpStatusPanel>(entity, "OnuLoopDetectStatus", t.RstpStatus),
                             new Node.Branch(entity, "OnuFec")
                                 {
+#if OTHER_VERSION
                                     new Node.Leaf<FecModePanel>(entity, "OnuFecMode", t.FecMode),
                                     new Node.Leaf<FecAbilityPanel>(entity, "OnuFecAbility", t.FecAbility),
                                     new Node.Leaf<FecAuditPanel>(entity, "OnuFecAudit", t.FecAudit)
+#endif
                                 },
                             new Node.Branch(entity, "OnuLowLvl")
                                 {
                                     new Node.Leaf<OnuGpioPanel>(entity, "OnuGpio", t.GpioMode),
-                                    new Node.Leaf<OnuMdioPanel>(entity, "OnuMdio", t.IxnedexHardware),
-                                    new Node.Leaf<OnuI2CPanel>(entity, "OnuI2C", t.I2C),
+                                    new Node.Leaf<OnuMdioPanel>(entity, "OnuMdio", t),
+                                    new Node.Leaf<OnuI2CPanel>(entity, "OnuI2C", t),
+#if OTHER_VERSION
                                     new Node.Leaf<OnuTxOamPduPanel>(entity, "OnuTxOamPdu", t.VendorOam),
+#endif
                                     new Node.Leaf<OnuNvsScratchpadPanel>(entity, "OnuNvsScratch", t.NvsScratchpad)
                                 },
-                            new Node.Leaf<OnuLoopbackTestPanel>(entity, "OnuLpbk", t.Loopback)
+                            new Node.Leaf<OnuLoopbackTestPanel>(entity, "OnuLpbk", t)
                         },
                     new Node.Branch(entity, "OnuTelbezoTop")
                         {
@@ -489,17 +535,22 @@ namespace PcHostGui
                             new Node.Leaf<OnuTelbezoFirmwareVersionPanel>(entity, "OnuTelbezoFwVer", t.TelbezoFirmwareVersion),
                             new Node.Leaf<OnuTelbezoChipsetIdPanel>(entity, "OnuTelbezoChipsetId", t.TelbezoChipsetId),
                             new Node.Leaf<OnuTelbezoCapabilitiesPanel>(entity, "OnuTelbezoCaps", t.TelbezoCapabilities),
+#if OTHER_VERSION
                             new Node.Leaf<OnuTelbezoOpticalTransceiverDiagnosisPanel>(entity, "OnuTelbezoOptTransDiag", t.TelbezoOptTransDiag),
                             new Node.Leaf<OnuTelbezoMultiLlidAdminControlPanel>(entity, "OnuTelbezoMultiLlidAdmin", t.TelbezoMultiLlidAdmin),
                             new Node.Leaf<OnuTelbezoFwUpgPanel>(entity, "OnuTelbezoMgt", t.TelbezoFwUpg),
+#endif
                             new Node.Leaf<OnuTelbezoMulticastSwitchingModePanel>(entity, "OnuTelbezoMcastSwitchMode", t.TelbezoMulticastSwitchingMode),
+#if OTHER_VERSION
                             new Node.Leaf<OnuTelbezoMxUSnmpPanel>(entity, "OnuTelbezoMxUSnmp", t.TelbezoMxUSnmp),
                             new Node.Leaf<OnuTelbezoMxUManageGlobalParamPanel>(entity, "OnuTelbezoMxUGlbParam", t.TelbezoMxUGlbParm),
                             new Node.Leaf<OnuTelbezoMulticastGroupsPanel>(entity, "OnuTelbezoMulticastGroup", t.TelbezoMulticastGroups),
                             new Node.Leaf<OnuTelbezoFastLeavePanel>(entity, "OnuFastLeave", t.TelbezoFastLeave),
                             new Node.Leaf<OnuTelbezoAlarmPanel>(entity, "OnuTelbezoOnuAlarm", t.TelbezoOnuAlarm),
+#endif
                             new Node.Branch(entity, "OnuTelbezoVoipTop")
                                 {
+#if OTHER_VERSION
                                     new Node.Leaf<OnuTelbezoVoipIadInfoPanel>(entity, "OnuTelbezoVoipIadInfo", t.TelbezoIadInfo),
                                     new Node.Leaf<OnuTelbezoVoipGlobalParamsConfigPanel>(entity, "OnuTelbezoGlbParam", t.TelbezoIadGblParam),
                                     new Node.Leaf<OnuTelbezoVoipH248ParamConfigPanel>(entity, "OnuTelbezoH248Param", t.TelbezoH248Param),
@@ -507,31 +558,40 @@ namespace PcHostGui
                                     new Node.Leaf<OnuTelbezoVoipSipParamConfigPanel>(entity, "OnuTelbezoVoipSipParam", t.OnuTelbezoVoipSip),
                                     new Node.Leaf<OnuTelbezoVoipFaxModemConfigPanel>(entity, "OnuTelbezoVoipFaxModemParam", t.OnuTelbezoVoipFaxModem),
                                     new Node.Leaf<OnuTelbezoVoipIadOperationPanel>(entity, "OnuTelbezoVoipIadOper", t.TelbezoVoipIadOper)
+#endif
                                 },
                             new Node.Branch(entity, "OnuPrts", t.Ports.ConvertAll(p => (GetOnuPortTelbezo(p))))
                         },
                     new Node.Branch(entity, "OnuKtTop")
                         {
+#if OTHER_VERSION
                             new Node.Leaf<OnuKtStatsPanel>(entity, "OnuKtStats", t.KtStats),
                             new Node.Leaf<OnuOpticalPowerPanel>(entity, "OnuKtOpticalPower", t.OpticalPower),
                             new Node.Leaf<OnuKtRstpConfigPanel>(entity, "OnuKtRstpConfig", t.KtRstpConfig),
+#endif
                             new Node.Branch(entity, "OnuPrts", t.Ports.ConvertAll(p => (GetOnuPortKt(p))))
                         },
                     new Node.Branch(entity, "OnuDasanTop")
                         {
+#if OTHER_VERSION
                             new Node.Leaf<OnuDasanIgmpSnoopingPanel>(entity, "OnuDasanIgmpSnooping", t.DasanIgmpSnooping),
                             new Node.Leaf<OnuRstpConfigPanel>(entity, "OnuDasanStp", t.DasanStpControl),
                             new Node.Leaf<OnuOpticalPowerPanel>(entity, "OnuDasanOpticalPower", t.OpticalPower),
                             new Node.Leaf<OnuDasanStatsPanel>(entity, "OnuDasanStats", t.DasanStats),
+#endif
                             new Node.Branch(entity, "OnuPrts", t.Ports.ConvertAll(p => (GetOnuPortDasan(p))))
                         },
                     new Node.Branch(entity, "OnuPmcTop")
                         {
+#if OTHER_VERSION
                             new Node.Leaf<OnuPmcIgmpGroupsStatsPanel>(entity, "OnuPmcIgmpGroups", t.IgmpGroups)
+#endif
                         },
                     new Node.Branch(entity, "OnuIpnTop")
                         {
+#if OTHER_VERSION
                             new Node.Leaf<OnuIpnCrossConnectPanel>(entity, "OnuIpnCrossConnect", t.IpnCrossConnect)
+#endif
                         }
                 };
         }
@@ -550,29 +610,37 @@ namespace PcHostGui
                         {
                             // The first child of the main branch.
                             new Node.Leaf<LinkInfoPanel>(entity, "LnkInfo", t.Info),
-                            new Node.Leaf<AlarmsPanel>(entity, "LnkAlm", t.Alarms),
+                            new Node.Leaf<AlarmsPanel>(entity, "LnkAlm", t),
                             new Node.Branch(entity, "LnkSla")
                                 {
-                                    new Node.Leaf<LinkSlaPanel>(entity, "LnkSlaUpLink", t.SlaUpLink),
+                                    new Node.Leaf<LinkSlaPanel>(entity, "LnkSlaUpLink", t.SlaUp),
+#if OTHER_VERSION
                                     new Node.Leaf<LinkSlaPanel>(entity, "LnkSlaUpQ", t.SlaUpQueue),
-                                    new Node.Leaf<LinkSlaPanel>(entity, "LnkSlaDnQ", t.SlaDownQueue)
+#endif
+                                    new Node.Leaf<LinkSlaPanel>(entity, "LnkSlaDnQ", t.SlaDown)
                                 },
                             new Node.Leaf<LinkBridgingPanel>(entity, "LnkBrdgParam", t.BridgingMode),
                             new Node.Branch(entity, "LnkStats")
                                 {
+#if OTHER_VERSION
                                     new Node.Leaf<StatisticsPanel>(entity, "LnkStatsOlt", t.OltStats),
                                     new Node.Leaf<StatisticsPanel>(entity, "LnkStatsOnu", t.OnuStats),
                                     new Node.Leaf<StatisticsAlarmThresholdsPanel>(entity, "LnkStatsAlmThreshOlt", t.StatsThresholdsOlt),
                                     new Node.Leaf<StatisticsAlarmThresholdsPanel>(entity, "LnkStatsAlmThreshOnu", t.StatsThresholdsOnu)
+#endif
                                 },
                             new Node.Branch(entity, "LnkFec")
                                 {
+#if OTHER_VERSION
                                     new Node.Leaf<FecModePanel>(entity, "LnkFecMode", t.FecMode),
                                     new Node.Leaf<FecAbilityPanel>(entity, "LnkFecAbility", t.FecAbility),
                                     new Node.Leaf<FecAuditPanel>(entity, "LnkFecAudit", t.FecAudit)
+#endif
                                 },
-                            new Node.Leaf<EncryptionParamsPanel>(entity, "LnkSecurity", t.EncryptionParams),
+                            new Node.Leaf<LinkSecurityPanel>(entity, "LnkSecurity", t.Security),
+#if OTHER_VERSION
                             new Node.Leaf<LinkOamRatePanel>(entity, "LnkOamRate", t.OamRate),
+#endif
                             new Node.Branch(entity, "LnkTrfcMgmt")
                                 {
                                     new Node.Leaf<LinkDhcpPanel>(entity, "LnkTrfcDhcp", t.Dhcp),
@@ -582,14 +650,18 @@ namespace PcHostGui
                             new Node.Leaf<FrameForwardingPanel>(entity, "LnkLacpPt", t.LacpPassthrough),
                             new Node.Branch(entity, "LnkPppoe")
                                 {
+#if OTHER_VERSION
                                     new Node.Leaf<LinkLegacyPppoeEntriesPanel>(entity, "LnkPppoeEntries", t.LegacyPppoeEntries),
                                     new Node.Leaf<LinkLegacyPppoePlusPanel>(entity, "LnkPppoePlus", t.LegacyPppoePlus)
+#endif
                                 }
                         },
                     new Node.Branch(entity, "OltTelbezoTop")
                         {
                             new Node.Leaf<LinkTelbezoDbaPanel>(entity, "LnkTelbezoDba", t.TelbezoDba),
+#if OTHER_VERSION
                             new Node.Leaf<LinkTelbezoQueueConfigPanel>(entity, "LnkTelbezoQueueConfig", t.TelbezoLlidQueue)
+#endif
                         }
                 };
         }
@@ -603,16 +675,20 @@ namespace PcHostGui
             var entity = new TemplateNavNodeEntity(t);
             return new Node.Root(entity, t)
                 {
+#if OTHER_VERSION
                     new Node.Leaf<DomainParamsPanel>(entity, "DomainParams", t.Params),
                     new Node.Leaf<DomainSelectorsPanel>(entity, "DomainSelectors", t.Selectors),
                     new Node.Leaf<DomainRulesPanel>(entity, "DomainRules", t.Rules),
+#endif
                     new Node.Branch(entity, "DomainIgmp")
                         {
+#if OTHER_VERSION
                             new Node.Leaf<DomainIgmpPanel>(entity, "DomainIgmpConfig", t.Igmp),
                             new Node.Leaf<DomainIgmpGroupInfoPanel>(entity, "DomainIgmpGroupInfo", t.IgmpGroupInfo),
                             new Node.Leaf<DomainIgmpGroupsPanel>(entity, "DomainIgmpGroups", t.IgmpGroups),
                             new Node.Leaf<DomainIgmpFrameCopyPanel>(entity, "DomainIgmpFrameCopy", t.IgmpFrameCopy),
                             new Node.Leaf<StatisticsPanel>(entity, "DomainIgmpStats", t.IgmpStats)
+#endif
                         }
                 };
         }
@@ -626,6 +702,7 @@ namespace PcHostGui
             var entity = new TemplateNavNodeEntity(t);
             return new Node.Root(entity, t)
                 {
+#if OTHER_VERSION
                     new Node.Leaf<DestParamsPanel>(entity, "DestParams", t.Params),
                     new Node.Leaf<DestLearningPanel>(entity, "DestLearning", t.Learning),
                     new Node.Leaf<DestEntriesPanel>(entity, "DestEntries", t.Entries),
@@ -633,10 +710,13 @@ namespace PcHostGui
                     new Node.Leaf<DestDhcpV6RelayAgentParamsPanel>(entity, "DestDhcpV6RAParams", t.DhcpV6RelayAgentParams),
                     new Node.Leaf<DestIPv4BindingsPanel>(entity, "DestIPv4Bindings", t.IPv4Bindings),
                     new Node.Leaf<DestIPv6BindingsPanel>(entity, "DestIPv6Bindings", t.IPv6Bindings),
+#endif
                     new Node.Branch(entity, "DestPppoe")
                         {
+#if OTHER_VERSION
                             new Node.Leaf<DestPppoeEntriesPanel>(entity, "DestPppoeEntries", t.PppoeEntries),
                             new Node.Leaf<DestPppoePlusPanel>(entity, "DestPppoePlus", t.PppoePlus)
+#endif
                         }
                 };
         }

@@ -194,7 +194,7 @@ namespace PcHostGui
             OltProductID = onu.Olt.GetProductID();
             OnuProductID = onu.GetProductID();
             VendorOam = onu.GetVendorOamSupported();
-            NumHardUserPorts = onu.Info.Info.NumHardUserPorts;
+            NumHardUserPorts = (ushort)onu.Info.Info.NumHardUniPorts;
         }
 
         public TemplateNavNodeEntity(LinkTemplate link)

@@ -7,7 +7,7 @@ using Utilities;
 
 namespace PcHostGui
 {
-    public static class ImportExportEngine
+    public static partial class ImportExportEngine
     {
         public static readonly string NetworkSavesFolder = Path.Combine(Application.StartupPath, "configs");
 

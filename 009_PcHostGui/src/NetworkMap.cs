@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using PcHostGui.Templates;
+using PcHostGui.Templates.Dest_Templates;
+using PcHostGui.Templates.Domain_Templates;
 using PcHostGui.Templates.Link_Templates;
 using PcHostGui.Templates.OLT_Templates;
 using PcHostGui.Templates.ONU_Templates;
@@ -8,7 +10,7 @@ using Utilities;
 namespace PcHostGui
 {
     /// <summary>
-    /// A snapshot of the devices of the connected sessions (OLT, ONUs, links), taken under the
+    /// A snapshot of the devices of the connected sessions (OLT, ONUs, links, domains with their destinations), taken under the
     /// template locks so views can rebuild from it on another thread while the StateManager keeps
     /// changing the live templates. ActualTemplate is the live template of each entry.
     /// This model has no per-PON placement of ONUs: PonIndex is always null (ONUs hang on the OLT).
@@ -28,6 +30,7 @@ namespace PcHostGui
             public bool IsStandby { get; private set; }
             public List<Onu> Onus { get; private set; }
             public List<Link> UnassociatedLinks { get; private set; }
+            public List<Domain> Domains { get; private set; }
 
             public Olt(OltTemplate olt)
             {
@@ -45,6 +48,45 @@ namespace PcHostGui
                 lock (olt.UnassociatedLinks)
                     foreach (LinkTemplate link in olt.UnassociatedLinks)
                         UnassociatedLinks.Add(new Link(this, null, link));
+                Domains = new List<Domain>();
+                lock (olt.Domains)
+                    foreach (DomainTemplate domain in olt.Domains)
+                        Domains.Add(new Domain(this, domain));
+            }
+        }
+
+        public class Domain : Device
+        {
+            public DomainTemplate.State State { get; private set; }
+            public Olt Parent { get; private set; }
+            public ushort DomainID { get; private set; }
+            public List<Dest> Dests { get; private set; }
+
+            public Domain(Olt parent, DomainTemplate domain)
+            {
+                ActualTemplate = domain;
+                State = domain.CurrentState;
+                Parent = parent;
+                DomainID = domain.DomainID;
+                Dests = new List<Dest>();
+                lock (domain.Dests)
+                    foreach (DestTemplate dest in domain.Dests)
+                        Dests.Add(new Dest(this, dest));
+            }
+        }
+
+        public class Dest : Device
+        {
+            public DestTemplate.State State { get; private set; }
+            public Domain Parent { get; private set; }
+            public ushort DestID { get; private set; }
+
+            public Dest(Domain parent, DestTemplate dest)
+            {
+                ActualTemplate = dest;
+                State = dest.CurrentState;
+                Parent = parent;
+                DestID = dest.DestID;
             }
         }
 

@@ -7,7 +7,7 @@ namespace PcHostGui.Templates
     /// A template tied to a connected device. It tracks unsaved changes by comparing its serialized
     /// settings with a snapshot.
     /// </summary>
-    public abstract class DeviceTemplate : AutoSaveTemplate
+    public abstract partial class DeviceTemplate : AutoSaveTemplate
     {
         /// <summary>
         /// This template's settings only, without children, taken after the last successful apply
@@ -216,6 +216,9 @@ namespace PcHostGui.Templates
                 else
                     return ValidOn(link.Onu);
             }
+            // Domains and destinations are checked against their OLT.
+            if (pTemplate.Olt != null)
+                return ValidOn(pTemplate.Olt);
             return false;
         }
 

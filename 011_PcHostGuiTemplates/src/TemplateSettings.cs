@@ -1,6 +1,6 @@
 namespace PcHostGui.Templates
 {
-    public static class TemplateSettings
+    public static partial class TemplateSettings
     {
 		/// <summary>
 		/// Both flags start false and stay false until something sets them.

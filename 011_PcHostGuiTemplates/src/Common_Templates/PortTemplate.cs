@@ -9,7 +9,7 @@ namespace PcHostGui.Templates.Common_Templates
     /// This class represents the configuration data for the communication port used by the
     /// PC Host to communicate with the Custom Device.
     /// </summary>
-    public abstract class PortTemplate : DeviceTemplate
+    public abstract partial class PortTemplate : DeviceTemplate
     {
         /// <summary>
         /// Nice name of the port (with static parameters).

@@ -5,7 +5,7 @@ using Utilities;
 namespace PcHostGui.Templates.OLT_Templates
 {
     [OltSettings(OltProductIds.All)]
-    public class OltInfoTemplate : OltSettingsTemplate
+    public partial class OltInfoTemplate : OltSettingsTemplate
     {
         #region Instance Vars
 

@@ -4,7 +4,8 @@
 // tag and a return code, keeps what Set/Add/Delete wrote (per message and addressed entity) and answers
 // Gets with it (or with the message's own initial values). One OLT with its ONUs and links comes from
 // a small file (stubs/olt-standin.txt); TkAutoOltReady and TkAutoLinkDiscovery are sent once a host has
-// talked to it and again after a TkOltReset, which also drops what it holds.
+// talked to it and again after a TkOltReset, which also drops what it holds. The firmware upgrade packets
+// carry TFTP frames: it answers them as a TFTP server and keeps the received image per OLT/ONU.
 // Usage: mono OltStandIn.exe <udpPort> [dataFile] [bindIp=127.0.0.1]
 using System;
 using System.Collections.Generic;
@@ -13,6 +14,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
 using AutoPacker;
 using MeldeRo;
@@ -23,6 +26,7 @@ using VelvaLin;
 using VelvaLin.NetworkParams;
 using VelvaLin.OltManagement;
 using VelvaLin.OnuManagement;
+using VelvaLin.Tftp;
 
 namespace OltStandIn
 {
@@ -114,6 +118,8 @@ namespace OltStandIn
         readonly UdpClient udp;
         readonly SendingUtil su = new SendingUtil(new ClassificationContext(1, 1));
         readonly Dictionary<string, TkMessage> held = new Dictionary<string, TkMessage>();
+        readonly Dictionary<string, MemoryStream> transfers = new Dictionary<string, MemoryStream>();
+        readonly Dictionary<string, byte[]> images = new Dictionary<string, byte[]>();
         IPEndPoint host;
         ushort autoTag = 1;
 
@@ -228,6 +234,18 @@ namespace OltStandIn
 
         TkMessage Answer(TkMessage msg, MessageTypes verb)
         {
+            if (msg is TkOltUpgradePacket)
+                Tftp(data.Olt["mac"], ((TkOltUpgradePacket)msg).tftpFrame);
+            else if (msg is TkOnuUpgradePacket)
+            {
+                TkOnuUpgradePacket p = (TkOnuUpgradePacket)msg;
+                if (data.Onus.Any(o => TkMacAddr.Parse(o["base"]) == p.onuMac))
+                    Tftp(p.onuMac.ToString(), p.tftpFrame);
+                else
+                    TftpError(p.tftpFrame, 0, "no ONU " + p.onuMac);
+            }
+            if (msg is TkOltUpgradePacket || msg is TkOnuUpgradePacket)
+                return msg;
             string key = msg.GetType().FullName + ":" + Key(msg);
             lock (held)
             {
@@ -252,6 +270,47 @@ namespace OltStandIn
                     held[key] = msg;
             }
             return msg;
+        }
+
+        // TFTP write (octet) of a firmware image: WRQ -> ACK 0, DATA n -> ACK n; a block shorter than 512
+        // bytes ends the transfer and the image is kept for the target. The reply replaces the frame.
+        void Tftp(string target, TkContinuousList<byte> frame)
+        {
+            byte[] f = frame.ToArray();
+            ushort op = (ushort)(f[0] << 8 | f[1]);
+            MemoryStream image;
+            lock (transfers)
+            {
+                if (op == 2)
+                {
+                    transfers[target] = new MemoryStream();
+                    TftpAck(frame, 0);
+                }
+                else if (op == 3 && transfers.TryGetValue(target, out image) && (f[2] << 8 | f[3]) == image.Length / 512 + 1)
+                {
+                    image.Write(f, 4, f.Length - 4);
+                    if (f.Length - 4 < 512)
+                    {
+                        transfers.Remove(target);
+                        images[target] = image.ToArray();
+                        Console.WriteLine("image for {0}: {1} bytes, md5 {2}", target, image.Length,
+                            BitConverter.ToString(MD5.Create().ComputeHash(images[target])).Replace("-", ""));
+                    }
+                    TftpAck(frame, f[2] << 8 | f[3]);
+                }
+                else
+                    TftpError(frame, 4, "Illegal TFTP operation");
+            }
+        }
+
+        static void TftpAck(TkContinuousList<byte> frame, int block)
+        {
+            frame.SetRange(new byte[] { 0, 4, (byte)(block >> 8), (byte)block });
+        }
+
+        static void TftpError(TkContinuousList<byte> frame, int code, string text)
+        {
+            frame.SetRange(new byte[] { 0, 5, (byte)(code >> 8), (byte)code }.Concat(Encoding.ASCII.GetBytes(text + "\0")));
         }
 
         // The addressed entity: the fields a Get of this message carries.
