@@ -128,6 +128,8 @@ namespace AutoPacker {
                 }
             } catch (NotSupportedException) {
                 // NOt all types support GetExportedTypes and throw an exception - ignore
+            } catch (ReflectionTypeLoadException) {
+                // An assembly with types from an assembly that is not there (WPF under Mono) - ignore
             }
         }
 

@@ -6,7 +6,7 @@ using System.Drawing;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using Panels;
+using PcHostGui.Panels;
 using PcHostGui.Properties;
 using PcHostGui.Templates;
 using PcHostGui.Templates.OLT_Templates;
@@ -14,15 +14,16 @@ using PcHostGui.Templates.ONU_Templates;
 using PersonalityEditor;
 using SharedControls;
 using Ixnedex.PcHostGui.Plugin;
-using Ixnedex.Utils.Ixnedex;
 using Utilities;
 using Link_Templates = PcHostGui.Templates.Link_Templates;
 using Domain_Templates = PcHostGui.Templates.Domain_Templates;
 using Dest_Templates = PcHostGui.Templates.Dest_Templates;
+using OltProductIDs = PcHostGui.Templates.OltProductIds;
+using OnuProductIDs = PcHostGui.Templates.OnuProductIds;
 
 namespace PcHostGui
 {
-    public class ControlDeviceTree : UserControl
+    public partial class ControlDeviceTree : UserControl
     {
         // ReSharper disable once InconsistentNaming
         private const long MinRefreshWaitUs = 250 * 1000; //250 ms
@@ -1227,6 +1228,9 @@ namespace PcHostGui
 
                 case OltTemplate.States.Discovering:
                 case OltTemplate.States.Power_Cycling:
+                // The StateManager's states before the OLT is operational
+                case OltTemplate.States.Initial:
+                case OltTemplate.States.Ready:
                     return DeviceTreeIconFactory.DeviceIcon.Red;
 
                 case OltTemplate.States.Active:
@@ -1246,9 +1250,11 @@ namespace PcHostGui
             switch (device.State)
             {
                 case OnuTemplate.States.Unknown:
+                case OnuTemplate.States.Undiscovered:
                     return DeviceTreeIconFactory.DeviceIcon.Gray;
 
                 case OnuTemplate.States.Missing:
+                case OnuTemplate.States.Discovering:
                     return DeviceTreeIconFactory.DeviceIcon.Red;
 
                 // An active ONU turns yellow when its OLT is on standby.
@@ -1268,9 +1274,12 @@ namespace PcHostGui
             {
                 case Link_Templates.LinkTemplate.States.Unknown:
                 case Link_Templates.LinkTemplate.States.No_Port_Assigned:
+                case Link_Templates.LinkTemplate.States.Undiscovered:
                     return DeviceTreeIconFactory.DeviceIcon.Gray;
 
                 case Link_Templates.LinkTemplate.States.Unpaired:
+                case Link_Templates.LinkTemplate.States.Discovering:
+                case Link_Templates.LinkTemplate.States.AuthFailed:
                     return DeviceTreeIconFactory.DeviceIcon.Red;
 
                 case Link_Templates.LinkTemplate.States.Paired:

@@ -46,7 +46,7 @@ namespace PcHostGui
 
             private static Uri GetImageUri(string name)
             {
-                return new Uri(string.Format("pack://application:,,,/pchostgui_exec;component/DeviceTree/Images/{0}", name));
+                return new Uri(string.Format("pack://application:,,,/PcHostGui;component/DeviceTree/Images/{0}", name));
             }
 
             /// <summary>
@@ -2280,7 +2280,7 @@ namespace PcHostGui
             // thread.
             this.Dispatcher.Invoke(new Action(() =>
             {
-                DialogNewProductId dlg = new DialogNewProductId(e.ProductID, typeof(OltProductIDs));
+                DialogNewProductId dlg = new DialogNewProductId(e.ProductID, typeof(OltProductIds));
                 dlg.ShowDialog();
                 PcHostGui.Templates.ProductIdMapping.Instance.SetMapping(e.ProductID, dlg.SelectedProductId);
             }));
@@ -2291,9 +2291,9 @@ namespace PcHostGui
             this.Dispatcher.Invoke(new Action(() =>
             {
                 // The prompt appears only for ONUs that report this production chip OAM type.
-                if ((e.OamTypes & ProductIDType.X2_1ProductionChip) != 0)
+                if ((e.OamTypes & OnuProductIDEventArgs.OamType.NewOam) != 0)
                 {
-                    DialogNewProductId dlg = new DialogNewProductId(e.ProductID, typeof(OnuProductIDs));
+                    DialogNewProductId dlg = new DialogNewProductId(e.ProductID, typeof(OnuProductIds));
                     dlg.ShowDialog();
                     PcHostGui.Templates.ProductIdMapping.Instance.SetMapping(e.ProductID, dlg.SelectedProductId);
                 }
@@ -2583,7 +2583,7 @@ namespace PcHostGui
         private void EditPersonality(PhysicalDeviceTemplate device)
         {
             // The communication link is taken before the profile prompt. The window is modeless.
-            OltCommunication comm = device.Comm.Comm;
+            OltMessaging comm = device.Comm.Comm;
             string tkp = GetTkpForDevice(device);
 
             if (tkp == null)

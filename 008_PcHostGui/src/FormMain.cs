@@ -1142,8 +1142,6 @@ namespace PcHostGui
             {
 
                 SettingsEditorWindow window = new SettingsEditorWindow(plugin);
-                // This lets a WPF window shown modeless from Windows Forms receive keyboard input.
-                ElementHost.EnableModelessKeyboardInterop(window);
 
                 window.LoadSettingsRequested += (sender2, e2) => PluginSettings.LoadSettings(((SettingsEditorWindow)sender2).Plugin);
                 window.SaveSettingsRequested += (sender2, e2) => PluginSettings.SaveSettings(((SettingsEditorWindow)sender2).Plugin);
@@ -1186,12 +1184,14 @@ namespace PcHostGui
         {
             // The WPF controls are created here, not in the designer. They must exist before
             // ApplySettings touches msgLog and before the tree is given sessions.
-            this.msgLog = new SharedControls.MessageLogControl();
-            this.msgLogElementHost.Child = msgLog;
-            this.deviceTree = new DeviceTreeControl();
+            // The WPF message log is not in this source tree: the WinForms MessageLogControl is the
+            // log. The device tree is the WPF one where WPF loads, else its WinForms twin (Mono).
+            this.msgLog = new MessageLogControl();
+            this.msgLog.Dock = DockStyle.Fill;
+            this.msgLogElementHost.Controls.Add(msgLog);
+            this.deviceTree = WpfHosting.CreateDeviceTree(this.deviceTreeHost);
             this.deviceTree.DeviceSelected += _devTreeMain_DeviceSelected;
             this.deviceTree.DeviceRemoved += _devTreeMain_DeviceRemoved;
-            this.deviceTreeHost.Child = deviceTree;
             
 
             // Settings.Current has to be initialised before anything below reads it.
@@ -1260,9 +1260,8 @@ namespace PcHostGui
         /// </summary>
         private void ApplySettings()
         {
-            this.msgLog.IsTimestampVisible = Settings.Current.ShowTimestamps;
-            // A capacity of 0 becomes null, which means no limit on the log.
-            this.msgLog.MaxMessageCount = Settings.Current.BufferCapacity != 0 ? (int?)Settings.Current.BufferCapacity : null;
+            // The log reads ShowTimestamps itself; a capacity of 0 means no limit.
+            this.msgLog.BufferCapacity = Settings.Current.BufferCapacity;
 
             this._sessions.ForEach(s => s.ApplyOltConnectionSettings());
 
@@ -1423,13 +1422,14 @@ namespace PcHostGui
 	                                    // msg is declared inside the loop, so each delegate
 	                                    // captures its own message rather than the loop's latest
 	                                    // one.
-	                                    this.msgLog.AddEntry(new SharedControls.MessageLogEntry(
-	                                        msg.BaseOlt.GetComm().Comm,
-                                            msg.BaseOlt.GetComm().ConnectionInfo.GetNameOrDescription(),
-	                                        this.firstMsgTime + (msg.Timestamp - this.firstMsgTimestamp),
-                                            msg.Data,
-                                            msg.Type == MessageTransactionType.Transmit
-	                                    ));
+	                                    // The log takes the time in microseconds (here the time of day).
+	                                    long us = (this.firstMsgTime + (msg.Timestamp - this.firstMsgTimestamp)).TimeOfDay.Ticks / 10;
+	                                    if (msg.Type == MessageTransactionType.Transmit)
+	                                        this.msgLog.AddMessageRequest(msg.BaseOlt, msg.Data, us);
+	                                    else if (msg.Type == MessageTransactionType.Autonomous)
+	                                        this.msgLog.AddAutoMessage(msg.BaseOlt, msg.Data, us);
+	                                    else
+	                                        this.msgLog.AddMessageResponse(msg.BaseOlt, msg.Data, us);
                                 });
                             }
                         } // while (loop)
@@ -1834,9 +1834,7 @@ namespace PcHostGui
         {
             var olts = this.GetAllConnectedOlts().ConvertAll(t => t.Comm.Comm).ToArray();
 
-            System.Windows.Window w = new PlaybackEditor.MainWindow(olts);
-            ElementHost.EnableModelessKeyboardInterop(w);
-            w.Show();
+            WpfHosting.ShowModeless(new PlaybackEditor.MainWindow(olts));
         }
 
         private void _tsMnuReportModeIxnedex_Click(object sender, EventArgs e)
@@ -2050,7 +2048,7 @@ namespace PcHostGui
 
         private void tsMnuProtectionSwitching_Click(object sender, EventArgs e)
         {
-            var win = new ProtectionSwitchingSetupForm(this._sessions, this.deviceTree);
+            var win = new ProtectionSwitchingSetupForm(this._sessions, (DeviceTreeControl)this.deviceTree);
             win.MdiParent = this;
             win.Show();
         }
@@ -2224,8 +2222,8 @@ namespace PcHostGui
 
         #region Windows Form Designer generated code
 
-        private SharedControls.MessageLogControl msgLog;
-        private DeviceTreeControl deviceTree;
+        private MessageLogControl msgLog;
+        private IDeviceTree deviceTree;
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Splitter _splitterBottom;
@@ -2254,7 +2252,7 @@ namespace PcHostGui
         private Utilities.StatusBarTextProvider _statusBarText;
         private System.Windows.Forms.ToolStripComboBox _tsComboRespTime;
         private System.Windows.Forms.Panel _pnlLeft;
-        private System.Windows.Forms.Integration.ElementHost deviceTreeHost;
+        private System.Windows.Forms.Panel deviceTreeHost;
         private System.Windows.Forms.ToolStripMenuItem _tsMnuForceTelbezoOnu;
         private System.Windows.Forms.ToolStripMenuItem tsMnuApplyProvTo;
         private System.Windows.Forms.ToolStripMenuItem tsMnuApplyProvToOlt;
@@ -2283,7 +2281,7 @@ namespace PcHostGui
         private System.Windows.Forms.ToolStripMenuItem mnuPersEditor;
         private System.Windows.Forms.ToolStripMenuItem mnuPlaybackEditor;
         private System.Windows.Forms.ToolStripMenuItem tsMnuProtectionSwitching;
-        private System.Windows.Forms.Integration.ElementHost msgLogElementHost;
+        private System.Windows.Forms.Panel msgLogElementHost;
 
         /// <summary>
         /// Clean up any resources being used.
@@ -2357,12 +2355,12 @@ namespace PcHostGui
             this._tsMnuTreeIcons = new System.Windows.Forms.ToolStripMenuItem();
             this._statusBarText = new Utilities.StatusBarTextProvider(this.components);
             this._pnlLeft = new System.Windows.Forms.Panel();
-            this.deviceTreeHost = new System.Windows.Forms.Integration.ElementHost();
+            this.deviceTreeHost = new System.Windows.Forms.Panel();
             this.statusStripMain = new System.Windows.Forms.StatusStrip();
             this.statusLabelConn = new System.Windows.Forms.ToolStripStatusLabel();
             this.statusLabelStatusMsg = new System.Windows.Forms.ToolStripStatusLabel();
             this.statusLabelError = new System.Windows.Forms.ToolStripStatusLabel();
-            this.msgLogElementHost = new System.Windows.Forms.Integration.ElementHost();
+            this.msgLogElementHost = new System.Windows.Forms.Panel();
             tsMnuHostSep1 = new System.Windows.Forms.ToolStripSeparator();
             tsMnuWindowSep2 = new System.Windows.Forms.ToolStripSeparator();
             tsMnuWindowSep1 = new System.Windows.Forms.ToolStripSeparator();
@@ -2918,7 +2916,6 @@ namespace PcHostGui
             this.msgLogElementHost.Name = "msgLogElementHost";
             this.msgLogElementHost.Size = new System.Drawing.Size(992, 143);
             this.msgLogElementHost.TabIndex = 18;
-            this.msgLogElementHost.Child = null;
             // 
             // FormMain
             // 

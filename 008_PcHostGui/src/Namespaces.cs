@@ -2,3 +2,4 @@
 namespace Ixnedex.Utils.Internal { }
 namespace PcHostGui.Templates.DevicePersonality_Templates { }
 namespace MessageFramework { }
+namespace Ixnedex.Host.Messages.Base { }

@@ -19,9 +19,9 @@ using Utilities.Editors;
 namespace PcHostGui {
 	public partial class ProtectionSwitchingSetupControl : UserControl {
 		private readonly DataAdapter data;
-		private readonly DeviceTreeControl deviceTree;
+		private readonly IDeviceTree deviceTree;
 
-		public ProtectionSwitchingSetupControl(IEnumerable<Session> sessions, DeviceTreeControl deviceTree) {
+		public ProtectionSwitchingSetupControl(IEnumerable<Session> sessions, IDeviceTree deviceTree) {
 			this.data = new DataAdapter(sessions);
 			this.deviceTree = deviceTree;
 			

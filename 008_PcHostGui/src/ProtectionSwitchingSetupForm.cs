@@ -8,7 +8,7 @@ namespace PcHostGui
 	/// <summary>Utilities > Setup Protection Switching: hosts the WPF ProtectionSwitchingSetupControl (runs where WPF does).</summary>
 	public class ProtectionSwitchingSetupForm : Form
 	{
-		public ProtectionSwitchingSetupForm(IEnumerable<Session> sessions, DeviceTreeControl deviceTree)
+		public ProtectionSwitchingSetupForm(IEnumerable<Session> sessions, IDeviceTree deviceTree)
 		{
 			Text = "Protection Switching Setup";
 			ClientSize = new Size(760, 520);

@@ -571,16 +571,16 @@ namespace PcHostGui
 #endif
                             new Node.Branch(entity, "OnuPrts", t.Ports.ConvertAll(p => (GetOnuPortKt(p))))
                         },
+#if OTHER_VERSION
                     new Node.Branch(entity, "OnuDasanTop")
                         {
-#if OTHER_VERSION
                             new Node.Leaf<OnuDasanIgmpSnoopingPanel>(entity, "OnuDasanIgmpSnooping", t.DasanIgmpSnooping),
                             new Node.Leaf<OnuRstpConfigPanel>(entity, "OnuDasanStp", t.DasanStpControl),
                             new Node.Leaf<OnuOpticalPowerPanel>(entity, "OnuDasanOpticalPower", t.OpticalPower),
                             new Node.Leaf<OnuDasanStatsPanel>(entity, "OnuDasanStats", t.DasanStats),
-#endif
                             new Node.Branch(entity, "OnuPrts", t.Ports.ConvertAll(p => (GetOnuPortDasan(p))))
                         },
+#endif
                     new Node.Branch(entity, "OnuPmcTop")
                         {
 #if OTHER_VERSION

@@ -106,6 +106,10 @@ namespace PcHostGui
             { return TemplateNavNodeState.NonSelectable; }
 
             // Template is only read for nodes with a ControlType, so spacers may leave it null.
+            // A port leaves null the child templates that do not apply to its chip and number.
+            if (Template == null)
+            { return TemplateNavNodeState.Hidden; }
+
             if (!Settings.Current.ShowLegacyFeatures && Template.IsLegacyFeature)
             { return TemplateNavNodeState.Hidden; }
 

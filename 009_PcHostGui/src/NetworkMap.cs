@@ -6,6 +6,7 @@ using PcHostGui.Templates.Link_Templates;
 using PcHostGui.Templates.OLT_Templates;
 using PcHostGui.Templates.ONU_Templates;
 using Utilities;
+using Ixnedex.Host.Messages.Tip.Structures;
 
 namespace PcHostGui
 {
@@ -21,6 +22,15 @@ namespace PcHostGui
         {
             public FirstClassDeviceTemplate ActualTemplate { get; protected set; }
             public MacAddress Mac { get; protected set; }
+            /// <summary>The template's label text and whether its StateManager holds an outstanding alarm for it, as at the snapshot.</summary>
+            public string Label { get; private set; }
+            public bool Alarmed { get; private set; }
+
+            internal void Describe(StateManager stateManager)
+            {
+                Label = ActualTemplate.GetLabelString();
+                Alarmed = stateManager != null && stateManager.HasOutstandingAlarm(ActualTemplate);
+            }
         }
 
         public class Olt : Device
@@ -52,6 +62,26 @@ namespace PcHostGui
                 lock (olt.Domains)
                     foreach (DomainTemplate domain in olt.Domains)
                         Domains.Add(new Domain(this, domain));
+            }
+
+            /// <summary>The OLT and every device below it.</summary>
+            internal IEnumerable<Device> AllDevices()
+            {
+                yield return this;
+                foreach (Onu onu in Onus)
+                {
+                    yield return onu;
+                    foreach (Link link in onu.Links)
+                        yield return link;
+                }
+                foreach (Link link in UnassociatedLinks)
+                    yield return link;
+                foreach (Domain domain in Domains)
+                {
+                    yield return domain;
+                    foreach (Dest dest in domain.Dests)
+                        yield return dest;
+                }
             }
         }
 
@@ -96,6 +126,12 @@ namespace PcHostGui
             public Olt Parent { get; private set; }
             public int? PonIndex { get; private set; }
             public List<Link> Links { get; private set; }
+            /// <summary>The OLT's standby state: this model has no per-ONU standby.</summary>
+            public bool IsStandby { get { return Parent.IsStandby; } }
+            /// <summary>The messages of this version report no ONU line rate or green-PON (power saving) mode: EPON units here run 1G both ways.</summary>
+            public EponSpeeds DownstreamEponSpeed { get { return EponSpeeds.Eponspeed1G; } }
+            public EponSpeeds UpstreamEponSpeed { get { return EponSpeeds.Eponspeed1G; } }
+            public bool IsGreenPon { get { return false; } }
 
             public Onu(Olt parent, OnuTemplate onu)
             {
@@ -117,6 +153,9 @@ namespace PcHostGui
             public Olt ParentOlt { get; private set; }
             /// <summary>The ONU of the link; null for an unassociated link.</summary>
             public Onu Parent { get; private set; }
+            public bool IsBlocked { get { return State == LinkTemplate.States.Blocked; } }
+            public bool IsStandby { get { return ParentOlt.IsStandby; } }
+            public bool IsEnabled { get; private set; }
 
             public Link(Olt parentOlt, Onu parent, LinkTemplate link)
             {
@@ -125,6 +164,7 @@ namespace PcHostGui
                 State = link.State;
                 ParentOlt = parentOlt;
                 Parent = parent;
+                IsEnabled = link.LinkState.Enabled;
             }
         }
 
@@ -141,7 +181,12 @@ namespace PcHostGui
             List<Olt> olts = new List<Olt>();
             foreach (Session session in sessions)
                 if (session.Connected && session.Olt != null)
-                    olts.Add(new Olt(session.Olt));
+                {
+                    Olt olt = new Olt(session.Olt);
+                    foreach (Device device in olt.AllDevices())
+                        device.Describe(session.StateManager);
+                    olts.Add(olt);
+                }
             Olts = olts;
         }
     }

@@ -65,7 +65,7 @@ namespace PcHostGui
     /// <summary>An error the user may choose to stop seeing; Key identifies it.</summary>
     public class SkippableErrorEventArgs : LogEventArgs
     {
-        public object Key { get; private set; }
+        public string Key { get; private set; }
         public SkippableErrorEventArgs(string message) : base(message) { Key = message; }
     }
 

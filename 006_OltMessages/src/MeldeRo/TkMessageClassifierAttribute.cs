@@ -160,6 +160,10 @@ namespace MeldeRo
             {
                 // dynamic type, ignore
             }
+            catch (ReflectionTypeLoadException)
+            {
+                // An assembly with types from an assembly that is not there (WPF under Mono) - ignore
+            }
         }
 
         /// <summary>

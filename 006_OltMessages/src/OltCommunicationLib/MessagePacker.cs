@@ -39,7 +39,7 @@ namespace OltCommunicationLib
 						var b = new BigEndianBinaryReader(new MemoryStream(data));
 						b.BaseStream.Position = bodyStart;
 						TkMessage msg = (TkMessage)Activator.CreateInstance(c.t);
-						new SendingUtil(messaging.ClassificatonContext).AutoUnpack(msg, b, verb, sent ? MessageTypes.OnlyPack : MessageTypes.OnlyUnpack);
+						new SendingUtil(messaging.ClassificatonContext).AutoUnpack(msg, b, verb | MessageTypes.AutonomousFlag, sent ? MessageTypes.OnlyPack : MessageTypes.OnlyUnpack); // AutonomousFlag: a fresh instance has no label to check against
 						if (b.BaseStream.Position == b.BaseStream.Length)
 							return msg;
 						last = new BadReturnLengthException(c.t.Name + " left " + (b.BaseStream.Length - b.BaseStream.Position) + " bytes", data);

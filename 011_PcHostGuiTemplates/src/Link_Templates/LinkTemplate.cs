@@ -14,7 +14,7 @@ namespace PcHostGui.Templates.Link_Templates
 	/// A logical link; its parent is a subscriber unit when associated, or a head-end unit when not
 	/// yet associated.
 	/// </summary>
-	public class LinkTemplate : PhysicalDeviceTemplate
+	public partial class LinkTemplate : PhysicalDeviceTemplate
 	{
 		private States _state;
 		public States State 

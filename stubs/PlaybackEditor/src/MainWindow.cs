@@ -1,24 +1,18 @@
-// Stand-in for the outside Playback Editor program (not in this tree): the Tools menu opens it with the drivers of
-// the connected OLTs. It only lists the connections it is given. A Windows Forms window, so it opens under Mono.
-using System;
-using System.Drawing;
-using System.Linq;
-using System.Windows.Forms;
+// Stand-in for the Playback Editor, a separate WPF tool whose source is not in this tree: the
+// window PcHostGui opens (Tools > Launch Playback Editor) says that the editor is not available here.
+using System.Windows;
+using System.Windows.Controls;
 using OltCommunicationLib;
 
 namespace PlaybackEditor
 {
-	public class MainWindow : Form
-	{
-		public MainWindow(OltMessaging[] olts)
-		{
-			Text = "Playback Editor (stand-in)";
-			ClientSize = new Size(480, 300);
-			var list = new ListBox { Dock = DockStyle.Fill };
-			list.Items.AddRange(olts.Select(c => (object)String.Format("OLT {0}:{1} from host {2}:{3}", c.OltIpAddress, c.OltPort, c.HostIpAddress, c.HostPort)).ToArray());
-			if (olts.Length == 0)
-				list.Items.Add("(no connected OLT)");
-			Controls.Add(list);
-		}
-	}
+    public class MainWindow : Window
+    {
+        public MainWindow(OltMessaging[] olts)
+        {
+            Title = "Playback Editor";
+            Width = 420; Height = 140;
+            Content = new TextBlock { Text = "The Playback Editor is a separate tool that is not part of this build (" + olts.Length + " OLT connection(s) open).", TextWrapping = TextWrapping.Wrap, Margin = new Thickness(8) };
+        }
+    }
 }
