@@ -2,14 +2,7 @@
 # Installs what is missing, builds the whole program and runs the tests under Mono; prints "N passed, N failed".
 set -o pipefail
 cd "$(dirname "$0")"
-need=""
-command -v mono >/dev/null && [ -d /usr/lib/mono/4.5 ] || need="$need mono-complete"
-command -v xvfb-run >/dev/null || need="$need xvfb"
-command -v xauth >/dev/null || need="$need xauth"
-if [ -n "$need" ]; then
-  export DEBIAN_FRONTEND=noninteractive
-  apt-get update -q >/dev/null && apt-get install -y -q $need >/dev/null || { echo "could not install$need"; exit 1; }
-fi
+bash install.sh || exit 1
 dotnet build PcHostGui.sln -nologo -v q || exit 1
 export MONO_IOMAP=all
 runner=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)

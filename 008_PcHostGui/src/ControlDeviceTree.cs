@@ -194,6 +194,10 @@ namespace PcHostGui
             {
                 components.Dispose();
             }
+            // Stops the refresh worker, which would otherwise invoke on the disposed control.
+            _refreshThreadDisposing = true;
+            if (_refreshEvent != null)
+                _refreshEvent.Set();
             base.Dispose(disposing);
         }
 
@@ -2231,6 +2235,8 @@ namespace PcHostGui
                 // The snapshot is built on this worker thread. Only the tree update below is
                 // marshalled to the UI thread.
                 RefreshSnapshot();
+                if (_refreshThreadDisposing)
+                    break;
 
                 // Invoke blocks this thread until the UI has finished reconciling every tree, so
                 // passes never overlap.

@@ -533,6 +533,9 @@ namespace PcHostGui
                             return DeviceTreeIcon.Gray;
                         case OltTemplate.States.WarningDropped:
                         case OltTemplate.States.Impaired:
+                        // The StateManager's states before the OLT is operational
+                        case OltTemplate.States.Initial:
+                        case OltTemplate.States.Ready:
                             return DeviceTreeIcon.Red;
                         case OltTemplate.States.Registered:
                             // A registered but disabled OLT shows black.
@@ -851,8 +854,10 @@ namespace PcHostGui
                     switch (Onu.State)
                     {
                         case OnuTemplate.States.NotImpaired:
+                        case OnuTemplate.States.Undiscovered:
                             return DeviceTreeIcon.Gray;
                         case OnuTemplate.States.Impaired:
+                        case OnuTemplate.States.Discovering:
                             return DeviceTreeIcon.Red;
                         case OnuTemplate.States.Registered:
                             // A registered ONU in standby shows yellow, and an active one shows
@@ -1004,9 +1009,12 @@ namespace PcHostGui
                     {
                         case LinkTemplate.States.NotImpaired:
                         case LinkTemplate.States.NullState:
+                        case LinkTemplate.States.Blocked:
+                        case LinkTemplate.States.Undiscovered:
                             return DeviceTreeIcon.Gray;
 
                         case LinkTemplate.States.Impaired:
+                        case LinkTemplate.States.AuthFailed:
                             return DeviceTreeIcon.Red;
 
                         case LinkTemplate.States.Registered:
@@ -1015,6 +1023,7 @@ namespace PcHostGui
                             return Link.IsStandby ? DeviceTreeIcon.Yellow : (Link.IsEnabled ? DeviceTreeIcon.Green : DeviceTreeIcon.Black);
 
                         case LinkTemplate.States.Rediscovery:
+                        case LinkTemplate.States.Authenticating:
                             return DeviceTreeIcon.Yellow;
 
                         default:

@@ -2081,7 +2081,7 @@ namespace PcHostGui
         private NamedConnectionInfo ShowConnectionDialog(NamedConnectionInfo initial)
         {
             // FormNewConnection records the OLT IP history in the settings when OK is pressed.
-            using (var dlg = new FormNewConnection())
+            using (var dlg = new FormNewConnection(initial))
             {
                 if (dlg.ShowDialog(this) != DialogResult.OK)
                     return null;

@@ -63,6 +63,16 @@ namespace PcHostGui
 		}		
 
 		/// <summary>
+		/// Opens on an existing connection (Connection > Change): its addresses replace the defaults.
+		/// </summary>
+		public FormNewConnection(Templates.ConnectionInfo initial) : this()
+		{
+			_initial = initial;
+		}
+
+		private readonly Templates.ConnectionInfo _initial;
+
+		/// <summary>
 		/// Both port boxes share this menu, and SourceControl can be an inner part of a spin box,
 		/// so walk up to the NumericUpDown itself. Then tick the item that matches its current
 		/// base.
@@ -142,6 +152,14 @@ namespace PcHostGui
 
 			_btnHost.Enabled = _cxtHost.Items.Count>0;
 			_btnOlt.Enabled = _cxtOlt.Items.Count>0;
+
+			if (_initial != null)
+			{
+				_ipHost.Address = _initial.HostIp;
+				_numHostPort.Value = _initial.HostPort;
+				_ipOlt.Address = _initial.OltIp;
+				_numOltPort.Value = _initial.OltPort;
+			}
 		}
 
 		private void _btnHost_Click(object sender, System.EventArgs e)

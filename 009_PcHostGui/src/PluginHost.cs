@@ -16,8 +16,8 @@ namespace PcHostGui
         private static List<IPlugin> plugins = null;
 
         /// <summary>
-        /// Set by the -localPlugins command line argument: plugins are then loaded from the
-        /// "plugins" folder next to the program. Without it no plugin is loaded.
+        /// Set by the -localPlugins command line argument: plugins come from the "plugins" folder
+        /// next to the program, the only place this version loads them from.
         /// </summary>
         public static bool LoadLocalPlugins { get; set; }
 
@@ -39,7 +39,7 @@ namespace PcHostGui
         private static List<Assembly> LoadPluginAssemblies()
         {
             // A missing plugins folder means no plugins, not an error.
-            if (!LoadLocalPlugins || !Directory.Exists(PluginFolderPath))
+            if (!Directory.Exists(PluginFolderPath))
                 return new List<Assembly>();
 
             List<Assembly> asms = new List<Assembly>();
