@@ -21,39 +21,17 @@ namespace PcHostGui.Tests
 	/// </summary>
 	public class FirmwareUpgradeTests : IDisposable
 	{
-		readonly Process standIn;
-		readonly List<string> standInLines = new List<string>();
+		readonly StandInOlt standIn = new StandInOlt();
 		readonly TkOltConnection conn = new TkOltConnection();
 		readonly OltTemplate olt = new OltTemplate();
 		readonly string file = Path.GetTempFileName();
 
-		static int FreeUdpPort()
-		{
-			using (UdpClient u = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
-				return ((IPEndPoint)u.Client.LocalEndPoint).Port;
-		}
-
 		public FirmwareUpgradeTests()
 		{
-			string dir = Path.GetDirectoryName(new Uri(typeof(FirmwareUpgradeTests).Assembly.CodeBase).LocalPath);
-			int oltPort = FreeUdpPort();
-			ProcessStartInfo psi = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName,
-				string.Format("\"{0}\" {1} \"{2}\"", Path.Combine(dir, "OltStandIn.exe"), oltPort, Path.Combine(dir, "olt-standin.txt")));
-			psi.UseShellExecute = false;
-			psi.RedirectStandardOutput = true;
-			standIn = Process.Start(psi);
-			standIn.StandardOutput.ReadLine();
-			new Thread(delegate()
-			{
-				for (string l; (l = standIn.StandardOutput.ReadLine()) != null; )
-					lock (standInLines)
-						standInLines.Add(l);
-			}) { IsBackground = true }.Start();
-
 			if (Settings.Current == null)
 				Settings.Init();
 			OltCommunicationLib.OltMessaging.DriverSettings.responseTimeoutMs = 2000;
-			conn.Info = ConnectionInfo.Parse(string.Format("127.0.0.1:{0}:127.0.0.1:{1}", FreeUdpPort(), oltPort));
+			conn.Info = ConnectionInfo.Parse(string.Format("127.0.0.1:{0}:127.0.0.1:{1}", StandInOlt.FreeUdpPort(), standIn.Port));
 			conn.Connect();
 			olt.SetComm(conn);
 		}
@@ -61,8 +39,6 @@ namespace PcHostGui.Tests
 		public void Dispose()
 		{
 			conn.Dispose();
-			if (!standIn.HasExited)
-				standIn.Kill();
 			standIn.Dispose();
 			File.Delete(file);
 		}
@@ -87,8 +63,8 @@ namespace PcHostGui.Tests
 		{
 			string line = string.Format("{0} bytes, md5 {1}", image.Length, BitConverter.ToString(MD5.Create().ComputeHash(image)).Replace("-", ""));
 			for (int i = 0; i < 40; i++, Thread.Sleep(50))
-				lock (standInLines)
-					if (standInLines.Any(l => l.StartsWith("image for ") && l.Contains(target) && l.EndsWith(line)))
+				lock (standIn.Lines)
+					if (standIn.Lines.Any(l => l.StartsWith("image for ") && l.Contains(target) && l.EndsWith(line)))
 						return true;
 			return false;
 		}

@@ -21,7 +21,7 @@ namespace PcHostGui.Tests
 	public abstract class ProgramFixture : IDisposable
 	{
 		protected const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
-		protected readonly Process standIn;
+		protected readonly StandInOlt standIn = new StandInOlt();
 		protected readonly string dir = Path.Combine(Path.GetTempPath(), "pchostgui-program-" + Guid.NewGuid().ToString("N"));
 		protected readonly string ini;
 		protected readonly object programIni = typeof(Settings).GetField("FILENAME", Any).GetValue(null);
@@ -30,26 +30,15 @@ namespace PcHostGui.Tests
 
 		protected static int FreeUdpPort()
 		{
-			using (UdpClient u = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
-				return ((IPEndPoint)u.Client.LocalEndPoint).Port;
+			return StandInOlt.FreeUdpPort();
 		}
 
 		protected ProgramFixture()
 		{
-			string bin = Path.GetDirectoryName(new Uri(typeof(ProgramTests).Assembly.CodeBase).LocalPath);
-			int oltPort = FreeUdpPort();
-			ProcessStartInfo psi = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName,
-				string.Format("\"{0}\" {1} \"{2}\"", Path.Combine(bin, "OltStandIn.exe"), oltPort, Path.Combine(bin, "olt-standin.txt")));
-			psi.UseShellExecute = false;
-			psi.RedirectStandardOutput = true;
-			standIn = Process.Start(psi);
-			standIn.StandardOutput.ReadLine();
-			new Thread(delegate() { standIn.StandardOutput.ReadToEnd(); }) { IsBackground = true }.Start();
-
 			// The program keeps settings.ini next to itself; here it is a file of this test.
 			Directory.CreateDirectory(dir);
 			ini = Path.Combine(dir, "settings.ini");
-			File.WriteAllText(ini, string.Format("[Settings]\nOltResponseTimeout=2000\n[Connections]\nConnections=[127.0.0.1:{0}:127.0.0.1:{1}:StandIn:True]\n", FreeUdpPort(), oltPort));
+			File.WriteAllText(ini, string.Format("[Settings]\nOltResponseTimeout=2000\n[Connections]\nConnections=[127.0.0.1:{0}:127.0.0.1:{1}:StandIn:True]\n", FreeUdpPort(), standIn.Port));
 			typeof(Settings).GetField("FILENAME", Any).SetValue(null, ini);
 		}
 
@@ -60,8 +49,6 @@ namespace PcHostGui.Tests
 				try { form.Invoke((MethodInvoker)form.Close); } catch (Exception) { }
 				ui.Join(10000);
 			}
-			if (!standIn.HasExited)
-				standIn.Kill();
 			standIn.Dispose();
 			typeof(Settings).GetField("FILENAME", Any).SetValue(null, programIni);
 			try { Directory.Delete(dir, true); } catch (Exception) { }

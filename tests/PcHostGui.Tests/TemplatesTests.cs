@@ -18,30 +18,14 @@ namespace PcHostGui.Tests
 	/// </summary>
 	public class TemplatesTests : IDisposable
 	{
-		readonly Process standIn;
+		readonly StandInOlt standIn = new StandInOlt();
 		readonly TkOltConnection conn = new TkOltConnection();
 		readonly OltTemplate olt = new OltTemplate();
 
-		static int FreeUdpPort()
-		{
-			using (UdpClient u = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
-				return ((IPEndPoint)u.Client.LocalEndPoint).Port;
-		}
-
 		public TemplatesTests()
 		{
-			string dir = Path.GetDirectoryName(new Uri(typeof(TemplatesTests).Assembly.CodeBase).LocalPath);
-			int oltPort = FreeUdpPort();
-			ProcessStartInfo psi = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName,
-				string.Format("\"{0}\" {1} \"{2}\"", Path.Combine(dir, "OltStandIn.exe"), oltPort, Path.Combine(dir, "olt-standin.txt")));
-			psi.UseShellExecute = false;
-			psi.RedirectStandardOutput = true;
-			standIn = Process.Start(psi);
-			standIn.StandardOutput.ReadLine();	// "Stand-in OLT on udp ..." once it listens
-			new Thread(delegate() { standIn.StandardOutput.ReadToEnd(); }) { IsBackground = true }.Start();
-
 			OltCommunicationLib.OltMessaging.DriverSettings.responseTimeoutMs = 2000;
-			conn.Info = ConnectionInfo.Parse(string.Format("127.0.0.1:{0}:127.0.0.1:{1}", FreeUdpPort(), oltPort));
+			conn.Info = ConnectionInfo.Parse(string.Format("127.0.0.1:{0}:127.0.0.1:{1}", StandInOlt.FreeUdpPort(), standIn.Port));
 			conn.Connect();
 			olt.SetComm(conn);
 		}
@@ -49,8 +33,6 @@ namespace PcHostGui.Tests
 		public void Dispose()
 		{
 			conn.Dispose();
-			if (!standIn.HasExited)
-				standIn.Kill();
 			standIn.Dispose();
 		}
 
@@ -103,8 +85,7 @@ namespace PcHostGui.Tests
 		public void NoAnswerMakesRevertFailWithTimeout()
 		{
 			Assert.True(olt.Info.Revert());
-			standIn.Kill();
-			standIn.WaitForExit();
+			standIn.Dispose();
 			OltCommunicationLib.OltMessaging.DriverSettings.responseTimeoutMs = 300;
 			Assert.Equal(MessageResult.Timeout, conn.SendGet(new VelvaLin.OltManagement.TkOltInformation()));
 			Assert.False(olt.Info.Revert());
