@@ -7,7 +7,10 @@ dotnet build PcHostGui.sln -nologo -v q || exit 1
 export MONO_IOMAP=all
 runner=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 out=$(mktemp)
-(cd tests/PcHostGui.Tests/bin/Debug/net48 && timeout 1800 xvfb-run -a mono "$runner" PcHostGui.Tests.dll -parallel none) 2>&1 | tee "$out"
+# Into a file, not a pipe: a stand-in OLT left by a failed test must not hold the output open.
+(cd tests/PcHostGui.Tests/bin/Debug/net48 && timeout 1800 xvfb-run -a mono "$runner" PcHostGui.Tests.dll -parallel none) > "$out" 2>&1
+pkill -f "tests/PcHostGui.Tests/bin/Debug/net48/OltStandIn.exe"
+cat "$out"
 summary=$(grep -E "Total: [0-9]+" "$out" | tail -1)
 [ -n "$summary" ] || { echo "0 passed, 1 failed"; exit 1; }
 total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$summary"); errors=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$summary")

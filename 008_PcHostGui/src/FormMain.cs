@@ -1834,7 +1834,14 @@ namespace PcHostGui
         {
             var olts = this.GetAllConnectedOlts().ConvertAll(t => t.Comm.Comm).ToArray();
 
-            WpfHosting.ShowModeless(new PlaybackEditor.MainWindow(olts));
+            if (!WpfHosting.Available)
+            {
+                MessageBox.Show(this, "The Playback Editor is a WPF window, and WPF does not run here.", "Launch Playback Editor", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            // In a lambda, so that the WPF types are only loaded where WPF runs.
+            Action show = () => WpfHosting.ShowModeless(new PlaybackEditor.MainWindow(olts));
+            show();
         }
 
         private void _tsMnuReportModeIxnedex_Click(object sender, EventArgs e)
@@ -1842,7 +1849,11 @@ namespace PcHostGui
             foreach (Session session in this._sessions)
             {
                 if (session.Connected)
-                    session.Olt.Functions.SetIxnedexReportMode();
+                {
+                    // This version's messages have none for the report mode: it says so.
+                    try { session.Olt.Functions.SetIxnedexReportMode(); }
+                    catch (NotSupportedException ex) { ExceptionDialog.ShowDialog(this, ex); return; }
+                }
             }
         }
 
@@ -1851,7 +1862,10 @@ namespace PcHostGui
             foreach (Session session in this._sessions)
             {
                 if (session.Connected)
-                    session.Olt.Functions.SetTelbezoReportMode();
+                {
+                    try { session.Olt.Functions.SetTelbezoReportMode(); }
+                    catch (NotSupportedException ex) { ExceptionDialog.ShowDialog(this, ex); return; }
+                }
             }
         }
 
@@ -2048,7 +2062,12 @@ namespace PcHostGui
 
         private void tsMnuProtectionSwitching_Click(object sender, EventArgs e)
         {
-            var win = new ProtectionSwitchingSetupForm(this._sessions, (DeviceTreeControl)this.deviceTree);
+            if (!WpfHosting.Available)
+            {
+                MessageBox.Show(this, "Protection switching is set up in WPF controls, and WPF does not run here.", "Setup Protection Switching", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            var win = new ProtectionSwitchingSetupForm(this._sessions, this.deviceTree);
             win.MdiParent = this;
             win.Show();
         }

@@ -57,6 +57,7 @@ namespace PcHostGui
         private List<SingleProvInfo> provs = new List<SingleProvInfo>();
         private TextBox loadFileBox;
         private Thread loadProvisioningThread;
+        private Exception loadError;
         
         protected override void Dispose(bool disposing)
         {
@@ -194,7 +195,10 @@ namespace PcHostGui
                 throw new FileNotFoundException("File doesn't exist: " + GetLoadFile());
             }
 
-            loadProvisioningThread = new Thread(DoLoadAndApply);
+            // An error of the worker (e.g. a file that is no provisioning XML) is kept and thrown
+            // again on this thread by WaitForProvisioningThread, so it is reported as well.
+            loadError = null;
+            loadProvisioningThread = new Thread(() => { try { DoLoadAndApply(); } catch (Exception e) { loadError = e; ExitBatchMode(); } });
             loadProvisioningThread.Name = "Load Provisioning";
             // A background thread does not keep the process alive if the application exits during
             // the load.
@@ -213,6 +217,8 @@ namespace PcHostGui
                 Application.DoEvents();
             }
             Cursor = Cursors.Default;
+            if (loadError != null)
+                throw loadError;
         }
 
         private void DoLoadAndApply()

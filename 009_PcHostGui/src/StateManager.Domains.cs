@@ -57,6 +57,8 @@ namespace PcHostGui
             lock (_olt.Domains)
                 _olt.Domains.Remove(domain);
             RaiseDevice(DeviceRemoved, domain);
+            // The OLT's domain list changed: the trees redraw on this.
+            RaiseDevice(DeviceStateChanged, _olt);
         }
 
         public void DeleteAllDomains()
@@ -71,6 +73,7 @@ namespace PcHostGui
             lock (domain.Dests)
                 domain.Dests.Remove(dest);
             RaiseDevice(DeviceRemoved, dest);
+            RaiseDevice(DeviceStateChanged, domain);
         }
 
         public void DeleteAllDests(DomainTemplate domain)

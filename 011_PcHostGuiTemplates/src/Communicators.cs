@@ -197,6 +197,7 @@ namespace PcHostGui.Templates
 			// Subscribed after connecting; Disconnect removes it with an equal delegate, which
 			// works because delegates to the same method and target compare equal.
 			this.Comm.TkAutonomousMessageSeen += new OltMessaging.TkAutoMessageHandler(Comm_TkAutonomousMessageSeen);
+			this.Comm.AutonomousFailedParse += this.OnAutonomousFailedParse;
 		}
 
 		public override void Disconnect()
@@ -207,6 +208,7 @@ namespace PcHostGui.Templates
 					Comm.Disconnect();
 
 				this.Comm.TkAutonomousMessageSeen -= new OltMessaging.TkAutoMessageHandler(Comm_TkAutonomousMessageSeen);
+				this.Comm.AutonomousFailedParse -= this.OnAutonomousFailedParse;
 
 				//Free this connection
 				allConns[this.connNumber.Value] = null;
@@ -319,7 +321,8 @@ namespace PcHostGui.Templates
 			frame.link = new VelvaLin.TkLogLink(pLinkMac);
 			frame.toSend.AddRange(pFrame);
 			// The send result is discarded, so a failed EAP frame is not reported.
-			SendAct(frame);
+			// Sent from a pool thread: the callers run on the driver's event thread, which must stay free to deliver the response.
+			System.Threading.ThreadPool.QueueUserWorkItem(delegate { SendAct(frame); });
 		}
 
 		#region Event handling

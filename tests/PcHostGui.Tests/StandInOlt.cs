@@ -9,8 +9,8 @@ using System.Threading;
 namespace PcHostGui.Tests
 {
 	/// <summary>
-	/// The stand-in OLT (stubs/OltStandIn, olt-standin.txt) as a process listening on a free 127.0.0.1 port;
-	/// Lines keeps what it prints.
+	/// The stand-in OLT (stubs/OltStandIn) as a process listening on a free 127.0.0.1 port, describing
+	/// olt-standin.txt or the given data file; Lines keeps what it prints.
 	/// </summary>
 	public sealed class StandInOlt : IDisposable
 	{
@@ -24,11 +24,12 @@ namespace PcHostGui.Tests
 				return ((IPEndPoint)u.Client.LocalEndPoint).Port;
 		}
 
-		public StandInOlt()
+		public static readonly string Bin = Path.GetDirectoryName(new Uri(typeof(StandInOlt).Assembly.CodeBase).LocalPath);
+
+		public StandInOlt(string dataFile = null)
 		{
-			string bin = Path.GetDirectoryName(new Uri(typeof(StandInOlt).Assembly.CodeBase).LocalPath);
 			ProcessStartInfo psi = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName,
-				string.Format("\"{0}\" {1} \"{2}\"", Path.Combine(bin, "OltStandIn.exe"), Port, Path.Combine(bin, "olt-standin.txt")));
+				string.Format("\"{0}\" {1} \"{2}\"", Path.Combine(Bin, "OltStandIn.exe"), Port, dataFile ?? Path.Combine(Bin, "olt-standin.txt")));
 			psi.UseShellExecute = false;
 			psi.RedirectStandardOutput = true;
 			process = Process.Start(psi);

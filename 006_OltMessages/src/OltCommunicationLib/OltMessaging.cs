@@ -295,6 +295,9 @@ namespace OltCommunicationLib
 
         public event TkAutoMessageHandler TkAutonomousMessageSeen;
 
+        /// <summary>An autonomous frame that no message unpacks (the frame).</summary>
+        public event ByteSender AutonomousFailedParse;
+
         #endregion
 
         #region locals
@@ -1339,7 +1342,11 @@ namespace OltCommunicationLib
                     OnTkAutonomousMessageSeen(tk);
                 }
                 catch 
-                { }
+                {
+                    ByteSender failed = AutonomousFailedParse;
+                    if (failed != null)
+                        failed(msg);
+                }
 
                 Statistics.AutoRx++;
                 return;

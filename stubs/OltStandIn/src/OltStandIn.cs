@@ -2,10 +2,11 @@
 // program's own code run against an "OLT" on this machine. It listens on UDP, reads each request with
 // the project's Tk message classes and AutoPacker packing, answers with the same header, correlation
 // tag and a return code, keeps what Set/Add/Delete wrote (per message and addressed entity) and answers
-// Gets with it (or with the message's own initial values). One OLT with its ONUs and links comes from
+// Gets with it (or with the message's own initial values; TkOltGetEnabled with the last Enable/Disable). One OLT with its ONUs and links comes from
 // a small file (stubs/olt-standin.txt); TkAutoOltReady and TkAutoLinkDiscovery are sent once a host has
-// talked to it and again after a TkOltReset, which also drops what it holds. The firmware upgrade packets
+// talked to it and again after a TkOltReset, which also drops what it holds (a TkOnuReset: that ONU's TkAutoLinkDiscovery). The firmware upgrade packets
 // carry TFTP frames: it answers them as a TFTP server and keeps the received image per OLT/ONU.
+// To the host's EAP requests (TkOltTransmitEapFrame) it answers as the link would in EAP-MD5, with the link's secret.
 // Usage: mono OltStandIn.exe <udpPort> [dataFile] [bindIp=127.0.0.1]
 using System;
 using System.Collections.Generic;
@@ -102,7 +103,15 @@ namespace OltStandIn
             ext.baseMac = TkMacAddr.Parse(onu["base"]);
             ext.maxLinks = (byte)Hex(onu, "maxLinks");
             ext.numPorts = (byte)Hex(onu, "ports");
+            // The queue geometry every stand-in ONU reports (8 queues per link/port, 1 KB steps, 128 KB each way).
+            ext.numUpQueues = ext.numDnQueues = 32;
+            ext.queuesPerLinkUp = ext.queuesPerPortDn = 8;
+            ext.queueIncUp = ext.queueIncDn = 1;
+            ext.upBufAvailable = ext.dnBufAvailable = 128;
             ext.chipId = info.productCode;
+            // queue geometry: 8 KB buffers in 32-byte steps each way
+            ext.queueIncUp = ext.queueIncDn = 32;
+            ext.upBufAvailable = ext.dnBufAvailable = 0x2000;
             info.beltaraExtensions = ext;
             return true;
         }
@@ -187,6 +196,8 @@ namespace OltStandIn
             }
             TkMessage answer = Answer(msg, verb);
             Send(from, Frame(v2, channel, id, ctag, Response(ReturnCodes.Ok, Mirror(answer, verb & MessageTypes.OnlyUnpack))));
+            if (msg is TkOnuReset)
+                SendRediscovery(((TkOnuReset)msg).toReset, 1000);
             if (firstContact)
                 SendReady(300);
         }
@@ -210,6 +221,8 @@ namespace OltStandIn
                     tries.Add(Tuple.Create(score * 10 + (9 - i), c.t, verbs[i]));
                 }
             }
+            // A body whose rest is zeros also fits (the host may send a MAC field as a TkLogLink: the MAC and 4 zero bytes).
+            Tuple<TkMessage, MessageTypes> padded = null;
             foreach (var t in tries.OrderByDescending(t => t.Item1))
             {
                 try
@@ -222,14 +235,16 @@ namespace OltStandIn
                         verb = t.Item3;
                         return true;
                     }
+                    if (padded == null && br.ReadBytes((int)(br.BaseStream.Length - br.BaseStream.Position)).All(x => x == 0))
+                        padded = Tuple.Create(msg, t.Item3);
                 }
                 catch (Exception)
                 {
                 }
             }
-            msg = null;
-            verb = 0;
-            return false;
+            msg = padded == null ? null : padded.Item1;
+            verb = padded == null ? 0 : padded.Item2;
+            return padded != null;
         }
 
         TkMessage Answer(TkMessage msg, MessageTypes verb)
@@ -244,6 +259,8 @@ namespace OltStandIn
                 else
                     TftpError(p.tftpFrame, 0, "no ONU " + p.onuMac);
             }
+            if (msg is VelvaLin.Security.TkOltTransmitEapFrame)
+                EapResponse((VelvaLin.Security.TkOltTransmitEapFrame)msg);
             if (msg is TkOltUpgradePacket || msg is TkOnuUpgradePacket)
                 return msg;
             string key = msg.GetType().FullName + ":" + Key(msg);
@@ -261,11 +278,17 @@ namespace OltStandIn
                         ((TkOltBlockedLinks)msg).linkMacs.SetRange(data.LinkMacs("blocked"));
                     else if (msg is TkOnuInformation)
                         data.FillLinkInfo(((TkOnuInformation)msg).linkMac, ((TkOnuInformation)msg).info);
+                    else if (msg is TkOltGetEnabled)
+                        ((TkOltGetEnabled)msg).enabled = !held.ContainsKey(typeof(TkOltDisable).FullName);
                     else if (held.ContainsKey(key))
                         return held[key];
                 }
                 else if (verb == MessageTypes.DeleteMessage)
                     held.Remove(key);
+                else if (msg is TkOltEnable)
+                    held.Remove(typeof(TkOltDisable).FullName);
+                else if (msg is TkOltDisable)
+                    held[typeof(TkOltDisable).FullName] = msg;
                 else
                     held[key] = msg;
             }
@@ -313,6 +336,25 @@ namespace OltStandIn
             frame.SetRange(new byte[] { 0, 5, (byte)(code >> 8), (byte)code }.Concat(Encoding.ASCII.GetBytes(text + "\0")));
         }
 
+        // The link's side of EAP-MD5: to a request (code 1, type 4: MD5) it answers with a TkAutoEapFrame holding
+        // a response whose value is MD5(id, the link's secret= from the data file, challenge); other frames are dropped.
+        void EapResponse(VelvaLin.Security.TkOltTransmitEapFrame msg)
+        {
+            byte[] f = msg.toSend.ToArray();
+            if (f.Length < 6 || f[0] != 1 || f[4] != 4)
+                return;
+            Dictionary<string, string> link = data.Links.FirstOrDefault(l => TkMacAddr.Parse(l["mac"]).LongMac == msg.link.LongMac);
+            string secret;
+            if (link == null || !link.TryGetValue("secret", out secret))
+                secret = "";
+            byte[] digest = MD5.Create().ComputeHash(new[] { f[1] }.Concat(Encoding.ASCII.GetBytes(secret)).Concat(f.Skip(6).Take(f[5])).ToArray());
+            VelvaLin.Security.TkAutoEapFrame eap = new VelvaLin.Security.TkAutoEapFrame();
+            eap.link = new TkLogLink(msg.link);
+            eap.frame.SetRange(new byte[] { 2, f[1], 0, (byte)(6 + digest.Length), 4, (byte)digest.Length }.Concat(digest));
+            IPEndPoint to = host;
+            new Thread(delegate() { Thread.Sleep(100); SendAutonomous(to, eap); }) { IsBackground = true }.Start();
+        }
+
         // The addressed entity: the fields a Get of this message carries.
         string Key(TkMessage msg)
         {
@@ -343,6 +385,23 @@ namespace OltStandIn
                     TkAutoLinkDiscovery disc = new TkAutoLinkDiscovery();
                     disc.linkMac = link;
                     data.FillLinkInfo(link, disc.info);
+                    SendAutonomous(to, disc);
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        // A reset ONU's discovered links register again.
+        void SendRediscovery(TkMacAddr onu, int delayMs)
+        {
+            IPEndPoint to = host;
+            new Thread(delegate()
+            {
+                Thread.Sleep(delayMs);
+                foreach (Dictionary<string, string> l in data.Links.Where(l => l.ContainsKey("discovered") && l.ContainsKey("onu") && TkMacAddr.Parse(l["onu"]) == onu).ToList())
+                {
+                    TkAutoLinkDiscovery disc = new TkAutoLinkDiscovery();
+                    disc.linkMac = TkMacAddr.Parse(l["mac"]);
+                    data.FillLinkInfo(disc.linkMac, disc.info);
                     SendAutonomous(to, disc);
                 }
             }) { IsBackground = true }.Start();
