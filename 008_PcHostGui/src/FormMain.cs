@@ -603,7 +603,12 @@ namespace PcHostGui
                     this._statusBarText.SetStatusBarText(mnuSubItem, "Clean up various network provisioning");
                     mnuSubItem.Enabled = session.Connected;
                     mnuSubItem.Tag = session;
-                    mnuSubItem.DropDownItems.Add(new ToolStripMenuItem("Delete Unused &Paths", null, (sender, e) => ((Session)((ToolStripMenuItem)sender).OwnerItem.Tag).Olt.Paths.GarbageCollect()));
+                    mnuSubItem.DropDownItems.Add(new ToolStripMenuItem("Delete Unused &Paths", null, (sender, e) =>
+                    {
+                        // This OLT message set has no command for it: the user is told so.
+                        try { ((Session)((ToolStripMenuItem)sender).OwnerItem.Tag).Olt.Paths.GarbageCollect(); }
+                        catch (NotSupportedException ex) { ExceptionDialog.ShowDialog(this, ex); }
+                    }));
                     mnuConnection.DropDownItems.Add(mnuSubItem);
 
                     mnuConnection.DropDownItems.Add(new ToolStripSeparator());

@@ -630,7 +630,8 @@ namespace PcHostGui.Templates.OLT_Templates
 
                 case TaggedLabel.Types.OltPort:
                     TkOltPortStatistics oltPortReq = new TkOltPortStatistics();
-                    oltPortReq.oltPort = new TkOltPortLabel(target.Mac, target.PortNumber);
+                    // The reply's label is classified (a PON port is a TkOltEponPortLabel) and must equal the request's.
+                    oltPortReq.oltPort = new TkOltEponPortLabel { mac = (TkMacAddr)target.Mac, port = target.PortNumber };
                     oltPortReq.dir = (TkDirection)dir;
                     if (Comm.SendGet(oltPortReq) != MessageResult.OK)
                         return null;

@@ -109,9 +109,6 @@ namespace OltStandIn
             ext.queueIncUp = ext.queueIncDn = 1;
             ext.upBufAvailable = ext.dnBufAvailable = 128;
             ext.chipId = info.productCode;
-            // queue geometry: 8 KB buffers in 32-byte steps each way
-            ext.queueIncUp = ext.queueIncDn = 32;
-            ext.upBufAvailable = ext.dnBufAvailable = 0x2000;
             info.beltaraExtensions = ext;
             return true;
         }
@@ -180,7 +177,8 @@ namespace OltStandIn
 
             TkMessage msg;
             MessageTypes verb;
-            if (!Parse(id, br, out msg, out verb))
+            int pad;
+            if (!Parse(id, br, out msg, out verb, out pad))
             {
                 Console.WriteLine("rx 0x{0:X4} ctag 0x{1:X4}: not understood -> CommandNotSupported", id, ctag);
                 Send(from, Frame(v2, channel, id, ctag, Response(ReturnCodes.CommandNotSupported, new byte[0])));
@@ -195,7 +193,8 @@ namespace OltStandIn
                 return;
             }
             TkMessage answer = Answer(msg, verb);
-            Send(from, Frame(v2, channel, id, ctag, Response(ReturnCodes.Ok, Mirror(answer, verb & MessageTypes.OnlyUnpack))));
+            byte[] body = Mirror(answer, verb & MessageTypes.OnlyUnpack);
+            Send(from, Frame(v2, channel, id, ctag, Response(ReturnCodes.Ok, body.Length > 0 ? body.Concat(new byte[pad]).ToArray() : body)));
             if (msg is TkOnuReset)
                 SendRediscovery(((TkOnuReset)msg).toReset, 1000);
             if (firstContact)
@@ -204,8 +203,9 @@ namespace OltStandIn
 
         // The message type and operation that read the whole request body: of the types and
         // operations the host would send with this id, the one the id's name or classifier suggests first.
-        bool Parse(ushort id, BinaryReader br, out TkMessage msg, out MessageTypes verb)
+        bool Parse(ushort id, BinaryReader br, out TkMessage msg, out MessageTypes verb, out int pad)
         {
+            pad = 0;
             long bodyStart = br.BaseStream.Position;
             string name = Enum.GetName(typeof(MessageIds), id) ?? "";
             var tries = new List<Tuple<int, Type, MessageTypes>>();
@@ -221,7 +221,8 @@ namespace OltStandIn
                     tries.Add(Tuple.Create(score * 10 + (9 - i), c.t, verbs[i]));
                 }
             }
-            // A body whose rest is zeros also fits (the host may send a MAC field as a TkLogLink: the MAC and 4 zero bytes).
+            // A body whose rest is zeros also fits (the host may send a MAC field as a TkLogLink: the MAC and 4 zero
+            // bytes); the answer then carries the same zeros after the fields it mirrors.
             Tuple<TkMessage, MessageTypes> padded = null;
             foreach (var t in tries.OrderByDescending(t => t.Item1))
             {
@@ -235,8 +236,12 @@ namespace OltStandIn
                         verb = t.Item3;
                         return true;
                     }
-                    if (padded == null && br.ReadBytes((int)(br.BaseStream.Length - br.BaseStream.Position)).All(x => x == 0))
+                    int rest = (int)(br.BaseStream.Length - br.BaseStream.Position);
+                    if (padded == null && br.ReadBytes(rest).All(x => x == 0))
+                    {
                         padded = Tuple.Create(msg, t.Item3);
+                        pad = rest;
+                    }
                 }
                 catch (Exception)
                 {
@@ -463,7 +468,7 @@ namespace OltStandIn
                 PackAttributes pa = ((MessageFieldAttribute)a[0]).PackAttribute;
                 if (((int)pa & bits) == 0)
                     continue;
-                object v = f.GetValue(o);
+                object v = f.GetValue(o) ?? Activator.CreateInstance(f.FieldType);  // a reply part the request left out: its initial values
                 if ((pa & PackAttributes.Uint8CountPrior) != 0) b.Write((byte)((Array)v).Length);
                 else if ((pa & PackAttributes.Uint16CountPrior) != 0) b.Write((ushort)((Array)v).Length);
                 else if ((pa & PackAttributes.Uint32CountPrior) != 0) b.Write((uint)((Array)v).Length);
