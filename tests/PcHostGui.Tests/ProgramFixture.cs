@@ -12,6 +12,9 @@ using PcHostGui.Templates;
 using Utilities;
 using Xunit;
 
+// The program's classes keep static state (Settings.FILENAME, one UI thread a test): tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PcHostGui.Tests
 {
 	/// <summary>
