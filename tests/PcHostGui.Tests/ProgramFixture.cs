@@ -49,7 +49,8 @@ namespace PcHostGui.Tests
 		{
 			if (form != null)
 			{
-				try { form.Invoke((MethodInvoker)form.Close); } catch (Exception) { }
+				// The windows a test opened outside the main window are closed with it, so the next test starts alone.
+				try { form.Invoke((MethodInvoker)delegate { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList()) f.Close(); form.Close(); }); } catch (Exception) { }
 				ui.Join(10000);
 			}
 			standIn.Dispose();
