@@ -50,6 +50,15 @@ namespace AutoPacker {
 				}
 				if ( ( (int)packOnThis & (int)packOn ) == 0 )
 					continue;
+				// A label whose classifier is deferred (an OLT port) is sent as the type a reply's unpack
+				// classifies it to, so the reply's id equals the request's.
+				object lbl = fi.GetValue( m );
+				FieldInfo byFi = lbl == null ? null : Array.Find( lbl.GetType().GetFields(), f => f.DeclaringType == lbl.GetType() && f.IsDefined( typeof( ClassifiedByAttribute ), false ) );
+				if ( byFi != null && typeof( IDeferredMatch ).IsAssignableFrom( ( (ClassifiedByAttribute)byFi.GetCustomAttributes( typeof( ClassifiedByAttribute ), false )[ 0 ] ).classType ) ) {
+					ArrayList baseTypes = new ArrayList();
+					InheritIfNeeded( new StringBuilder(), byFi, ref lbl, ref baseTypes );
+					fi.SetValue( m, lbl );
+				}
 
 				//special packing cases where we write out a length before each array
 

@@ -46,6 +46,16 @@ namespace PcHostGui.Tests
 		}
 
 		[Fact]
+		public void OltPortConfigRevertsForPonAndNniPorts()
+		{
+			Assert.True(olt.Info.Revert());
+			olt.CreatePortTemplates(olt.Info.GetNumPorts());
+			Assert.True(olt.Ports[0].Config.Revert());
+			Assert.True(olt.Ports[1].Config.Revert());
+			Assert.Contains(standIn.Lines, l => l.Contains("Get TkOltManagePort"));
+		}
+
+		[Fact]
 		public void ApplyIsReadBackByRevertAndDirtyFollowsChanges()
 		{
 			OltBridgingParamsTemplate t = olt.BridgingParams;

@@ -630,8 +630,7 @@ namespace PcHostGui.Templates.OLT_Templates
 
                 case TaggedLabel.Types.OltPort:
                     TkOltPortStatistics oltPortReq = new TkOltPortStatistics();
-                    // The reply's label is classified (a PON port is a TkOltEponPortLabel) and must equal the request's.
-                    oltPortReq.oltPort = new TkOltEponPortLabel { mac = (TkMacAddr)target.Mac, port = target.PortNumber };
+                    oltPortReq.oltPort = new TkOltPortLabel(target.Mac, target.PortNumber);
                     oltPortReq.dir = (TkDirection)dir;
                     if (Comm.SendGet(oltPortReq) != MessageResult.OK)
                         return null;

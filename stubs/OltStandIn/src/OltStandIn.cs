@@ -224,7 +224,9 @@ namespace OltStandIn
             // A body whose rest is zeros also fits (the host may send a MAC field as a TkLogLink: the MAC and 4 zero
             // bytes); the answer then carries the same zeros after the fields it mirrors.
             Tuple<TkMessage, MessageTypes> padded = null;
-            foreach (var t in tries.OrderByDescending(t => t.Item1))
+            // Ids shared by OLT and ONU classes: a body starting with the OLT's MAC addresses the OLT.
+            bool toOlt = br.ReadBytes(6).SequenceEqual(TkMacAddr.Parse(data.Olt["mac"]).u8.ToArray());
+            foreach (var t in tries.OrderByDescending(t => t.Item1).ThenByDescending(t => t.Item2.Name.StartsWith("TkOlt") == toOlt))
             {
                 try
                 {
