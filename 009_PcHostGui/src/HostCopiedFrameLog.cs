@@ -4,9 +4,9 @@ using PcHostGui.Templates;
 namespace PcHostGui
 {
     /// <summary>
-    /// Frames the OLT captured and sent to the host. It pauses like IgmpFrameCopyLog.
+    /// Frames the OLT captured and sent to the host.
     /// </summary>
-    public class HostCopiedFrameLog : System.Collections.CollectionBase
+    public class HostCopiedFrameLog : PausableLog<HostCopiedFrameLog.Entry>
     {
         public class Entry
         {
@@ -19,38 +19,6 @@ namespace PcHostGui
                 Entity = pEntity;
                 Frame = pFrame;
             }
-        }
-
-        public delegate void EntryAddedHandler(Entry pEntry);
-        public event EntryAddedHandler EntryAdded;
-        public event EventHandler EntriesCleared;
-
-        private bool _paused = false;
-        public bool Paused { get { return _paused; } }
-
-        public Entry this[int pIdx] { get { return (Entry)List[pIdx]; } }
-
-        public void Add(Entry pEntry)
-        {
-            List.Add(pEntry);
-            if (!_paused && EntryAdded != null)
-                EntryAdded(pEntry);
-        }
-
-        public new void Clear()
-        {
-            base.Clear();
-            if (EntriesCleared != null)
-                EntriesCleared(this, EventArgs.Empty);
-        }
-
-        public void Pause() { _paused = true; }
-        public void Resume() { _paused = false; }
-
-        protected override void OnInsert(int pIndex, object pValue)
-        {
-            if (!_paused)
-                base.OnInsert(pIndex, pValue);
         }
     }
 }

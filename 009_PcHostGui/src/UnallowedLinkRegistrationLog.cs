@@ -4,10 +4,9 @@ using Utilities;
 namespace PcHostGui
 {
     /// <summary>
-    /// Links the OLT refused to register (TELBEZO unallowed registration attempts). It pauses like
-    /// IgmpFrameCopyLog.
+    /// Links the OLT refused to register (TELBEZO unallowed registration attempts).
     /// </summary>
-    public class UnallowedLinkRegistrationLog : System.Collections.CollectionBase
+    public class UnallowedLinkRegistrationLog : PausableLog<UnallowedLinkRegistrationLog.Entry>
     {
         public class Entry
         {
@@ -18,38 +17,6 @@ namespace PcHostGui
             {
                 Mac = pMac;
             }
-        }
-
-        public delegate void EntryAddedHandler(Entry pEntry);
-        public event EntryAddedHandler EntryAdded;
-        public event EventHandler EntriesCleared;
-
-        private bool _paused = false;
-        public bool Paused { get { return _paused; } }
-
-        public Entry this[int pIdx] { get { return (Entry)List[pIdx]; } }
-
-        public void Add(Entry pEntry)
-        {
-            List.Add(pEntry);
-            if (!_paused && EntryAdded != null)
-                EntryAdded(pEntry);
-        }
-
-        public new void Clear()
-        {
-            base.Clear();
-            if (EntriesCleared != null)
-                EntriesCleared(this, EventArgs.Empty);
-        }
-
-        public void Pause() { _paused = true; }
-        public void Resume() { _paused = false; }
-
-        protected override void OnInsert(int pIndex, object pValue)
-        {
-            if (!_paused)
-                base.OnInsert(pIndex, pValue);
         }
     }
 }
