@@ -205,7 +205,8 @@ namespace PcHostGui
         {
             if (control == null)
                 return;
-            control.Enabled = false;
+            // The buttons, not the panel, are greyed out: a panel reads its own Enabled in DoApply/DoRevert.
+            _btnApply.Enabled = _btnRefresh.Enabled = false;
             ThreadPool.QueueUserWorkItem(state =>
             {
                 Exception error = null;
@@ -215,7 +216,11 @@ namespace PcHostGui
                     return;
                 BeginInvoke((MethodInvoker)delegate
                 {
-                    control.Enabled = _active;
+                    if (control == _current)
+                    {
+                        _btnApply.Enabled = _active && control.CanApply;
+                        _btnRefresh.Enabled = _active && control.CanRevert;
+                    }
                     control.RevertWidgets();
                     if (control == _current && _active && !control.Polling)
                         control.StartPolling();

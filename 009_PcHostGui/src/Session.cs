@@ -73,6 +73,8 @@ namespace PcHostGui
 
         public void Connect()
         {
+            // The settings hold from the first connect on, even before the Settings dialog is used.
+            ApplyOltConnectionSettings();
             bool succeeded = false;
             try
             {

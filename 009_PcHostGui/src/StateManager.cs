@@ -66,6 +66,11 @@ namespace PcHostGui
         private Queue<LinkTemplate> _enableSlasFor;
         private Queue<LinkTemplate> _setLinkTimerFor;
         private Queue<TaggedLabel> _getAlarmsFor;
+        /// <summary>
+        /// Autonomous messages in the order they came, handled on this thread: a handler may wait
+        /// for a reply, which the driver's thread that raised the message delivers.
+        /// </summary>
+        private Queue<TkAutonomousMessage> _autonomousMessages = new Queue<TkAutonomousMessage>();
 
         private IgmpFrameCopyLog _igmpFrmCpyLog;
         private HostCopiedFrameLog _hostFrmCpyLog;
@@ -624,6 +629,7 @@ namespace PcHostGui
             while (_running)
             {
                 Thread.Sleep(500);
+                DoAutonomousMessages();
                 DoMainLoop();
             }
 
@@ -1117,10 +1123,43 @@ namespace PcHostGui
         }
 
         /// <summary>
-        /// Runs on the messaging thread, not the state thread. Message types not listed here are
-        /// ignored.
+        /// Runs on the messaging thread, not the state thread: the message waits for the state thread.
         /// </summary>
         private void Comm_OnAutonomousMessageSeen(TkAutonomousMessage msg)
+        {
+            lock (_autonomousMessages)
+            {
+                _autonomousMessages.Enqueue(msg);
+            }
+        }
+
+        private void DoAutonomousMessages()
+        {
+            while (true)
+            {
+                TkAutonomousMessage msg;
+                lock (_autonomousMessages)
+                {
+                    if (_autonomousMessages.Count == 0)
+                        return;
+                    msg = _autonomousMessages.Dequeue();
+                }
+                // A handler that fails loses its message only, as on the driver's thread.
+                try
+                {
+                    HandleAutonomousMessage(msg);
+                }
+                catch (Exception e)
+                {
+                    System.Diagnostics.Debug.WriteLine(e.Message + "\n" + e.StackTrace);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Runs on the state thread. Message types not listed here are ignored.
+        /// </summary>
+        private void HandleAutonomousMessage(TkAutonomousMessage msg)
         {
             if (_running)
             {

@@ -71,7 +71,7 @@ namespace PcHostGui
 
     /// <summary>
     /// Device-level events for the device trees, raised from the per-kind events above. A unit or
-    /// link that is cleared (Undiscovered) is reported as removed.
+    /// link that is cleared (Undiscovered) is reported as removed, and as changed for the trees to redraw.
     /// </summary>
     public partial class StateManager
     {
@@ -97,8 +97,8 @@ namespace PcHostGui
         private void BridgeDeviceEvents()
         {
             OltStateChanged += d => RaiseDevice(DeviceStateChanged, d);
-            OnuStateChanged += d => RaiseDevice(d.State == OnuTemplate.States.Undiscovered ? DeviceRemoved : DeviceStateChanged, d);
-            LinkStateChanged += d => RaiseDevice(d.State == LinkTemplate.States.Undiscovered ? DeviceRemoved : DeviceStateChanged, d);
+            OnuStateChanged += d => { if (d.State == OnuTemplate.States.Undiscovered) RaiseDevice(DeviceRemoved, d); RaiseDevice(DeviceStateChanged, d); };
+            LinkStateChanged += d => { if (d.State == LinkTemplate.States.Undiscovered) RaiseDevice(DeviceRemoved, d); RaiseDevice(DeviceStateChanged, d); };
 
             OltAlarmSet += (d, l, a) => RaiseAlarm(DeviceAlarmSet, d, l, a);
             OnuAlarmSet += (d, l, a) => RaiseAlarm(DeviceAlarmSet, d, l, a);

@@ -101,8 +101,9 @@ namespace PcHostGui
 
         private static string HashUp(FirstClassDeviceTemplate pDevice)
         {
-            // Example: a type named Olt with MAC aa-bb gives "Olt_AA-BB".
-            return pDevice.GetType().Name + "_" + pDevice.Mac.ToString().ToUpper();
+            // Example: a type named Olt with MAC aa-bb gives "Olt_AA-BB". Domains and destinations have no MAC:
+            // their label ("Domain 1030") stands in for it.
+            return pDevice.GetType().Name + "_" + (pDevice.Mac != null ? pDevice.Mac.ToString() : pDevice.GetLabelString()).ToUpper();
         }
 
 

@@ -1,8 +1,11 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using AutoPacker;
 using Ixnedex.Host.MessageFramework;
+using MeldeRo;
+using OltMessages;
 using OltCommunicationLib;
 using SharedControls.MessageEditor;
 using VelvaLin;
@@ -17,8 +20,9 @@ namespace SharedControls
 	}
 
 	/// <summary>
-	/// Send any message to the OLT and view the response: the request is entered as bytes (header and body, as the
-	/// message log shows them), decoded as it is typed, sent with the operation its id stands for, and the response's
+	/// Send any message to the OLT and view the response: a message picked on the left fills the request with its id
+	/// (for the operation picked) and an empty body; the request's bytes (header and body, as the message log shows
+	/// them) are edited and decoded as they are typed, sent with the operation their id stands for, and the response's
 	/// fields are shown below.
 	/// </summary>
 	public class MessageSendWindow : Form
@@ -28,6 +32,7 @@ namespace SharedControls
 		readonly TreeView treeResponse = new TreeView { Dock = DockStyle.Fill };
 		readonly Button btnSend = new Button { Text = "&Send" };
 		readonly Label lblStatus = new Label { AutoSize = true, Margin = new Padding(6, 8, 0, 0) };
+		readonly VelvaLinelector Picker = new VelvaLinelector { Dock = DockStyle.Left, ShowSeparateSubTypes = true };
 
 		public MessageSendWindow(OltMessaging comm)
 		{
@@ -35,6 +40,14 @@ namespace SharedControls
 			Text = "Send Message";
 			ClientSize = new Size(640, 480);
 			Editor.MessageManagement = comm;
+			Editor.SetMessageBytes(null, true); // typed bytes are a request
+			Picker.HostMessageIDs = Enumerable.Range(0, 0x8000).ToList();
+			Picker.HostMessageNameGetter = id => Enum.GetName(typeof(MessageIds), id) + ": " + String.Join(", ", TkMessageClassifierAttribute.GetTypesClassifiedByMsgId(id).Select(c => c.t.Name));
+			Picker.SelectionChanged += (s, e) =>
+			{
+				if (Picker.SelectedType != null)
+					SetRequestBytes(TkMessagePacker.Frame(TkMessagePacker.GetMessageId(Picker.SelectedType, Picker.SelectedSubType), 0, new byte[0]));
+			};
 			var split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal, SplitterDistance = 260 };
 			split.Panel1.Controls.Add(Editor);
 			split.Panel2.Controls.Add(treeResponse);
@@ -42,6 +55,7 @@ namespace SharedControls
 			bottom.Controls.AddRange(new Control[] { btnSend, lblStatus });
 			Controls.Add(split);
 			Controls.Add(bottom);
+			Controls.Add(Picker);
 			btnSend.Click += (s, e) => Send();
 		}
 

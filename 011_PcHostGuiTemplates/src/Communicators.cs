@@ -198,6 +198,8 @@ namespace PcHostGui.Templates
 			// works because delegates to the same method and target compare equal.
 			this.Comm.TkAutonomousMessageSeen += new OltMessaging.TkAutoMessageHandler(Comm_TkAutonomousMessageSeen);
 			this.Comm.AutonomousFailedParse += this.OnAutonomousFailedParse;
+			this.Comm.RxRaw += this.OnBytesReceivedRaw;
+			this.Comm.TxRaw += this.OnBytesTransmittedRaw;
 		}
 
 		public override void Disconnect()
@@ -209,6 +211,8 @@ namespace PcHostGui.Templates
 
 				this.Comm.TkAutonomousMessageSeen -= new OltMessaging.TkAutoMessageHandler(Comm_TkAutonomousMessageSeen);
 				this.Comm.AutonomousFailedParse -= this.OnAutonomousFailedParse;
+				this.Comm.RxRaw -= this.OnBytesReceivedRaw;
+				this.Comm.TxRaw -= this.OnBytesTransmittedRaw;
 
 				//Free this connection
 				allConns[this.connNumber.Value] = null;

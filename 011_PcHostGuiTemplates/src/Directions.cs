@@ -1,17 +1,12 @@
 namespace PcHostGui.Templates
 {
 	/// <summary>
-	/// Traffic direction; values as OltMessages.Directions and VelvaLin.TkDirection.
+	/// Traffic direction; values as OltMessages.Directions and VelvaLin.TkDirection. One name per
+	/// value, so ToString (template names such as "Upstream SLA") is the same on every runtime.
 	/// </summary>
 	public enum Directions : byte
 	{
 		Upstream = 0,
-		Downstream = 1,
-		Up = Upstream,
-		Down = Downstream,
-		UPSTREAM = Upstream,
-		DOWNSTREAM = Downstream,
-		TX = Upstream,
-		RX = Downstream
+		Downstream = 1
 	}
 }

@@ -111,18 +111,18 @@ namespace PcHostGui.Templates
 		public bool IsConnected { get { return Connected; } }
 
 		public event EventHandler<TemplateBytesEventArgs> AutonomousFailedParse;
-		// The driver reports raw frames through static events (all connections alike); each
-		// connection forwards them while someone listens.
+		// Each connection forwards the raw frames of its own driver (TkOltConnection subscribes
+		// to its Comm's RxRaw/TxRaw while connected).
 		private EventHandler<TemplateBytesEventArgs> _rxRaw, _txRaw;
 		public event EventHandler<TemplateBytesEventArgs> BytesReceivedRaw
 		{
-			add { lock (this) { if (_rxRaw == null) OltMessaging.RxMessageRaw += OnBytesReceivedRaw; _rxRaw += value; } }
-			remove { lock (this) { _rxRaw -= value; if (_rxRaw == null) OltMessaging.RxMessageRaw -= OnBytesReceivedRaw; } }
+			add { lock (this) { _rxRaw += value; } }
+			remove { lock (this) { _rxRaw -= value; } }
 		}
 		public event EventHandler<TemplateBytesEventArgs> BytesTransmittedRaw
 		{
-			add { lock (this) { if (_txRaw == null) OltMessaging.TxMessageRaw += OnBytesTransmittedRaw; _txRaw += value; } }
-			remove { lock (this) { _txRaw -= value; if (_txRaw == null) OltMessaging.TxMessageRaw -= OnBytesTransmittedRaw; } }
+			add { lock (this) { _txRaw += value; } }
+			remove { lock (this) { _txRaw -= value; } }
 		}
 
 		protected void OnAutonomousFailedParse(byte[] bytes)

@@ -104,8 +104,8 @@ namespace Utilities.CollapsableLog
 			if (i < 0)
 				return;
 			Row r = (Row)list.Items[i];
-			r.Expanded = !r.Expanded;
-			// A ListBox measures an item only when it is added, so the row is put back in its place.
+			r = new Row { Entry = r.Entry, Expanded = !r.Expanded };
+			// A ListBox measures an item only when it is added (Mono keeps the height per item object), so a new row takes its place.
 			list.BeginUpdate();
 			list.Items.RemoveAt(i);
 			list.Items.Insert(i, r);

@@ -13,7 +13,7 @@ namespace Utilities
 	public class StatusBarTextProvider : Component, IExtenderProvider
 	{
 		readonly Dictionary<ToolStripItem, string> _texts = new Dictionary<ToolStripItem, string>();
-		string _savedText;
+		string _savedText, _shownText;
 
 		public StatusBarTextProvider() { }
 
@@ -74,13 +74,14 @@ namespace Utilities
 				return;
 			if (_savedText == null)
 				_savedText = target.Text;
-			target.Text = text;
+			target.Text = _shownText = text;
 		}
 
 		void Item_MouseLeave(object sender, EventArgs e)
 		{
 			ToolStripItem target = Target;
-			if (target != null && _savedText != null)
+			// A text that a click put there meanwhile stays.
+			if (target != null && _savedText != null && target.Text == _shownText)
 				target.Text = _savedText;
 			_savedText = null;
 		}

@@ -1,8 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using AutoPacker;
 using IniFormat;
 using Utilities;
+using Utilities.CollapsableLog;
 using Xunit;
 
 namespace PcHostGui.Tests
@@ -72,6 +76,35 @@ namespace PcHostGui.Tests
 			Assert.Equal("127.0.0.1", ip.ToString());
 			Assert.Throws<FormatException>(() => IpAddress.Parse("127.0.1"));
 			Assert.ThrowsAny<Exception>(() => IpAddress.Parse("127.0.0.300"));
+		}
+
+		[Fact]
+		public void AMessageLogRowGrowsToItsBytesWhenExpandedAndShrinksBack()
+		{
+			const BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
+			Settings.Init();
+			using (var form = new Form())
+			{
+				// The main window's message log: a request and its response.
+				var msgLog = new MessageLogControl { Dock = DockStyle.Fill };
+				form.Controls.Add(msgLog);
+				form.Show();
+				msgLog.AddMessageRequest(null, new byte[] { 0, 1, 0, 7, 0, 2, 0xAA, 0xBB }, 0);
+				msgLog.AddMessageResponse(null, new byte[] { 0, 1, 0, 7, 0, 4, 0, 0, 0xAA, 0xBB }, 0);
+				var log = (CollapsableLog)typeof(MessageLogControl).GetField("collapsableLog", any).GetValue(msgLog);
+				var list = (ListBox)typeof(CollapsableLog).GetFields(any).Select(f => f.GetValue(log)).First(v => v is ListBox);
+				Assert.Equal(2, list.Items.Count);
+				for (int i = 0; i < 2; i++)
+				{
+					int collapsed = list.GetItemRectangle(i).Height;
+					list.ClearSelected();
+					list.SelectedIndex = i;
+					typeof(Control).GetMethod("OnDoubleClick", any).Invoke(list, new object[] { EventArgs.Empty });
+					Assert.True(list.GetItemRectangle(i).Height > collapsed);
+					typeof(Control).GetMethod("OnDoubleClick", any).Invoke(list, new object[] { EventArgs.Empty });
+					Assert.Equal(collapsed, list.GetItemRectangle(i).Height);
+				}
+			}
 		}
 	}
 }

@@ -299,6 +299,23 @@ namespace PcHostGui.Tests
 		}
 
 		[Fact]
+		public void WithTheOltWindowOpenAnOnuResetIsFollowedByAnsweredRequests()
+		{
+			StartProgram();
+			Session s = Settled();
+			// The OLT's window builds all its panels (their link selectors handle the links' state changes).
+			OnUi(() => { typeof(FormMain).GetMethod("_devTreeMain_DeviceSelected", Any).Invoke(form, new object[] { null, new SimpleEventArgs<FirstClassDeviceTemplate>(s.Olt) }); return 0; });
+			OnuTemplate onu = s.Olt.GetAllOnus().First();
+			Traffic t = Watch(s);
+
+			RightClick(NodeOf(onu), "_cxtMnuReset_Click");
+			Assert.True(t.Answered<TkOnuReset>(MessageTypes.ActMessage), "TkOnuReset " + t);
+			Assert.True(WaitFor(() => onu.State == OnuTemplate.States.Running && onu.GetAllLinks().All(l => l.State == LinkTemplate.States.Active), 15000), "the reset ONU did not come back " + t);
+			PerformClick(ConnectionItem("Refresh Network"));
+			Assert.True(WaitFor(() => t.Answered<TkOltLinks>(MessageTypes.GetMessage), 15000), "TkOltLinks " + t);
+		}
+
+		[Fact]
 		public void TheConnectionMenusResetAndRestoreDefaultsReachTheOnus()
 		{
 			StartProgram();

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
 using System.Xml;
 using PcHostGui.Templates.Dest_Templates;
 using PcHostGui.Templates.Domain_Templates;
@@ -17,7 +19,7 @@ namespace PcHostGui.Tests
 	{
 		static readonly MacAddress LinkMac = new MacAddress(0x000DB6000001);
 
-		static DomainTemplate AddDomainWithDest(StateManager sm, ushort id)
+		internal static DomainTemplate AddDomainWithDest(StateManager sm, ushort id)
 		{
 			DomainTemplate domain = new DomainTemplate(sm.Olt);
 			domain.Params.DomainID = id;
@@ -98,6 +100,41 @@ namespace PcHostGui.Tests
 			sm.DeleteAllDomains();
 			Assert.Empty(sm.Olt.GetAllDomains());
 			Assert.Empty(domain.GetAllDests());
+		}
+	}
+
+	/// <summary>
+	/// A left click on a domain or destination node of the started program's tree, as TreeViewMain_NodeMouseClick takes it.
+	/// </summary>
+	public class DomainWindowTests : ProgramFixture
+	{
+		static IEnumerable<Control> All(Control c)
+		{
+			foreach (Control child in c.Controls)
+				foreach (Control d in new[] { child }.Concat(All(child)))
+					yield return d;
+		}
+
+		[Fact]
+		public void ClickingADomainOrDestinationOpensItsWindow()
+		{
+			StartProgram();
+			WaitForNetwork();
+			Session s = FirstSession();
+			OnUi(() => DomainsTests.AddDomainWithDest(s.StateManager, 1030));
+			ControlDeviceTree tree = (ControlDeviceTree)typeof(FormMain).GetField("deviceTree", Any).GetValue(form);
+			foreach (string label in new[] { "Domain 1030", "Destination 1" })
+			{
+				Assert.True(WaitFor(() => TreeShows(label), 10000), label);
+				OnUi(() =>
+				{
+					TreeNode node = All(tree).OfType<TreeView>().SelectMany(t => AllNodes(t.Nodes)).First(n => n.Text == label);
+					typeof(ControlDeviceTree).GetMethod("TreeViewMain_NodeMouseClick", Any).Invoke(tree,
+						new object[] { node.TreeView, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, node.Bounds.X, 0) });
+					return 0;
+				});
+				Assert.Contains(label, OnUi(() => form.MdiChildren.OfType<FormGenericDevice>().Select(w => w.Text).ToList()));
+			}
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using PcHostGui.Localization;
@@ -13,10 +14,12 @@ using PcHostGui.Panels.ONU_Panels.TELBEZO.Dialogs;
 using PcHostGui.Templates;
 using PcHostGui.Templates.Common_Templates;
 using PcHostGui.Templates.Link_Templates;
+using PcHostGui.Templates.Link_Templates.TELBEZO;
 using PcHostGui.Templates.OLT_Templates;
 using PcHostGui.Templates.ONU_Templates;
 using PcHostGui.Templates.ONU_Templates.TELBEZO;
 using SharedControls;
+using Utilities;
 using Xunit;
 
 namespace PcHostGui.Tests
@@ -117,6 +120,96 @@ namespace PcHostGui.Tests
             {
                 Assert.NotNull(dialog.Icon);
                 dialog.Dispose();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Pages of a link's window in the started program (FormGenericDevice), against the stand-in OLT.
+    /// </summary>
+    public class LinkWindowPanelsTests : ProgramFixture
+    {
+        private FormGenericDevice _win;
+
+        private static T Field<T>(object pOwner, string pName)
+        {
+            return (T)pOwner.GetType().GetField(pName, Any).GetValue(pOwner);
+        }
+
+        private LinkTemplate OpenLink()
+        {
+            WaitForNetwork();
+            LinkTemplate link = FirstSession().Olt.FindLink(MacAddress.Parse("02:00:00:37:13:01"));
+            OnUi(() => { typeof(FormMain).GetMethod("_devTreeMain_DeviceSelected", Any).Invoke(form, new object[] { null, new SimpleEventArgs<FirstClassDeviceTemplate>(link) }); return 0; });
+            _win = OnUi(() => form.MdiChildren.OfType<FormGenericDevice>().Single());
+            return link;
+        }
+
+        // Selects the page of the template, as a click in the window's tree; the device call it starts is done
+        // when the window's buttons are back.
+        private TemplatedControl ShowPage(DeviceTemplate pTemplate)
+        {
+            TreeView tree = Field<TreeView>(_win, "_tree");
+            OnUi(() => tree.SelectedNode = AllNodes(tree.Nodes).Single(n => ((TemplateNavNode)n.Tag).Template == pTemplate));
+            WaitForButtons();
+            return OnUi(() => ((TemplateNavNode)tree.SelectedNode.Tag).Control);
+        }
+
+        private void WaitForButtons()
+        {
+            Assert.True(WaitFor(() => OnUi(() => Field<Button>(_win, "_btnRefresh").Enabled), 15000));
+        }
+
+        private void Press(string pButton)
+        {
+            OnUi(() => { Field<Button>(_win, pButton).PerformClick(); return 0; });
+            WaitForButtons();
+        }
+
+        private bool StandInSaw(string pLine)
+        {
+            lock (standIn.Lines)
+                return standIn.Lines.Any(l => l.EndsWith(pLine));
+        }
+
+        [Fact]
+        public void IngressSlaApplySendsTheEditedBurst()
+        {
+            StartProgram();
+            LinkTemplate link = OpenLink();
+            TemplatedControl panel = ShowPage(link.SlaUp);
+            OnUi(() => Field<SpinnerWithUnits>(panel, "SpinnerBurst").Value = 200);
+            Press("_btnApply");
+            Assert.True(StandInSaw("Set TkSla"));
+            Assert.Equal(200, (int)link.SlaUp.MaxBurst);
+        }
+
+        [Fact]
+        public void TelbezoDbaQueueSetIsAddedAppliedAndReadBack()
+        {
+            StartProgram();
+            TemplateSettings.ForceTelbezoModeOnu = true;
+            try
+            {
+                LinkTemplate link = OpenLink();
+                TemplatedControl panel = ShowPage(link.TelbezoDba);
+                OnUi(() =>
+                {
+                    Field<SpinnerWithUnits>(panel, "_spinCount").Value = 1;
+                    Field<CheckBox>(panel, "_chk0").Checked = true;
+                    return Field<SpinnerWithUnits>(panel, "_spin0").Value = 1000;
+                });
+                Press("_btnApply");
+                OnUi(() => { link.TelbezoDba.QueueSets.Clear(); return 0; });
+                Press("_btnRefresh");
+                LinkTelbezoDbaTemplate.QueueSet set = link.TelbezoDba.QueueSets.Single();
+                Assert.Equal(1, set.ReportedBmp);
+                Assert.Equal(1000, set.Thresholds[0]);
+                Assert.True(StandInSaw("Set TkTelbezoLinkDba"));
+            }
+            finally
+            {
+                TemplateSettings.ForceTelbezoModeOnu = false;
             }
         }
     }

@@ -108,5 +108,63 @@ namespace PcHostGui.Tests
 				}
 			}
 		}
+
+		[Fact]
+		public void EachConnectionPassesOnOnlyTheFramesOfItsOwnOlt()
+		{
+			StartProgram();
+			WaitForNetwork();
+			using (StandInOlt second = new StandInOlt())
+			{
+				// Connection > Add OLT Connection... to a second OLT: it gets none of the first OLT's frames.
+				OnUi(() => typeof(FormMain).GetMethod("AddConnection", Any).Invoke(form, new object[] { NamedConnectionInfo.Parse(string.Format("127.0.0.1:{0}:127.0.0.1:{1}:Second:True", FreeUdpPort(), second.Port)) }));
+				List<Session> sessions = OnUi(() => (List<Session>)typeof(FormMain).GetField("_sessions", Any).GetValue(form));
+				Assert.True(sessions[1].Connected);
+				int own = 0, other = 0;
+				sessions[0].Connection.BytesReceivedRaw += (s, e) => own++;
+				sessions[1].Connection.BytesReceivedRaw += (s, e) => other++;
+				Assert.True(sessions[0].Olt.Info.Revert());
+				Assert.True(own > 0);
+				Assert.Equal(0, other);
+			}
+		}
+
+		[Fact]
+		public void TheResponseTimeoutOfSettingsIniIsInForceFromTheStart()
+		{
+			// The driver's default, which held until Utilities > Settings > OK.
+			OltCommunicationLib.OltMessaging.DriverSettings.responseTimeoutMs = 15000;
+			StartProgram();
+			Assert.Equal(2000, OltCommunicationLib.OltMessaging.DriverSettings.responseTimeoutMs);
+		}
+
+		[Fact]
+		public void TheResultOfAHoveredMenuItemStaysInTheStatusBar()
+		{
+			StartProgram();
+			WaitForNetwork();
+			string shown = OnUi(() =>
+			{
+				ToolStripMenuItem host = (ToolStripMenuItem)typeof(FormMain).GetField("_tsMnuHost", Any).GetValue(form);
+				ToolStripMenuItem item = host.DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Tag is Session).DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Text == "&Disconnect");
+				typeof(ToolStripItem).GetMethod("OnMouseEnter", Any).Invoke(item, new object[] { EventArgs.Empty });
+				item.PerformClick();
+				typeof(ToolStripItem).GetMethod("OnMouseLeave", Any).Invoke(item, new object[] { EventArgs.Empty });
+				return ((ToolStripStatusLabel)typeof(FormMain).GetField("statusLabelStatusMsg", Any).GetValue(form)).Text;
+			});
+			Assert.Equal("Disconnected Successfully!", shown);
+		}
+
+		[Fact]
+		public void ADeprovisionedLinkLeavesTheTreeAtOnce()
+		{
+			StartProgram();
+			WaitForNetwork();
+			Assert.True(WaitFor(() => TreeShows("02:00:00:37:99:01"), 10000));
+			Session session = FirstSession();
+			// What the tree's Delete Provisioning does on the unassociated link.
+			session.StateManager.DeleteLinkProvisioning(session.Olt.UnassociatedLinks.Cast<Templates.Link_Templates.LinkTemplate>().Single());
+			Assert.True(WaitFor(() => !TreeShows("02:00:00:37:99:01"), 3000));
+		}
 	}
 }

@@ -119,5 +119,14 @@ namespace PcHostGui.Tests
 			Assert.True(t.ValidOnOperationMode(OperationModes.Telbezo | OperationModes.Ixnedex));
 			Assert.False(t.ValidOnOperationMode(OperationModes.Ixnedex));
 		}
+
+		[Fact]
+		public void ALinksProvisioningNamesItsSlasTheSameOnEveryRuntime()
+		{
+			// A provisioning file is loaded by these names, whichever runtime wrote it.
+			string xml = new Templates.Link_Templates.LinkTemplate(olt).GetXml(true).ToXml();
+			Assert.Contains("\"Upstream SLA\"", xml);
+			Assert.Contains("\"Downstream SLA\"", xml);
+		}
 	}
 }

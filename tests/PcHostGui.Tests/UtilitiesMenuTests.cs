@@ -92,7 +92,11 @@ namespace PcHostGui.Tests
 				if (stage == 1 && db != null && db.Visible)
 				{
 					stage = 2;
-					Field<MacAddrControl>(db, "MacAddrControlMain").Mac = MacAddress.Parse("02:00:00:37:13:01");
+					// Typed key by key: every keystroke updates the Add/Modify/Delete button.
+					MacAddrControl mac = Field<MacAddrControl>(db, "MacAddrControlMain");
+					mac.Text = "";
+					foreach (char c in "020000371301")
+						mac.Text += c;
 					Field<TextBox>(db, "TextBoxSecret").Text = "alpha";
 					Field<Button>(db, "ButtonMulti").PerformClick();
 					Field<Button>(db, "ButtonOk").PerformClick();

@@ -1,6 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
 using AutoPacker;
 using Ixnedex.Host.MessageFramework;
 using OltCommunicationLib;
+using SharedControls;
 using SharedControls.MessageEditor;
 using VelvaLin.OltLowLevel;
 using Xunit;
@@ -37,6 +42,39 @@ namespace PcHostGui.Tests
 
 			Assert.Null(editor.Message);
 			Assert.IsType<OltMessages.InvalidMessageHeaderRecievedException>(editor.DecodeError);
+		}
+	}
+
+	/// <summary>Connection > Send Message... against the stand-in OLT: a message picked, its request edited, sent and answered.</summary>
+	public class SendMessageWindowTests : ProgramFixture
+	{
+		static IEnumerable<Control> All(Control c)
+		{
+			return c.Controls.Cast<Control>().SelectMany(d => new[] { d }.Concat(All(d)));
+		}
+
+		[Fact]
+		public void APickedMessageIsSentAsItsRequestAndItsResponseShown()
+		{
+			StartProgram();
+			WaitForNetwork();
+			OnUi(() => { ((ToolStripMenuItem)typeof(FormMain).GetField("_tsMnuHost", Any).GetValue(form)).DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Tag is Session)
+				.DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Text == "Send &Message...").PerformClick(); return 0; });
+			MessageSendWindow win = OnUi(() => Application.OpenForms.OfType<MessageSendWindow>().Single());
+			Action<string> pick = name => OnUi(() => { win.Controls.Find("_txtSearch", true)[0].Text = name; ((TreeBox)win.Controls.Find("_treeBoxMain", true)[0]).SelectedIndex = 0; return 0; });
+			Func<string> send = () => OnUi(() => { All(win).OfType<Button>().Single(b => b.Text == "&Send").PerformClick(); return string.Join("|", Texts(win)); });
+			Action<string> type = text => OnUi(() => { ByteStringBox bytes = All(win).OfType<ByteStringBox>().Single(); bytes.Text = text.Replace("+", bytes.Text); return 0; });
+
+			type("00 13 00 06 00 06 02 00 00 37 13 02");	// typed before any pick: a request
+			Assert.Contains("Message ID = 0x0013 (sent)", OnUi(() => string.Join("|", Texts(win))));
+			pick("TkOltInformation");
+			Assert.Contains("productCode = 14115", send());	// 0x3723
+			pick("TkOnuInformation");
+			Assert.Contains("When unpacking field linkMac", send());	// no link MAC yet: not sent
+			type("+ 02 00 00 37 13 01");
+			string shown = send();
+			Assert.Contains("productCode = 14099", shown);	// 0x3713
+			Assert.Contains("Response: Ok", shown);
 		}
 	}
 }

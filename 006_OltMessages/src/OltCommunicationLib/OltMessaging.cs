@@ -298,6 +298,9 @@ namespace OltCommunicationLib
         /// <summary>An autonomous frame that no message unpacks (the frame).</summary>
         public event ByteSender AutonomousFailedParse;
 
+        /// <summary>Raw frames of this driver only (RxMessageRaw/TxMessageRaw report those of every driver).</summary>
+        public event MessageRawBytesReceived RxRaw, TxRaw;
+
         #endregion
 
         #region locals
@@ -988,6 +991,8 @@ namespace OltCommunicationLib
             {
                 RxMessageRaw(bytes);
             }
+            if (RxRaw != null)
+                RxRaw(bytes);
         }
 
         protected void ReportTxRaw(byte[] bytes)
@@ -996,6 +1001,8 @@ namespace OltCommunicationLib
             {
                 TxMessageRaw(bytes);
             }
+            if (TxRaw != null)
+                TxRaw(bytes);
         }
 
         protected void AlertAutonomous(OltMessages.Message m)

@@ -10,6 +10,7 @@ namespace VelvaLin
         // Get/set link DBA parameters
         [Comment("Get/set TELBEZO DBA parameters per link")]
         [TkMessageClassifier(226, MessageTypes.Get)]
+        [TkMessageClassifier(227, MessageTypes.Set)]
         public class TkTelbezoLinkDba : TkMessage
         {
             /// <summary>

@@ -69,7 +69,7 @@ namespace PcHostGui.Panels.Link_Panels
 			//if no weights template, kill it
 			if (GetWeightsTemplate() == null)
 				CollapseBoxAdvanced.Visible = false;
-			else if (_t.Direction == Directions.Down)
+			else if (_t.Direction == Directions.Downstream)
 			{
 				LabelDbaTokens.Visible = false;
 				SpinnerDbaTokens.Visible = false;
@@ -77,7 +77,7 @@ namespace PcHostGui.Panels.Link_Panels
 			}
 
 			// The slot mode is offered only for upstream, non-multicast links.
-			if (_t.Multicast || _t.Direction == Directions.Down)
+			if (_t.Multicast || _t.Direction == Directions.Downstream)
 				this.RadioButtonTdm.Visible = false;
 
 			// Multicast links start disabled; StartPolling may enable them from the bridging mode.
@@ -987,9 +987,9 @@ namespace PcHostGui.Panels.Link_Panels
 				return null; //no weights for multicast
 			switch (_t.Direction)
 			{
-				case Directions.Down:
+				case Directions.Downstream:
 					return _t.Link.SlaWeightsDown;
-				case Directions.Up:
+				case Directions.Upstream:
 					return _t.Link.SlaWeightsUp;
 				default:
 					Debug.Assert(false);

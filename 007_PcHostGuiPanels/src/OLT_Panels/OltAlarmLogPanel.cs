@@ -283,7 +283,7 @@ namespace PcHostGui.Panels.OLT_Panels
 				if (id == null)
 					return null;
 				alarmName = Loc.Str("strAlmPnlStat", id,
-					pEntry.Info.StatDirection == Directions.UPSTREAM ?
+					pEntry.Info.StatDirection == Directions.Upstream ?
 						Loc.Str("strUpstream") : Loc.Str("strDownstream"));
 			}
 			

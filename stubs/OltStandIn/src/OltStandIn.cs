@@ -362,13 +362,21 @@ namespace OltStandIn
             new Thread(delegate() { Thread.Sleep(100); SendAutonomous(to, eap); }) { IsBackground = true }.Start();
         }
 
-        // The addressed entity: the fields a Get of this message carries.
+        // The addressed entity: the fields a Get of this message carries, but for the data a Get also reads back
+        // (those without the Id bit), which keep their initial values.
         string Key(TkMessage msg)
         {
             try
             {
+                TkMessage entity = (TkMessage)Activator.CreateInstance(msg.GetType());
+                foreach (FieldInfo f in msg.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+                {
+                    object[] a = f.GetCustomAttributes(typeof(MessageFieldAttribute), true);
+                    if (a.Length == 0 || (((MessageFieldAttribute)a[0]).PackAttribute & (PackAttributes.UnpackOnGet | PackAttributes.Id)) != PackAttributes.UnpackOnGet)
+                        f.SetValue(entity, f.GetValue(msg));
+                }
                 MemoryStream m = new MemoryStream();
-                su.AutoPack(msg, new BigEndianBinaryWriter(m), MessageTypes.GetMessage);
+                su.AutoPack(entity, new BigEndianBinaryWriter(m), MessageTypes.GetMessage);
                 return BitConverter.ToString(m.ToArray());
             }
             catch (Exception)

@@ -472,7 +472,7 @@ namespace PcHostGui.Panels.OLT_Panels.Dialogs
 			{
 				// Port 0 is named as the TX direction and every other port as RX. AddClauseToList
 				// must use the same mapping, or the list shows different names than the combo.
-				ComboBoxField.Items.Add(PanelCommon.GetOltFieldSelectName(_port.Olt.Info.ProductCode, _port.PortNum == 0 ? Directions.TX : Directions.RX, (byte)i));
+				ComboBoxField.Items.Add(PanelCommon.GetOltFieldSelectName(_port.Olt.Info.ProductCode, _port.PortNum == 0 ? Directions.Upstream : Directions.Downstream, (byte)i));
 			}
 			ComboBoxField.EndUpdate();
 
@@ -641,7 +641,7 @@ namespace PcHostGui.Panels.OLT_Panels.Dialogs
 		private void AddClauseToList(Clause pClause)
 		{
 			string field = PanelCommon.GetOltFieldSelectName(_port.Olt.Info.ProductCode,
-				_port.PortNum == 0 ? Directions.TX : Directions.RX, (byte)pClause.FieldSelect);
+				_port.PortNum == 0 ? Directions.Upstream : Directions.Downstream, (byte)pClause.FieldSelect);
 			string op = PanelCommon.GetFilterOperatorSymbol(pClause.Operator);
 			// Example: a MatchValue of 255 is shown as "0xFF".
 			string val = "0x" + pClause.MatchValue.ToString("X");

@@ -75,7 +75,7 @@ namespace PcHostGui.Templates.Link_Templates.TELBEZO
       [AutoSave]
       public byte ReportedBmp = 0;
       [AutoSave]
-      public List<ushort> Thresholds = new List<ushort>(8);
+      public List<ushort> Thresholds = new List<ushort>(new ushort[8]);
       #endregion Configuration Data
     }
     #endregion QueueSet Class
