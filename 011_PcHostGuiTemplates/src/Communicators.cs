@@ -325,8 +325,7 @@ namespace PcHostGui.Templates
 			frame.link = new VelvaLin.TkLogLink(pLinkMac);
 			frame.toSend.AddRange(pFrame);
 			// The send result is discarded, so a failed EAP frame is not reported.
-			// Sent from a pool thread: the callers run on the driver's event thread, which must stay free to deliver the response.
-			System.Threading.ThreadPool.QueueUserWorkItem(delegate { SendAct(frame); });
+			SendAct(frame);
 		}
 
 		#region Event handling

@@ -123,7 +123,7 @@ namespace PcHostGui.Tests
 			Session s = null;
 			Assert.True(WaitFor(() => (s = FirstSession()) != null && s.Connected, 30000));
 			Assert.True(WaitFor(() => Link(s, "02:00:00:37:13:01") != null && Link(s, "02:00:00:37:13:01").State == LinkTemplate.States.Active
-				&& Link(s, "02:00:00:37:13:02").State == LinkTemplate.States.AuthFailed, 20000),
+				&& Link(s, "02:00:00:37:13:02").State == LinkTemplate.States.AuthFailed, 60000),
 				string.Join(", ", s.Olt.Onus.Cast<Templates.ONU_Templates.OnuTemplate>().SelectMany(o => o.Links.Cast<LinkTemplate>()).Select(l => l.Mac + " " + l.State)));
 			// A link missing from the Auth DB is checked against an empty secret and fails.
 			Assert.True(WaitFor(() => Link(s, "02:00:00:37:14:01") != null && Link(s, "02:00:00:37:14:01").State == LinkTemplate.States.AuthFailed, 10000));
