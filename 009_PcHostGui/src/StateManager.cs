@@ -1104,6 +1104,12 @@ namespace PcHostGui
 
             if (Settings.Current.AuthenticateLinks)
             {
+                // A link already waiting for its answer keeps its challenge: a second request
+                // would replace the digest that the answer is checked against.
+                if (pLink.State == LinkTemplate.States.Authenticating)
+                {
+                    return;
+                }
                 pLink.State = LinkTemplate.States.Authenticating;
                 OnLinkStateChanged(pLink);
                 Eap.SendRequest(pLink);
@@ -1406,6 +1412,9 @@ namespace PcHostGui
             // see if an link template exists for this link.
             
             LinkTemplate linkTempl = _olt.FindLink(linkMac);
+            // SetParent below makes the link Discovering; one already waiting for its EAP answer
+            // keeps waiting (see StartLinkAuthentication).
+            bool waitingForEap = (linkTempl != null && linkTempl.State == LinkTemplate.States.Authenticating);
             
             // remove that template if it does.
             
@@ -1450,6 +1459,10 @@ namespace PcHostGui
                     linkTempl.SetParent(onu);
                     onu.Links.Add(linkTempl);
                 }
+                if (waitingForEap)
+                {
+                    linkTempl.State = LinkTemplate.States.Authenticating;
+                }
                 StartLinkAuthentication(linkTempl);
                 // The unit moves to Partial only when every link is Active. With authentication
                 // on, the new link is still Discovered at this point, so the unit does not change
@@ -1482,6 +1495,10 @@ namespace PcHostGui
                     
                     onuTempl.Links.Add(linkTempl);
                 }
+                if (waitingForEap)
+                {
+                    linkTempl.State = LinkTemplate.States.Authenticating;
+                }
                 StartLinkAuthentication(linkTempl);
                 if (OnuAllDiscovered(onuTempl))
                 {
@@ -1512,6 +1529,12 @@ namespace PcHostGui
                         {
                             _enableSlasFor.Enqueue(link);
                         }
+                    }
+                    // As in HandleLinkDiscovery, the unit moves to Partial once every link is Active.
+                    if (!link.Unassociated && OnuAllDiscovered(link.Onu))
+                    {
+                        link.Onu.State = OnuTemplate.States.Partial;
+                        OnOnuStateChanged(link.Onu);
                     }
                 }
                 else

@@ -51,7 +51,7 @@ namespace SharedControls
 			var split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal, SplitterDistance = 260 };
 			split.Panel1.Controls.Add(Editor);
 			split.Panel2.Controls.Add(treeResponse);
-			var bottom = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32 };
+			var bottom = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32, WrapContents = false };
 			bottom.Controls.AddRange(new Control[] { btnSend, lblStatus });
 			Controls.Add(split);
 			Controls.Add(bottom);
@@ -99,7 +99,7 @@ namespace SharedControls
 			}
 			catch (Exception e)
 			{
-				lblStatus.Text = e.Message;
+				lblStatus.Text = e.Message.Split('\n')[0]; // the packer's messages go on with their stack trace
 				return null;
 			}
 		}

@@ -316,6 +316,20 @@ namespace PcHostGui.Tests
 		}
 
 		[Fact]
+		public void WithAuthenticationOnAResetOnuComesBackOnceItsLinksAuthenticate()
+		{
+			// The stand-in's links answer EAP-MD5 with their secrets (stubs/olt-standin.txt).
+			File.AppendAllText(ini, "[Management Prefs]\nAuthenticateLinks=True\n[Authentication Data]\n02:00:00:37:13:01=alpha\n02:00:00:37:13:02=beta\n");
+			StartProgram();
+			WaitForNetwork();
+			Session s = FirstSession();
+			OnuTemplate onu = s.Olt.FindOnu(MacAddress.Parse("02:00:00:37:13:01"));
+			Assert.True(WaitFor(() => onu.GetAllLinks().All(l => l.State == LinkTemplate.States.Active), 15000));
+			RightClick(NodeOf(onu), "_cxtMnuReset_Click");
+			Assert.True(WaitFor(() => onu.State == OnuTemplate.States.Running && onu.GetAllLinks().All(l => l.State == LinkTemplate.States.Active), 15000), onu.State.ToString());
+		}
+
+		[Fact]
 		public void TheConnectionMenusResetAndRestoreDefaultsReachTheOnus()
 		{
 			StartProgram();

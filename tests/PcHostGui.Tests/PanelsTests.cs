@@ -140,9 +140,14 @@ namespace PcHostGui.Tests
         {
             WaitForNetwork();
             LinkTemplate link = FirstSession().Olt.FindLink(MacAddress.Parse("02:00:00:37:13:01"));
-            OnUi(() => { typeof(FormMain).GetMethod("_devTreeMain_DeviceSelected", Any).Invoke(form, new object[] { null, new SimpleEventArgs<FirstClassDeviceTemplate>(link) }); return 0; });
-            _win = OnUi(() => form.MdiChildren.OfType<FormGenericDevice>().Single());
+            Open(link);
             return link;
+        }
+
+        private void Open(FirstClassDeviceTemplate pDevice)
+        {
+            OnUi(() => { typeof(FormMain).GetMethod("_devTreeMain_DeviceSelected", Any).Invoke(form, new object[] { null, new SimpleEventArgs<FirstClassDeviceTemplate>(pDevice) }); return 0; });
+            _win = OnUi(() => form.MdiChildren.OfType<FormGenericDevice>().Single());
         }
 
         // Selects the page of the template, as a click in the window's tree; the device call it starts is done
@@ -182,6 +187,60 @@ namespace PcHostGui.Tests
             Press("_btnApply");
             Assert.True(StandInSaw("Set TkSla"));
             Assert.Equal(200, (int)link.SlaUp.MaxBurst);
+        }
+
+        [Fact]
+        public void AnOltFilterRuleIsAddedAppliedAndReadBack()
+        {
+            StartProgram();
+            WaitForNetwork();
+            OltTemplate olt = FirstSession().Olt;
+            Open(olt);
+            TemplatedControl panel = ShowPage(olt.AdvFilters);
+            // The page's button opens the rule editor, which is filled, then closed with OK.
+            Action<string, Action<OltFilterRuleEditorDialog>> edit = (button, fill) => OnUi(() =>
+            {
+                EventHandler idle = null;
+                idle = (s, e) =>
+                {
+                    OltFilterRuleEditorDialog dlg = Application.OpenForms.OfType<OltFilterRuleEditorDialog>().FirstOrDefault(d => d.Visible);
+                    if (dlg == null)
+                        return;
+                    Application.Idle -= idle;
+                    fill(dlg);
+                    Field<Button>(dlg, "ButtonOk").PerformClick();
+                };
+                Application.Idle += idle;
+                Field<Button>(panel, button).PerformClick();
+                return 0;
+            });
+            // Add: an offered action, precedence 3 and one clause.
+            edit("ButtonAdd", dlg =>
+            {
+                Field<ComboBox>(dlg, "ComboBoxAction").SelectedIndex = 0;
+                Field<ComboBox>(dlg, "ComboBoxPri").SelectedIndex = 3;
+                Field<ComboBox>(dlg, "ComboBoxField").SelectedIndex = 0;
+                Field<ComboBox>(dlg, "ComboBoxOp").SelectedIndex = 0;
+                Field<SpinnerWithUnits>(dlg, "SpinnerValue").Value = 255;
+                Field<Button>(dlg, "ButtonAdd").PerformClick();
+            });
+            OltAdvFiltersTemplate.Rule added = olt.Ports[0].AdvFilters.Rules.Single();
+            Press("_btnApply");
+            Assert.True(StandInSaw("Set TkOltPortGlobalRules"));
+            OnUi(() => { olt.Ports[0].AdvFilters.Rules.Clear(); return 0; });
+            Press("_btnRefresh");
+            OltAdvFiltersTemplate.Rule read = olt.Ports[0].AdvFilters.Rules.Single();
+            Assert.Equal(added.Action, read.Action);
+            Assert.Equal(3, read.Precedence);
+            Assert.Equal(255UL, read.Clauses.Single().MatchValue);
+            // A rule whose action the editor does not offer opens, and OK keeps its action.
+            OltMessages.OltRuleResult notOffered = new OltAdvFiltersTemplate.Rule().Action;
+            read.Action = notOffered;
+            OnUi(() => Field<ListBox>(panel, "ListBoxCurrentRules").SelectedIndex = 0);
+            object picked = 0;
+            edit("ButtonModify", dlg => picked = Field<ComboBox>(dlg, "ComboBoxAction").SelectedItem);
+            Assert.Null(picked);
+            Assert.Equal(notOffered, olt.Ports[0].AdvFilters.Rules.Single().Action);
         }
 
         [Fact]

@@ -127,6 +127,10 @@ namespace PcHostGui.Tests
 				string.Join(", ", s.Olt.Onus.Cast<Templates.ONU_Templates.OnuTemplate>().SelectMany(o => o.Links.Cast<LinkTemplate>()).Select(l => l.Mac + " " + l.State)));
 			// A link missing from the Auth DB is checked against an empty secret and fails.
 			Assert.True(WaitFor(() => Link(s, "02:00:00:37:14:01") != null && Link(s, "02:00:00:37:14:01").State == LinkTemplate.States.AuthFailed, 10000));
+			// One exchange a link: its request, then Success or Failure.
+			Func<int> eapFrames = () => { lock (standIn.Lines) return standIn.Lines.Count(l => l.EndsWith(" TkOltTransmitEapFrame")); };
+			Assert.True(WaitFor(() => eapFrames() >= 6, 10000));
+			Assert.Equal(6, eapFrames());
 		}
 
 		[Fact]

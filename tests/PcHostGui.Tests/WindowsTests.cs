@@ -71,6 +71,8 @@ namespace PcHostGui.Tests
 			Assert.Contains("productCode = 14115", send());	// 0x3723
 			pick("TkOnuInformation");
 			Assert.Contains("When unpacking field linkMac", send());	// no link MAC yet: not sent
+			// Why, in one line that stays in sight beside Send.
+			Assert.True(OnUi(() => All(win).OfType<Label>().Any(l => l.Text.StartsWith("When unpacking field linkMac") && !l.Text.Contains("\n") && l.Bottom <= l.Parent.ClientSize.Height)));
 			type("+ 02 00 00 37 13 01");
 			string shown = send();
 			Assert.Contains("productCode = 14099", shown);	// 0x3713

@@ -435,7 +435,7 @@ namespace PcHostGui.Panels.OLT_Panels.Dialogs
 				return;
 
 			// Filling the combo boxes must not run the change handlers. The rule is not loaded
-			// yet, and ComboBoxAction_SelectedIndexChanged would cast a null SelectedItem.
+			// yet.
 			_suspendEvents = true;
 
 			// Populate Actions
@@ -692,9 +692,10 @@ namespace PcHostGui.Panels.OLT_Panels.Dialogs
 
 		private void ButtonOk_Click(object pSender, EventArgs e)
 		{
-			// Throws if no action is selected, which happens when the loaded rule's action was
-			// filtered out.
-			_rule.Action = (OltRuleResult)((TaggedObject)ComboBoxAction.SelectedItem).Tag;
+			// No action is selected when the loaded rule's action was filtered out; the rule then
+			// keeps its action.
+			if (ComboBoxAction.SelectedItem != null)
+				_rule.Action = (OltRuleResult)((TaggedObject)ComboBoxAction.SelectedItem).Tag;
 			_rule.Precedence = (byte)ComboBoxPri.SelectedIndex;
 			_rule.Flags = CheckBoxVolatile.Checked ? RuleFlags.Volatile : RuleFlags.None;
 
@@ -709,7 +710,7 @@ namespace PcHostGui.Panels.OLT_Panels.Dialogs
 
 		private void ComboBoxAction_SelectedIndexChanged(object pSender, EventArgs e)
 		{
-			if (_suspendEvents)
+			if (_suspendEvents || ComboBoxAction.SelectedItem == null)
 				return;
 
 			OltRuleResult result = (OltRuleResult)((TaggedObject)ComboBoxAction.SelectedItem).Tag;
