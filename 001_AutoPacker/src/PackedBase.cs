@@ -39,7 +39,7 @@ namespace AutoPacker
 		}
 		/// <summary>
 		/// Packs both objects big-endian. PackedClass uses Pack(bw), AutoPackable packs as
-		/// SetMessage, and any other type throws.
+		/// SetMessage; any other type of this object throws, and any other obj is unequal.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
@@ -57,14 +57,14 @@ namespace AutoPacker
 
 			if (obj is PackedClass) ((PackedClass)obj).Pack(bw);
 			else if (obj is AutoPackable) ((AutoPackable)obj).Pack(bw, MessageTypes.SetMessage);
-			else throw new Exception("Unknown class type");
+			else return false;
 			
 			byte[] bobj = ms.ToArray();
 
 			// Packed forms of different lengths cannot match, so the byte scan is skipped.
 			if (bthis.Length != bobj.Length) return false;
 
-			for (int i = 1; i < bthis.Length; i++)
+			for (int i = 0; i < bthis.Length; i++)
 			{
 				if (bthis[i] != bobj[i])
 				{
