@@ -578,11 +578,11 @@ namespace AutoPacker {
 				if ( curFi.GetCustomAttributes( typeof( FieldIsTlvLengthAttribute ), true ).Length != 0 ) {
 					FieldIsTlvLengthAttribute attr = ( (FieldIsTlvLengthAttribute) curFi.GetCustomAttributes( typeof( FieldIsTlvLengthAttribute ), true )[ 0 ] );
 					int val = Convert.ToInt32( curFi.GetValue( m ) );
-					// The special value means the record runs to the end; otherwise the limit is
+					// The special value means the record holds no bytes; otherwise the limit is
 					// the position after the length field plus the adjustment plus the length.
 					// Example: position 10, adjustment 0, length 25 gives a limit of 35.
 					if ( val == attr.specialVal ) {
-						//go till end
+						//no data follows
 						notToExeed = (int)b.BaseStream.Position + attr.modifyBy;
 					} else {
 						notToExeed = (int)b.BaseStream.Position + attr.modifyBy + val;
@@ -729,13 +729,13 @@ namespace AutoPacker {
 				t = typeIn;
 			}
 			// Reader methods are cached per type in a synchronized table shared by all instances;
-			// the first parameterless BinaryReader method returning the type is used.
+			// the parameterless BinaryReader method named Read plus the type name is used.
 			MethodInfo getter = (MethodInfo)readLookup[ t ];
 			if ( getter == null ) {
 				MethodInfo[] avail = typeof( BinaryReader ).GetMethods();
 				for ( int curMethod = 0; curMethod < avail.Length; curMethod++ ) {
 					MethodInfo test = avail[ curMethod ];
-					if ( test.ReturnType == t && test.GetParameters().Length == 0 ) {
+					if ( test.ReturnType == t && test.GetParameters().Length == 0 && test.Name == "Read" + t.Name ) {
 						getter = test;
 						readLookup[ t ] = getter;
 						break;
