@@ -255,9 +255,12 @@ namespace GenericSerialPort
 				rxLineDelegatesDoNotUseDirectly(rxLine); //signal it
 
 			//search through the trigger on things
-			for(int i = 0; i < triggersList.Count; i++)
+			object[] triggers;
+			lock(triggersList) //take a stable copy of the list
+				triggers = triggersList.ToArray();
+			for(int i = 0; i < triggers.Length; i++)
 			{
-				TriggerCallHolder toCall = (TriggerCallHolder)triggersList[i];
+				TriggerCallHolder toCall = (TriggerCallHolder)triggers[i];
 				if(toCall.CallOrNot.Method.Invoke(toCall.CallOrNot.Target,new object[] {rxLine,this} ).Equals(true))
 				    toCall.FuncToCall.Method.Invoke(toCall.FuncToCall.Target,new object[] {rxLine,this}); //call the function to call at this point in time
 			}
