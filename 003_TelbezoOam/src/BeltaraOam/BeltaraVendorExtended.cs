@@ -57,7 +57,7 @@ namespace BeltaraOam
         // The mask indicates where to start looking for these things.
         // As before with the easy rules, the op indicates how to check.
         [MessageField(PackAttributes.Network)]
-        public byte [] val = new byte [8];
+        public byte [] val = new byte [6];
     }
 
     /// <summary>
@@ -92,17 +92,21 @@ namespace BeltaraOam
         [MessageField(PackAttributes.Network)]
         public OamRuleAction action;
 
-        // this is a byte that indicates that number of condition fields to look for
-        [MessageField(PackAttributes.Network | PackAttributes.Count)]
-        public byte numConds;
+        // Classifier index - 1 Byte, used only if action is classify
+        [MessageField(PackAttributes.Network)]
+        public byte classIdx;
 
         // 4 bytes :: action parameter
         [MessageField(PackAttributes.Network)]
         public byte [] param = new byte [4];
 
+        // this is a byte that indicates that number of condition fields to look for
+        [MessageField(PackAttributes.Network | PackAttributes.Count)]
+        public byte numConds;
+
         /// <summary>
-        /// Its length comes from numConds, the nearest field above marked Count. This holds even
-        /// though param sits between the two fields.
+        /// Its length comes from numConds, the nearest field above marked Count. This field
+        /// directly follows numConds.
         /// </summary>
         [MessageField(PackAttributes.Network)]
         public OamNewRuleCondition[] cond = new OamNewRuleCondition[0];
