@@ -167,7 +167,7 @@ namespace TelbezoOam
             // For example, bitmap 0x05 reads two ushorts, into q[0] and q[2], and leaves the other
             // queues 0.
             for (int i = 0; i < q.Length; i++)
-                q[i] = ((byte) reportBitMap & (1 << i)) != 0 ? b.ReadUInt16() : (ushort) 0;
+                q[i] = ((byte) reportBitMap & (1 << i)) != 0 ? (ushort) ((b.ReadByte() << 8) | b.ReadByte()) : (ushort) 0;
         }
     };
 
