@@ -176,7 +176,7 @@ namespace IniFormat {
                     pWriter.WriteLine("[" + category + "]");
                     Utilities.ListHashTable itemsInCategory = (Utilities.ListHashTable)_categories[category];
                     foreach ( System.String key in itemsInCategory.Keys ) {
-                        pWriter.WriteLine(Encode(key) + "=" + Encode((System.String)itemsInCategory[key]));
+                        pWriter.WriteLine(Encode(key) + "=" + Encode((System.String)itemsInCategory[key] ?? ""));
                     }
                 }
             } catch ( System.Exception e ) {
@@ -223,8 +223,8 @@ namespace IniFormat {
         /// </returns>
         public System.String Dump() {
             try {
-                // The text is written into a memory buffer and then read back as ASCII, so
-                // characters outside ASCII do not come back unchanged.
+                // The text is written into a memory buffer and then read back as UTF-8, the
+                // encoding the writer uses.
                 System.IO.StreamWriter writer = new System.IO.StreamWriter(new System.IO.MemoryStream());
                 Save(writer);
                 // Flush is needed before ToArray, or text still held by the writer would be left
@@ -232,7 +232,7 @@ namespace IniFormat {
                 writer.Flush();
                 System.Byte[] bytes = ((System.IO.MemoryStream)writer.BaseStream).ToArray();
                 writer.Close();
-                return new System.Text.ASCIIEncoding().GetString(bytes);
+                return new System.Text.UTF8Encoding().GetString(bytes);
             } catch ( System.Exception ) {
                 return null;
             }
@@ -320,9 +320,9 @@ namespace IniFormat {
             System.IO.StreamReader reader = null;
             System.Boolean success = false;
             try {
-                // The string is turned into ASCII bytes before reading, so characters outside
-                // ASCII are changed before they are parsed.
-                System.Byte[] bytes = new System.Text.ASCIIEncoding().GetBytes(pIniString);
+                // The string is turned into UTF-8 bytes before reading, the encoding the reader
+                // expects by default.
+                System.Byte[] bytes = new System.Text.UTF8Encoding().GetBytes(pIniString);
                 reader = new System.IO.StreamReader(new System.IO.MemoryStream(bytes));
                 success = Load(reader);
             } catch ( System.Exception ) {
