@@ -94,8 +94,9 @@ namespace OltCommunicationLib
         public override bool Equals(object obj)
         {
             if (obj == null) return false;
-            // A non-null object of another type makes this cast throw rather than return false.
-            LogicalLinkLabel ll = ((LogicalLinkLabel)obj);
+            // A non-null object of another type yields null here and compares unequal.
+            LogicalLinkLabel ll = obj as LogicalLinkLabel;
+            if ((object)ll == null) return false;
             return linkMac == ll.linkMac;
         }
         
