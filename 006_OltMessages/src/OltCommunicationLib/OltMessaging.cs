@@ -1273,7 +1273,23 @@ namespace OltCommunicationLib
                             if (info.moreToComes != null)
                             {
                                 info.moreToComes.Add(msg);
-                                info.data = null;
+                                int hdrLen = (version == MessageVersion.One) ? 8 : 10;
+                                info.data = (byte[])info.moreToComes[0];
+                                for (int i = 1; i < info.moreToComes.Count; i++)
+                                    info.data = ConcatinateArray(info.data, SubArray((byte[])info.moreToComes[i], hdrLen));
+                                Array.Copy(msg, 0, info.data, 0, hdrLen);
+
+                                BigEndianBinaryWriter bw = new BigEndianBinaryWriter(new MemoryStream(info.data));
+                                if (version == MessageVersion.One)
+                                {
+                                    bw.BaseStream.Position = 4;
+                                    bw.Write((UInt16)(info.data.Length - 6));
+                                }
+                                else
+                                {
+                                    bw.BaseStream.Position = 6;
+                                    bw.Write((UInt16)(info.data.Length - 6 - 2)); //since we count from after the responsecode as of the rev docs, we sub 2
+                                }
                             }
                             else
                             {
