@@ -34,7 +34,7 @@ namespace OltCommunicationLib
             // The OLT information reply is needed to list the ONUs that will be upgraded and
             // reset.
             GetOltInformationMessage g8i = new GetOltInformationMessage(); 
-            SendMsg(g8i);
+            g8i = (GetOltInformationMessage)SendMsg(g8i);
             
             EponNetworkHolder info = new EponNetworkHolder(g8i);
             info.BuildNetworkHolder();
