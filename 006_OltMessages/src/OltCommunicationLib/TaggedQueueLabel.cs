@@ -104,6 +104,8 @@ namespace OltCommunicationLib
         public override bool Equals(object obj)
         {
             // The cast throws for an object that is not a TaggedQueueLabel.
+            if (obj == null)
+                return false;
             TaggedQueueLabel rhs = (TaggedQueueLabel) obj;
             return
                 this.labelType == rhs.labelType &&
