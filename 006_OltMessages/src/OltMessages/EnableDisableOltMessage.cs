@@ -65,11 +65,13 @@ namespace OltMessages
         #region ICloneable Members
 
         /// <summary>
-        /// Clone always returns an enable message, even when the source was set to disable.
+        /// Clone returns a message in the same enable or disable state as the source.
         /// </summary>
         public object Clone()
         {
-            return new EnableDisableOltMessage();
+            EnableDisableOltMessage clone = new EnableDisableOltMessage();
+            clone.msgId = this.msgId;
+            return clone;
         }
 
         #endregion
