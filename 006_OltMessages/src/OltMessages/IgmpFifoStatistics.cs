@@ -327,9 +327,9 @@ namespace OltMessages
         public byte numVlans = 0;
 
         /// <summary>
-        /// Only read, and set on unpack only when the reply carries it.
+        /// Sent in the header and read back, and set on unpack only when the reply carries it.
         /// </summary>
-        [MessageField(PackAttributes.ALWAYS_IN_HEADER | PackAttributes.READ | PackAttributes.SET_ON_UNPACK_IF_DATA)]
+        [MessageField(PackAttributes.ALWAYS_IN_HEADER | PackAttributes.WRITE | PackAttributes.READ | PackAttributes.SET_ON_UNPACK_IF_DATA)]
         public MacAddress onu = MacAddress.Default;
 
         [MessageField(PackAttributes.ARRAY | PackAttributes.CAN_SIZE | PackAttributes.WRITE | PackAttributes.READ)]
