@@ -456,6 +456,7 @@ namespace OltMessages
 					if (this.rules[i] == ma.rules[j] && !hasBeenMatched[j]) {
 						foundMatch = true;
 						hasBeenMatched[j] = true;
+						break;
 					}
 				if (foundMatch == false)
 					return false;
@@ -479,6 +480,8 @@ namespace OltMessages
 				c.rules[i] = (OnuClassificationRule)this.rules[i].Clone();
 			}
             c.onuToModify = (PortLabel)this.onuToModify.Clone();
+			c.setMsg = this.setMsg;
+			c.msgId = this.msgId;
 			return c;
 		}
 
