@@ -179,7 +179,7 @@ namespace OltMessages
             // Indication ids carry no return code and no sequence number.
             sequenceNum = 0;
             //Unless this message is an indication
-            if (id <= (MessageIds)0x8000 || id >= (MessageIds)0x8010)
+            if (id < (MessageIds)0x8000 || id >= (MessageIds)0x8010)
             {
                 // The eight-byte check counts from the start of the buffer, so a version-two
                 // header can pass it with the return code only partly present.
@@ -419,7 +419,7 @@ namespace OltMessages
         {
             BinaryReader b;
             // Indication ids, 0x8000 to 0x800F, go through the path without a return code. This
-            // range includes 0x8000, while UnpackHeader treats 0x8000 as carrying a return code.
+            // range includes 0x8000, as UnpackHeader also treats 0x8000 as carrying no return code.
             if (MessageId >= (MessageIds)0x8000 && MessageId < (MessageIds)0x8010)
             {
                 base.UnpackWithNoReturnCode(data, out b);
