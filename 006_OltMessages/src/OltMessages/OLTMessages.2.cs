@@ -439,6 +439,7 @@ namespace OltMessages
                 NumLinks = rb.ReadByte();
 
                 LinkEntries = new LinkEntry[NumLinks];
+                SavedLinkEntries.Clear();
                 for (int i = 0; i < NumLinks; i++)
                 {
                     LinkEntries[i] = new LinkEntry(rb);
@@ -863,7 +864,7 @@ namespace OltMessages
             }
             for (int i = 0; i < NumberOfClauses; i++)
             {
-                if (Clauses[i] != comp.Clauses[i])
+                if (!object.Equals(Clauses[i], comp.Clauses[i]))
                 {
                     return false;
                 }
