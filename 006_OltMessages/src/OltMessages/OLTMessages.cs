@@ -669,7 +669,7 @@ namespace OltMessages {
         #endregion
         #region IDeleteMessage Members
         public void SetToDeleteMessage() {
-            SetType(MessageTypes.Add, MessageIds.DeleteLinkCrossconnect);
+            SetType(MessageTypes.Delete, MessageIds.DeleteLinkCrossconnect);
         }
 
         #endregion
@@ -677,7 +677,7 @@ namespace OltMessages {
         #region IGetMessage Members
 
         public void SetToGetMessage() {
-            SetType(MessageTypes.Add, MessageIds.GetLinkCrossconnect);
+            SetType(MessageTypes.Get, MessageIds.GetLinkCrossconnect);
         }
         #endregion
 
