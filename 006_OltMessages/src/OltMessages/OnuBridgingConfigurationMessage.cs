@@ -14,11 +14,11 @@ namespace OltMessages
         public byte switchingOpt;
 
         /// <summary>
-        /// This byte is packed only if at least one byte remains, so a reply from a device without
-        /// it still unpacks.
+        /// This byte is read only if it and the six byte ONU label that follows it remain, so a reply
+        /// from a device without it still unpacks.
         /// </summary>
         [MessageField(PackAttributes.HostOrderMessageField)]
-        [MessageContinueOnlyIfDataLeft(1)]
+        [MessageContinueOnlyIfDataLeft(7)]
         public byte downstreamBurstOpt;
 
         /// <summary>
