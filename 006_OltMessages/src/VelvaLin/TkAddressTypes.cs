@@ -233,7 +233,7 @@ namespace VelvaLin
 
         public string ToMacString()
         {
-            return base.ToString();
+            return Convert.ToString(mac);
         }
 
         public override string ToString()
@@ -274,7 +274,7 @@ namespace VelvaLin
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode() ^ port.GetHashCode();
+            return (ReferenceEquals(mac, null) ? 0 : mac.GetHashCode()) ^ port.GetHashCode();
         }
 
 
