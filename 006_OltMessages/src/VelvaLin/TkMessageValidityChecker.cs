@@ -321,10 +321,9 @@ namespace VelvaLin
 
 					if(f.GetCustomAttributes(typeof(TkFixedLengthAttribute), false).Length > 0)
 					{
-						// GetGenericTypeDefinition throws on a non-generic field type, so a
-						// TkFixedLengthAttribute placed on a plain type throws here instead of
-						// being reported.
-						if((f.FieldType.GetGenericTypeDefinition() != typeof(TkFixedList<>)))
+						// A TkFixedLengthAttribute placed on a non-generic field type is
+						// reported as well.
+						if(!f.FieldType.IsGenericType || (f.FieldType.GetGenericTypeDefinition() != typeof(TkFixedList<>)))
 						{
 							lst.Add(new Result(Severities.Medium, "field " + f.Name + " has a TkFixedLengthAttribute but isn't a TkFixedList", classType));
 						}
