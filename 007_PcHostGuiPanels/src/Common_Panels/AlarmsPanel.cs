@@ -315,19 +315,25 @@ namespace PcHostGui.Panels.Common_Panels
 						List<AlarmCodes> listAlm = StateManager.GetActiveAlarms(_t, l);
 						for (int i = 0; i < l.Count; i++)
 						{
-							this._listViewMain.Items.Add(GetListViewItem(l[i], listAlm[i]));
+							ListViewItem item = GetListViewItem(l[i], listAlm[i]);
+							if (item != null)
+								this._listViewMain.Items.Add(item);
 						}
 
 						List<StatisticsIds> listUpStat = StateManager.GetActiveUpStatisticAlarms(_t, l);
 						for (int i = 0; i < l.Count; i++)
 						{
-							this._listViewMain.Items.Add(GetListViewItem(l[i], listUpStat[i], Directions.Upstream));
+							ListViewItem item = GetListViewItem(l[i], listUpStat[i], Directions.Upstream);
+							if (item != null)
+								this._listViewMain.Items.Add(item);
 						}
 
 						List<StatisticsIds> listDnStat = StateManager.GetActiveDnStatisticAlarms(_t, l);
 						for (int i = 0; i < l.Count; i++)
 						{
-							this._listViewMain.Items.Add(GetListViewItem(l[i], listDnStat[i], Directions.Downstream));
+							ListViewItem item = GetListViewItem(l[i], listDnStat[i], Directions.Downstream);
+							if (item != null)
+								this._listViewMain.Items.Add(item);
 						}
 
 						this._listViewMain.EndUpdate();
@@ -363,8 +369,8 @@ namespace PcHostGui.Panels.Common_Panels
 		}
 
 		/// <summary>
-		/// Returns null when the statistic has no display name; the caller passes that result
-		/// straight to Items.Add.
+		/// Returns null when the statistic has no display name; the caller skips that result
+		/// instead of adding it.
 		/// </summary>
 		static private ListViewItem GetListViewItem(TaggedLabel pLbl, StatisticsIds pId, Directions pDir)
 		{
