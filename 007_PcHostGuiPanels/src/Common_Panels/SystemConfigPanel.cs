@@ -253,7 +253,7 @@ namespace PcHostGui.Panels.Common_Panels
 			// ButtonUpdateNtp
 			// 
 			this.ButtonUpdateNtp.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.ButtonUpdateNtp.Location = new System.Drawing.Point(245, 214);
+			this.ButtonUpdateNtp.Location = new System.Drawing.Point(324, 184);
 			this.ButtonUpdateNtp.Name = "ButtonUpdateNtp";
 			this.ButtonUpdateNtp.Size = new System.Drawing.Size(72, 23);
 			this.ButtonUpdateNtp.TabIndex = 11;
