@@ -323,14 +323,14 @@ namespace PcHostGui.Panels.Link_Panels
 
 
 			// Refresh Panels
-			if(this.StandardVlanPanelMain.Visible)
+			if(controlToShow == this.StandardVlanPanelMain)
 			{
 				this.StandardVlanPanelMain.Template = this._t;
 				this.StandardVlanPanelMain.RefreshControl();
 				this.StandardVlanPanelMain.RefreshList();
 			}
 
-			if(this.CrossConnectPanelMain.Visible)
+			if(controlToShow == this.CrossConnectPanelMain)
 			{
 				this.CrossConnectPanelMain.Template = this._t;
 				// The cross-connect panel also needs this panel's StateManager, which is handed
@@ -339,18 +339,18 @@ namespace PcHostGui.Panels.Link_Panels
 				this.CrossConnectPanelMain.RefreshControl();
 			}
 
-			if(this.TranslatedVlanPanelMain.Visible)
+			if(controlToShow == this.TranslatedVlanPanelMain)
 			{
 				this.TranslatedVlanPanelMain.Template = this._t;
 				this.TranslatedVlanPanelMain.RefreshControl();
 			}
 
-			if(this.TransparentVlanPanelMain.Visible)
+			if(controlToShow == this.TransparentVlanPanelMain)
 			{
 				this.TransparentVlanPanelMain.Template = this._t;
 				this.TransparentVlanPanelMain.RefreshControl();
 			}
-			if(this.PriorityVlanPanelMain.Visible)
+			if(controlToShow == this.PriorityVlanPanelMain)
 			{
 				this.PriorityVlanPanelMain.Template = this._t;
 				this.PriorityVlanPanelMain.RefreshControl();
