@@ -19,7 +19,7 @@ namespace PcHostGui.Panels.Link_Panels
 
         /// <summary>
         /// Null until a template is supplied; the text handler dereferences it once events are not
-        /// suppressed.
+        /// suppressed and a template is set.
         /// </summary>
         private Templates.Link_Templates.LinkDhcpTemplate _t = null;
         private bool _suspendEvents = false;
@@ -221,7 +221,7 @@ namespace PcHostGui.Panels.Link_Panels
             // The status label is updated before the suppression check so it also follows values
             // loaded from the template; an empty box reads as disabled.
             LabelStatus.Text = (this.ByteStringBoxMain.Text == "") ? Loc.Str("strDisabled") : Loc.Str("strEnabled");
-            if (_suspendEvents) return;
+            if (_suspendEvents || _t == null) return;
             // A new list is built each time so the template does not share the box's array.
             _t.Option82Data = new List<byte>(this.ByteStringBoxMain.Value);
         }
