@@ -466,7 +466,7 @@ namespace PcHostGui.Panels.Link_Panels
             // SpinnerTdmRate
             // 
             this.SpinnerTdmRate.Location = new System.Drawing.Point(136, 0);
-            this.SpinnerTdmRate.LowerBound = this.SpinnerMinKbps;
+            this.SpinnerTdmRate.LowerBound = null;
             this.SpinnerTdmRate.Maximum = new decimal(new int[] {
             4000,
             0,
