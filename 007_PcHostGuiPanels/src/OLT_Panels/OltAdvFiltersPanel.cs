@@ -193,6 +193,10 @@ namespace PcHostGui.Panels.OLT_Panels
             if(index == 0)
             {
                 this.RadioButtonLink.Enabled = true;
+                if(this.RadioButtonPort.Checked)
+                {
+                    RevertIfDirty();
+                }
             }
             else if(index > 0) // A particular port
             {
