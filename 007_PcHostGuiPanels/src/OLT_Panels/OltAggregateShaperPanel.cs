@@ -380,12 +380,14 @@ namespace PcHostGui.Panels.OLT_Panels
 			if (CheckBoxEnableUp.Checked)
 			{
 				SpinnerBwUp.Value = _t.MaxBwUp;
+				SpinnerBurstUp.Minimum = Math.Min(SpinnerBurstUp.Minimum, _t.MaxBurstUp);
 				SpinnerBurstUp.Value = _t.MaxBurstUp;
 			}
 
 			if (CheckBoxEnableDn.Checked)
 			{
 				SpinnerBwDn.Value = _t.MaxBwDown;
+				SpinnerBurstDn.Minimum = Math.Min(SpinnerBurstDn.Minimum, _t.MaxBurstDown);
 				SpinnerBurstDn.Value = _t.MaxBurstDown;
 			}
 			
