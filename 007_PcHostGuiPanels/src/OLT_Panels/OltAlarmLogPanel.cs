@@ -217,7 +217,10 @@ namespace PcHostGui.Panels.OLT_Panels
 				{
 					// Inserting at index 0 keeps a new entry on top even when the sort leaves the
 					// order unchanged.
-					ListViewMain.Items.Insert(0, GetListViewItem(pEntry));
+					ListViewItem item = GetListViewItem(pEntry);
+					if (item == null)
+						return;
+					ListViewMain.Items.Insert(0, item);
 					ListViewMain.Sort();
 				}));
 		}
@@ -258,7 +261,11 @@ namespace PcHostGui.Panels.OLT_Panels
 				ListViewMain.Items.Clear();
 				AlarmLog log = StateManager.MainLog;
 				foreach (AlarmLog.Entry entry in log)
-					ListViewMain.Items.Add(GetListViewItem(entry));
+				{
+					ListViewItem item = GetListViewItem(entry);
+					if (item != null)
+						ListViewMain.Items.Add(item);
+				}
 				ListViewMain.Sort();
 				
 				ListViewMain.EndUpdate();
@@ -266,8 +273,8 @@ namespace PcHostGui.Panels.OLT_Panels
 		}
 		
 		/// <summary>
-		/// Returns null when the alarm, or a statistic's id, has no display name, and callers add
-		/// that null as is.
+		/// Returns null when the alarm, or a statistic's id, has no display name, and callers skip
+		/// that entry.
 		/// </summary>
 		private static ListViewItem GetListViewItem(AlarmLog.Entry pEntry)
 		{
