@@ -300,7 +300,7 @@ namespace PcHostGui.Panels.OLT_Panels
 					// The spinner counts steps with a multiplier of 0.5 (5 at scale 1) for the
 					// seconds readout. The template keeps five times the step count, so 3 steps
 					// (1.5 s) are stored as 15.
-					entry.SoakTimeUntilSet = (ushort)(SpinnerSet.Value * 5);
+					entry.SoakTimeUntilSet = (ushort)Math.Min(SpinnerSet.Value * 5, ushort.MaxValue);
 				}
 			}
 		}
@@ -314,7 +314,7 @@ namespace PcHostGui.Panels.OLT_Panels
 				OltAlarmSoakTimesTemplate.Entry entry = _t.GetEntryForAlarm(code);
 				if (entry != null)
 				{
-					entry.SoakTimeBeforeClear = (ushort)(SpinnerClear.Value * 5);
+					entry.SoakTimeBeforeClear = (ushort)Math.Min(SpinnerClear.Value * 5, ushort.MaxValue);
 				}
 			}
 		}
