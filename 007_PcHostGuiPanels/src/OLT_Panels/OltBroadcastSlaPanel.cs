@@ -681,11 +681,11 @@ namespace PcHostGui.Panels.OLT_Panels {
         }
 
         /// <summary>
-        /// The tokens are refreshed when the box is expanded, not collapsed, and only if local
-        /// token edits are pending.
+        /// The tokens are read when the box is expanded, not collapsed, and only if they were
+        /// never read, so pending token edits are kept.
         /// </summary>
         private void CollapseBoxAdvanced_Collapsed(object pSender, EventArgs e) {
-            if ((!this.CollapseBoxAdvanced.IsCollapsed) && (this._t.Olt.BroadcastSlaTokens.Dirty))
+            if ((!this.CollapseBoxAdvanced.IsCollapsed) && (!this._t.Olt.BroadcastSlaTokens.HasRevertedAtLeastOnce))
                 this.ButtonRefreshTokens.PerformClick();
         }
     }
