@@ -268,7 +268,7 @@ namespace PcHostGui.Panels.OLT_Panels
         {
             if (StateManager != null)
             {
-                if (ButtonPause.Text == Loc.Str("strOltIgmpFrmCpyViewPause"))
+                if (!_paused)
                     _paused = true;
                 else
                 {
@@ -311,6 +311,9 @@ namespace PcHostGui.Panels.OLT_Panels
 
                 str += pEntry.Frame[i].ToString("X2");
             }
+
+            if (str != "")
+                tn3.Nodes.Add(new TreeNode(str));
 
             tn.Nodes.Add(tn3);
             return tn;
