@@ -195,9 +195,16 @@ namespace PcHostGui.Panels.OLT_Panels
 				// The first-come share is the usage above the VLAN minimum, clamped at 0 so the
 				// uint subtraction cannot wrap. For example, a usage of 5000 with a minimum of
 				// 3000 gives 2000, and a usage of 2000 gives 0.
-				if(_t.Bandwidths[vidIdx] > vt.Vlans[vidIdx].MinVidBw)
+				try
 				{
-					fcfsBw = _t.Bandwidths[vidIdx] - vt.Vlans[vidIdx].MinVidBw;
+					if(_t.Bandwidths[vidIdx] > vt.Vlans[vidIdx].MinVidBw)
+					{
+						fcfsBw = _t.Bandwidths[vidIdx] - vt.Vlans[vidIdx].MinVidBw;
+					}
+				}
+				catch(ArgumentOutOfRangeException)
+				{
+					// VLAN settings may not have arrived yet; the share stays 0.
 				}
 				// The running total is added before the row, so it includes VLANs whose row could
 				// not be built.
@@ -214,7 +221,7 @@ namespace PcHostGui.Panels.OLT_Panels
 						fcfsBw.ToString() + " " + Loc.Str("strKbps"),
 					}));
 				}
-				catch(IndexOutOfRangeException)
+				catch(ArgumentOutOfRangeException)
 				{
 					// We might request IGMP status before we've got VLAN settings.
 				}
