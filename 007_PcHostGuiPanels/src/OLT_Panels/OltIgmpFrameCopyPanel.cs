@@ -277,7 +277,11 @@ namespace PcHostGui.Panels.OLT_Panels
             // touching the control too early. The event may arrive from another thread, which is
             // why the handle is checked first.
             if (IsHandleCreated)
-                UpdateVlanChooser();
+            {
+                if (InvokeRequired)
+                    BeginInvoke(new MethodInvoker(UpdateVlanChooser));
+                else UpdateVlanChooser();
+            }
         }
 
         private void CheckBoxSupress_CheckedChanged(object pSender, EventArgs e)
