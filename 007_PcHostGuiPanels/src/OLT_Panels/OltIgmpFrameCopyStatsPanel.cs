@@ -252,8 +252,8 @@ namespace PcHostGui.Panels.OLT_Panels
           GetNodeFor(PcHostGui.Localization.Loc.Str("strOltIgmpFrmCpyStatsFrmGen"), pData.Generated), 
           GetNodeFor(PcHostGui.Localization.Loc.Str("strOltIgmpFrmCpyStatsFrmProc"), pData.Processed),
           GetNodeFor(PcHostGui.Localization.Loc.Str("strOltIgmpFrmCpyStatsFrmRec"), pData.Received), 
-          GetNodeFor(PcHostGui.Localization.Loc.Str("strOltIgmpFrmCpyStatsFrmRecF"), pData.GeneratedForwarded),
-          GetNodeFor(PcHostGui.Localization.Loc.Str("strOltIgmpFrmCpyStatsFrmGenF"), pData.Generated), 
+          GetNodeFor(PcHostGui.Localization.Loc.Str("strOltIgmpFrmCpyStatsFrmRecF"), pData.ReceivedForwarded),
+          GetNodeFor(PcHostGui.Localization.Loc.Str("strOltIgmpFrmCpyStatsFrmGenF"), pData.GeneratedForwarded), 
           GetNodeFor(PcHostGui.Localization.Loc.Str("strOltIgmpFrmCpyStatsFrmGenT"), pData.GeneratedTransmitted) 
         }
       };
