@@ -342,6 +342,10 @@ namespace PcHostGui.Panels.OLT_Panels {
 		}
 
 		private void ButtonUpgrade_Click(object pSender, EventArgs e) {
+			// Only one upgrade may be queued or running at a time.
+			if (upgEngine != null) {
+				return;
+			}
 			// The dialog opens in the folder of the last chosen firmware file, or in the
 			// application folder when none has been chosen yet.
 			if (Settings.Current.LastFirmwareFileSelected != "") {
