@@ -448,6 +448,7 @@ namespace PcHostGui.Panels.OLT_Panels
             this.LinkSelectorComboMain.Name = "LinkSelectorComboMain";
             this.LinkSelectorComboMain.Size = new System.Drawing.Size(116, 21);
             this.LinkSelectorComboMain.TabIndex = 2;
+            this.LinkSelectorComboMain.SelectedIndexChanged += new System.EventHandler(this.LinkSelectorComboMain_SelectedIndexChanged);
             // 
             // ListViewStatic
             // 
