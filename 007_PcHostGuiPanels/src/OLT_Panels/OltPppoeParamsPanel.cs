@@ -469,9 +469,9 @@ namespace PcHostGui.Panels.OLT_Panels
         private void SpinnerSessionTimeout_ValueChanged(object pSender, EventArgs e) {
             if (_suspendEvents)
                 return;
-            // The spinner allows values up to 4294967295, so anything above 65535 does not fit the
-            // ushort that this cast produces.
-            _t.SessionTimeout = (ushort)SpinnerSessionTimeout.Value;
+            // The spinner allows values up to 4294967295, which fits the uint that this cast
+            // produces.
+            _t.SessionTimeout = (uint)SpinnerSessionTimeout.Value;
         }
 
         private void EnumBitmapSelectorModeBits_ValueChanged(object pSender, EventArgs e) {
