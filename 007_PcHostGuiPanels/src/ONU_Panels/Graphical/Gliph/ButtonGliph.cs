@@ -153,7 +153,7 @@ using System.Drawing.Drawing2D;
     }
 
     // Post-arc line 
-    if(BendPoint > 0)
+    if(BendPoint < width)
      path.AddLine(pt.X+Start.X+BendPoint+CornerRadius,pt.Y+End.Y,pt.X+End.X,pt.Y+End.Y);
 
     pGraphics.DrawPath(LinePen,path);
