@@ -585,7 +585,7 @@ namespace PcHostGui.Panels.ONU_Panels.Graphical.Gliph
             else
             {
                 // if a port is right clicked, add or remove the selected vlan
-                if (_selectedVlan < 0)
+                if (_selectedVlan < 0 || _selectedVlan >= _vlanDomains.Count)
                     return;
 
                 OnuPortVlanTemplate p = _t.GetPortVlan(num);
