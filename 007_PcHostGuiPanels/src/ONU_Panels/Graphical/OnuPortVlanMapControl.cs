@@ -90,10 +90,7 @@ namespace PcHostGui.Panels.ONU_Panels.Graphical
 			{
 				if (_gliph == null )
 					return;
-				if (value == 0)
-				{
-					_gliph.SelectedVlan = value;
-				}
+				_gliph.SelectedVlan = value;
 				
 				Refresh();
 			}
