@@ -201,10 +201,10 @@ namespace PcHostGui.Panels.ONU_Panels
                                                                               0,
                                                                               0});
 			this.SpinnerLearnLimit.Multiplier = new System.Decimal(new int[] {
-                                                                                 875,
+                                                                                 10,
                                                                                  0,
                                                                                  0,
-                                                                                 131072});
+                                                                                 65536});
 			this.SpinnerLearnLimit.Name = "SpinnerLearnLimit";
 			this.SpinnerLearnLimit.Size = new System.Drawing.Size(232, 20);
 			this.SpinnerLearnLimit.TabIndex = 0;
