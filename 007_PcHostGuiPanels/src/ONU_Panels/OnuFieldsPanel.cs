@@ -556,13 +556,14 @@ namespace PcHostGui.Panels.ONU_Panels
             Layer l = ComboBoxLayer.SelectedItem as Layer;
             if(l != null)
             {
-                if((!OnuFieldsControlMain.ReadOnly) && (ListViewMain.SelectedItems.Count > 0))
+                if(PanelLayerSelect.Enabled && (ListViewMain.SelectedItems.Count > 0))
                 {
                     ListViewItem lvi = ListViewMain.SelectedItems[0];
                     lvi.SubItems[2].Text = l.LayerNum.ToString();
                     OnuFieldsControlMain.DWord = 0;
                     OnuFieldsControlMain.BitOffset = 32;
                     OnuFieldsControlMain.BitWidth = 0;
+                    OnuFieldsControlMain.ReadOnly = false;
                     OnuFieldsControlMain.Layer = l.LayerNum;
                     OnuFieldsControlMain.Refresh();
                 }
