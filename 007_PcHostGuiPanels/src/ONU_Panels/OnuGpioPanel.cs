@@ -159,7 +159,7 @@ namespace PcHostGui.Panels.ONU_Panels
             // The label is refreshed even while events are suspended, so a revert still lists the
             // ports; only writing back into the template is skipped, which keeps a revert from
             // marking the template changed.
-            if (_suspendEvents) { return; }
+            if (_suspendEvents || _t == null) { return; }
             _t.BitMask = bmp;
         }
         
