@@ -370,7 +370,7 @@ namespace PcHostGui.Panels.ONU_Panels
             // 
             this.ValidatedTextBoxIntAddr.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.ValidatedTextBoxIntAddr.Hexadecimal = false;
+            this.ValidatedTextBoxIntAddr.Hexadecimal = true;
             this.ValidatedTextBoxIntAddr.Location = new System.Drawing.Point(120, 40);
             this.ValidatedTextBoxIntAddr.MaxLength = 16;
             this.ValidatedTextBoxIntAddr.Name = "ValidatedTextBoxIntAddr";
@@ -621,10 +621,10 @@ namespace PcHostGui.Panels.ONU_Panels
         private List<byte> GetInternalAddress()
         {
             string str = ValidatedTextBoxIntAddr.Text;
-            // An odd-length address is padded on the right, so "123" is sent as bytes 0x12, 0x30
-            // rather than 0x01, 0x23.
+            // An odd-length address is padded on the left, so "123" is sent as bytes 0x01, 0x23
+            // rather than 0x12, 0x30.
             if (str.Length % 2 != 0)
-                str += '0';
+                str = '0' + str;
             List<byte> l = new List<byte>();
 
             for (int i = 0; i < str.Length / 2; i++)
