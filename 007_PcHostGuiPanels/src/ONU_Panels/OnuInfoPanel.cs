@@ -285,6 +285,12 @@ namespace PcHostGui.Panels.ONU_Panels
 
         private void ButtonUpgrade_Click(object pSender, EventArgs e)
         {
+            // Only one upgrade runs at a time; the timer clears upgEngine once it has finished.
+            if (upgEngine != null)
+            {
+                return;
+            }
+
             // An empty setting means no firmware file has been chosen yet, so the dialog falls
             // back to the application folder.
             if (Settings.Current.LastFirmwareFileSelected != "")
