@@ -571,7 +571,7 @@ namespace PcHostGui.Panels.ONU_Panels
             if (_suspendEvents) return;
             int i = TabControlPorts.SelectedIndex;
             if (i < 0 || i >= _t.Ports.Count) return;
-            _t.Ports[i].PathCost = (byte)SpinnerPortPathCost.Value;
+            _t.Ports[i].PathCost = (uint)SpinnerPortPathCost.Value;
         }
         private void TabControlPorts_SelectedIndexChanged(object pSender, EventArgs e)
         {
