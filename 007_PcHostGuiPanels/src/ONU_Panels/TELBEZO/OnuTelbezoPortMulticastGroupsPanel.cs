@@ -63,9 +63,10 @@ namespace PcHostGui.Panels.ONU_Panels.TELBEZO {
         public override void FinishConstruction() {
             InitializeComponent();
             // Setting the index raises _comboType_SelectedIndexChanged. That shows or hides the
-            // VID and SA panels and sets the type of every group in _t to the first
-            // classification.
+            // VID and SA panels; the groups in _t keep their own classification.
+            _suspendEvents = true;
             _comboType.SelectedIndex = 0;
+            _suspendEvents = false;
         }
 
         protected override void Dispose(bool disposing) {
