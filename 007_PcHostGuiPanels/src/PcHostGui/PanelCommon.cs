@@ -123,9 +123,8 @@ namespace PcHostGui
 
         public static bool IsSupported(int pPort, UInt16 pChipId, RuleAction pAct)
         {
-            // Ports above zero count as the plant side; port 0 and negative ports count as the
-            // non-plant side.
-            bool isPlant = pPort > 0;
+            // Port 0 counts as the plant side; every other port counts as the non-plant side.
+            bool isPlant = pPort == 0;
             bool isSupported3711 = TemplateCommon.IsProductIdSupported(OnuProductIds.TK3711, pChipId);
             bool isSupported3712 = TemplateCommon.IsProductIdSupported(OnuProductIds.TK3712, pChipId);
             bool isSupported3713 = TemplateCommon.IsProductIdSupported(OnuProductIds.TK3713, pChipId);
