@@ -213,7 +213,7 @@ namespace PcHostGui
 				{
 					throw new ApplicationException ("You must call StartTabs before calling AddTab");
 				}
-				if (pTemplate != null && pTemplate.ValidOnOlt(_oltProductId) && pTemplate.ValidOnOnu (_onuProductId) && pTemplate.ValidOnPortNumber (_portNumber))
+				if (pTemplate != null && pTemplate.ValidOnOlt(_oltProductId) && (_onuProductId == BroadcastProductCode || pTemplate.ValidOnOnu (_onuProductId)) && pTemplate.ValidOnPortNumber (_portNumber))
 				{
 					ConstructorInfo info = pControlType.GetConstructor (new Type [] {pTemplate.GetType ()});
 					if (info != null)
