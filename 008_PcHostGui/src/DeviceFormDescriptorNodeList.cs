@@ -28,6 +28,11 @@ namespace PcHostGui
 			}
 			set
 			{
+				DeviceFormDescriptorNode oldNode = (DeviceFormDescriptorNode)List[pIdx];
+				oldNode.Parent = null;
+				oldNode.ParentList = null;
+				value.Parent = _parent;
+				value.ParentList = this;
 				List[pIdx] = value;
 			}
 		}
