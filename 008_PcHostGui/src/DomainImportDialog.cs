@@ -388,7 +388,10 @@ namespace PcHostGui
 
             foreach (var dom in domains)
             {
-                if (stateManager.Olt.FindDomain(dom.Domain.DomainID) == null)
+                // Check the ID that PostProcessDomain will give the domain when it is imported.
+                var id = dom.Domain.DomainID;
+                if (id != 1025 && (id < 1026 || id > 5119)) id += 1026;
+                if (stateManager.Olt.FindDomain(id) == null)
                 {
                     lstMain.Items.Add(dom, CheckState.Checked);
                 }
