@@ -172,7 +172,7 @@ namespace PcHostGui
                     if (this.messageID == null)
                         this.DoParse();
 
-                    return this.messageID.Value;
+                    return this.messageID.GetValueOrDefault();
                 }
             }
 
@@ -1716,6 +1716,8 @@ namespace PcHostGui
                     // An equal connection already in the list is enabled and reused instead of
                     // being added again.
                     Settings.Current.SetIsConnectionEnabled(existing, true);
+                    Settings.Current.Save();
+                    this.SyncSessionsAndConnections();
                     this.ConnectWithUpdate(existing);
                     return;
                 }
