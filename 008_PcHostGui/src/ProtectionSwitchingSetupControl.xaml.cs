@@ -121,7 +121,7 @@ namespace PcHostGui {
 					act();
 				}
 				catch (Exception ex) {
-					ExceptionDialog.ShowDialog(ex);
+					Dispatcher.Invoke(new Action(() => ExceptionDialog.ShowDialog(ex)));
 				}
 				// Invoke is synchronous, so the worker thread waits here until the UI is
 				// re-enabled. Touching IsEnabled, the cursor or the tree from the worker thread
