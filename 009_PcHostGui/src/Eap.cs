@@ -114,6 +114,11 @@ namespace PcHostGui
             }
 
             byte[] reportedDigest = br.ReadBytes(len);
+            if (reportedDigest.Length != digest.Count)
+            {
+                GuiDebug.WriteLine("Bad EAP MD5 length {0}, expected {1}!", reportedDigest.Length, digest.Count);
+                return false;
+            }
             bool good = true;
             for (int i = 0; i < digest.Count; i++)
             {
