@@ -54,6 +54,11 @@ namespace PcHostGui
 
         public void Add(Entry pEntry)
         {
+            if (_paused)
+            {
+                return;
+            }
+
             List.Add(pEntry);
 
             // While paused, no listener is told about the entry.
@@ -88,7 +93,7 @@ namespace PcHostGui
 
 
         /// <summary>
-        /// Skipping the base insert hook while paused is what keeps a paused log from growing.
+        /// The base insert hook is skipped while paused; Add drops entries while paused, so a paused log does not grow.
         /// </summary>
         protected override void OnInsert(int pIndex, object pValue)
         {
