@@ -290,6 +290,9 @@ namespace PcHostGui
 						UInt16 numSrcs = br.ReadUInt16();
 						_strTbl[Loc.Str("strIgmpRptRecNumSrc", j)] = numSrcs.ToString();
 
+						//	skip the multicast address
+						br.ReadUInt32();
+
 						//	iterate over the number of sources
 						for(int i = 0; i < numSrcs; i++)
 						{
