@@ -97,7 +97,9 @@ namespace PcHostGui
             // A missing resource gives a null stream here, so the Bitmap constructor throws.
             Stream s = GetEmbeddedStream(pAsmName);
             // The bitmap is built before the stream is closed.
-            Bitmap result = new Bitmap(s);
+            Bitmap result;
+            using (Bitmap loaded = new Bitmap(s))
+                result = new Bitmap(loaded);
             s.Close();
             return result;
         }
