@@ -61,9 +61,9 @@ namespace PcHostGui
             {
                 foreach (Type t in a.GetTypes())
                 {
-                    // Every type assignable to IPlugin is instantiated through a public
-                    // parameterless constructor; an interface or abstract type there would throw.
-                    if (typeof(IPlugin).IsAssignableFrom(t))
+                    // Every concrete type assignable to IPlugin is instantiated through a public
+                    // parameterless constructor; interfaces and abstract types are skipped.
+                    if (typeof(IPlugin).IsAssignableFrom(t) && !t.IsInterface && !t.IsAbstract)
                     {
                         plugs.Add((IPlugin)Activator.CreateInstance(t));
                     }
