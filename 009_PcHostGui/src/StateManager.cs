@@ -699,6 +699,7 @@ namespace PcHostGui
                 }
 
                 TaggedLabel oltLabel = new TaggedLabel(TaggedLabel.Types.Olt);
+                lock (_getAlarmsFor)
                 if (!_getAlarmsFor.Contains(oltLabel))
                 {
                     _getAlarmsFor.Enqueue(oltLabel);
@@ -717,6 +718,7 @@ namespace PcHostGui
                 if (_lastAlarmUpdate.AddMilliseconds(ms) < DateTime.Now)
                 {
                     TaggedLabel oltLabel = new TaggedLabel(TaggedLabel.Types.Olt);
+                    lock (_getAlarmsFor)
                     if (!_getAlarmsFor.Contains(oltLabel))
                     {
                         _getAlarmsFor.Enqueue(oltLabel);
@@ -727,6 +729,7 @@ namespace PcHostGui
                         foreach (OnuTemplate onu in _olt.Onus)
                         {
                             TaggedLabel onuLabel = new TaggedLabel(TaggedLabel.Types.Onu, onu.Mac);
+                            lock (_getAlarmsFor)
                             if (!_getAlarmsFor.Contains(onuLabel))
                             {
                                 _getAlarmsFor.Enqueue(onuLabel);
@@ -742,36 +745,39 @@ namespace PcHostGui
             // re-queued.
             if (_enableSlasFor.Count > 0)
             {
+                LinkTemplate link;
                 lock (_enableSlasFor)
                 {
-                    LinkTemplate link = _enableSlasFor.Dequeue();
-                    if (link.State == LinkTemplate.States.Active)
-                    {
-                        link.Functions.EnableSla(Directions.Upstream);
-                        link.Functions.EnableSla(Directions.Downstream);
-                    }
+                    link = _enableSlasFor.Dequeue();
+                }
+                if (link.State == LinkTemplate.States.Active)
+                {
+                    link.Functions.EnableSla(Directions.Upstream);
+                    link.Functions.EnableSla(Directions.Downstream);
                 }
             }
             else if (_setLinkTimerFor.Count > 0)
             {
+                LinkTemplate link;
                 lock (_setLinkTimerFor)
                 {
-                    LinkTemplate link = _setLinkTimerFor.Dequeue();
-                    if (link.State == LinkTemplate.States.Active)
-                    {
-                        // The setting is narrowed to ushort, so values above 65535 wrap.
-                        link.Functions.SetKeyExchangeTimer((ushort) Settings.Current.KeyExchangeTimer);
-                    }
+                    link = _setLinkTimerFor.Dequeue();
+                }
+                if (link.State == LinkTemplate.States.Active)
+                {
+                    // The setting is narrowed to ushort, so values above 65535 wrap.
+                    link.Functions.SetKeyExchangeTimer((ushort) Settings.Current.KeyExchangeTimer);
                 }
 
             }
             else if (_getAlarmsFor.Count > 0)
             {
+                TaggedLabel label;
                 lock (_getAlarmsFor)
                 {
-                    TaggedLabel label = _getAlarmsFor.Dequeue();
-                    GetAlarmsFromDevice(label);
+                    label = _getAlarmsFor.Dequeue();
                 }
+                GetAlarmsFromDevice(label);
             }
 
         }
@@ -972,6 +978,7 @@ namespace PcHostGui
 
                 TaggedLabel onuAlarmLabel = new TaggedLabel(TaggedLabel.Types.Onu, baseMac);
 
+                lock (_getAlarmsFor)
                 if (!_getAlarmsFor.Contains(onuAlarmLabel))
                 {
                     _getAlarmsFor.Enqueue(onuAlarmLabel);
@@ -1096,6 +1103,7 @@ namespace PcHostGui
         {
             if (Settings.Current.SetKeyExchangeTimerOnDiscovery)
             {
+                lock (_setLinkTimerFor)
                 if (!_setLinkTimerFor.Contains(pLink))
                 {
                     _setLinkTimerFor.Enqueue(pLink);
@@ -1120,6 +1128,7 @@ namespace PcHostGui
                 OnLinkStateChanged(pLink);
                 if (Settings.Current.EnableSlasOnDiscovery)
                 {
+                    lock (_enableSlasFor)
                     if (!_enableSlasFor.Contains(pLink))
                     {
                         _enableSlasFor.Enqueue(pLink);
@@ -1484,6 +1493,7 @@ namespace PcHostGui
                     onuTempl.Info.ApplyInfo(lis);
                     TaggedLabel onuAlarmLabel = new TaggedLabel(TaggedLabel.Types.Onu, onuTempl.Mac);
 
+                    lock (_getAlarmsFor)
                     if (!_getAlarmsFor.Contains(onuAlarmLabel))
                     {
                         _getAlarmsFor.Enqueue(onuAlarmLabel);
@@ -1525,6 +1535,7 @@ namespace PcHostGui
                     OnLinkStateChanged(link);
                     if (Settings.Current.EnableSlasOnDiscovery)
                     {
+                        lock (_enableSlasFor)
                         if (!_enableSlasFor.Contains(link))
                         {
                             _enableSlasFor.Enqueue(link);
