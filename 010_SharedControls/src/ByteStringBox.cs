@@ -296,7 +296,11 @@ namespace SharedControls
             {
                 // ReadOnly stops the base TextBox from deleting characters itself. OnKeyUp clears
                 // it again.
-                ReadOnly = true;
+                if (!ReadOnly)
+                {
+                    ReadOnly = true;
+                    _deleteReadOnly = true;
+                }
             }
             else
             {
@@ -312,9 +316,18 @@ namespace SharedControls
         /// <param name="e">A <see cref="T:System.Windows.Forms.KeyEventArgs"></see> that contains the event data. </param>
         protected override void OnKeyUp(KeyEventArgs e)
         {
-            ReadOnly = false;
+            if (_deleteReadOnly)
+            {
+                ReadOnly = false;
+                _deleteReadOnly = false;
+            }
             base.OnKeyUp(e);
         }
+
+        /// <summary>
+        /// True while ReadOnly was set by a Delete key press rather than by the host.
+        /// </summary>
+        private bool _deleteReadOnly;
 
         /// <summary>
         /// Handles change in the ReadOnly property.
@@ -387,6 +400,10 @@ namespace SharedControls
                 DoClear();
 
                 byte[] oldData = Value;
+                if (_maxLen >= 0 && oldData.Length + newData.Length > _maxLen)
+                {
+                    Array.Resize(ref newData, Math.Max(0, _maxLen - oldData.Length));
+                }
                 byte[] result = new byte[newData.Length + oldData.Length];
 
                 // Rounds the caret up to a byte boundary. Caret 0 gives 0, caret 1 gives 1 (after
