@@ -198,9 +198,8 @@ namespace SharedControls
             foreach (object r_enumValue in Enum.GetValues(_type))
             {
                 object _o = Convert.ChangeType(r_enumValue, Enum.GetUnderlyingType(_type));
-                // Convert.ToInt32 throws for values above the Int32 range, for example from ulong
-                // or uint enums.
-                int _numericValue = Convert.ToInt32(_o);
+                // Convert.ToDecimal holds every integral underlying type, including ulong and uint.
+                decimal _numericValue = Convert.ToDecimal(_o);
                 // Disallow 0 values
                 if (_numericValue == 0)
                     continue;
