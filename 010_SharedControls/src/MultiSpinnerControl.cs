@@ -362,8 +362,8 @@ namespace SharedControls
 				// the rows are rebuilt. The setters decide on their own whether to raise the
 				// event.
 				_suspendEvents = true;
-				// Every row is rebuilt from scratch. The old spinners stay subscribed to
-				// Spinner_ValueChanged and are not disposed here.
+				// Every row is rebuilt from scratch. The old spinners are unsubscribed from
+				// Spinner_ValueChanged and disposed with the old labels once the new rows are built.
 				Controls.Clear();
 				int y = 0;
 				System.Collections.Generic.List<SpinnerWithUnits> newspins = new System.Collections.Generic.List<SpinnerWithUnits>();
@@ -406,6 +406,13 @@ namespace SharedControls
 
 				// The lists are swapped only after every row is built, so Values and Labels keep
 				// the old rows until the rebuild finishes.
+				foreach(SpinnerWithUnits old in _spins) {
+					old.ValueChanged -= new EventHandler(Spinner_ValueChanged);
+					old.Dispose();
+				}
+				foreach(Label old in _lbls) {
+					old.Dispose();
+				}
 				_spins = newspins;
 				_lbls = newlbls;
 				_suspendEvents = false;
