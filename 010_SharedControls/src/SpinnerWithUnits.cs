@@ -297,15 +297,16 @@ namespace SharedControls {
 			// call return early, so the label and event update run only once.
 			this._suspendEvents = true;
 			try {
-				// LowerBound takes precedence. When both bounds are set, UpperBound is never
-				// checked.
+				// LowerBound is checked first, then UpperBound. When both bounds are set, both
+				// are checked.
 				if (this.LowerBound != null) {
 					// validate inequality
 					if (this.NumericUpDownMain.Value < this.LowerBound.NumericUpDownMain.Value) {
 						// reset to the minimum that we can
 						this.NumericUpDownMain.Value = this.LowerBound.NumericUpDownMain.Value;
 					}
-				} else if (this.UpperBound != null) {
+				}
+				if (this.UpperBound != null) {
 					// validate inequality
 					if (this.NumericUpDownMain.Value > this.UpperBound.NumericUpDownMain.Value) {
 						// reset to the maximum that we can
