@@ -501,6 +501,9 @@ namespace SharedControls {
 		/// </summary>
 		/// <param name="pItemIndex">The index of the item to invalidate.</param>
 		private void InvalidateItem(int pItemIndex) {
+			if ((pItemIndex < 0) || (pItemIndex >= this.Items.Count)) {
+				return;
+			}
 			// The rectangle can be empty or partly off-screen for rows outside the view. Only
 			// non-empty ones are invalidated.
 			Rectangle itemRect = this.GetItemRectangle(pItemIndex);
