@@ -91,6 +91,7 @@ namespace SharedControls
             set
             {
                 _msgNameGetter = value;
+                _msgIdToTreeBoxItems = null;
             }
         }
 
@@ -99,10 +100,11 @@ namespace SharedControls
         public List<int> HostMessageIDs
         {
             get { return _msgIDs; }
-            // Neither the list nor the name getter invalidates the cached items; once built, the
-            // cache keeps the old IDs and names.
+            // Setting the list or the name getter drops the cached items, so the next Repopulate
+            // rebuilds them with the new IDs and names.
             set
             {
+                _msgIdToTreeBoxItems = null;
                 _msgIDs = value;                
             }
         }
