@@ -159,6 +159,13 @@ namespace PcHostGui.Templates
 		public TkOltConnection()
 		{
 		}
+
+		public override void Dispose()
+		{
+			// Disconnect releases the slot even if the link already dropped, and does nothing
+			// once the slot is freed.
+			Disconnect();
+		}
 		#endregion
 
 		#region Connect/Disconnect
@@ -191,8 +198,17 @@ namespace PcHostGui.Templates
 				throw new ApplicationException("Too many active connections!");
 
 			// The slot's messaging object may already be connected, in which case it is reused.
-			if(!this.Comm.Connected)
-				this.Comm.Connect();
+			try
+			{
+				if(!this.Comm.Connected)
+					this.Comm.Connect();
+			}
+			catch
+			{
+				allConns[this.connNumber.Value] = null;
+				this.connNumber = null;
+				throw;
+			}
 
 			// Subscribed after connecting; Disconnect removes it with an equal delegate, which
 			// works because delegates to the same method and target compare equal.
