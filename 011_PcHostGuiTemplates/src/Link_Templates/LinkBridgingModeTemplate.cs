@@ -228,6 +228,7 @@ namespace PcHostGui.Templates.Link_Templates
             BridgeMode = (BridgingModes)tkMsg.bridgingType;
             
             // Read bridging rules for certain modes
+            bool vlansRead = false;
             switch (BridgeMode)
             {
                 case BridgingModes.SimpleBridged:
@@ -253,6 +254,7 @@ namespace PcHostGui.Templates.Link_Templates
                         // equal in length and index-paired as apply expects.
                         VlanTags.Clear();
                         TranslatedVlanTags.Clear();
+                        vlansRead = true;
                         foreach (TkOltVlanTagAndTrans vlanset in request.tags)
                         {
                             VlanTags.Add(vlanset.networkVlan.tag);
@@ -307,6 +309,11 @@ namespace PcHostGui.Templates.Link_Templates
             // The copy is made through the saved form so later edits to this template's lists do
             // not change the snapshot.
             _onLastRevert.SetXml(GetXml(false));
+            if (!vlansRead)
+            {
+                _onLastRevert.VlanTags.Clear();
+                _onLastRevert.TranslatedVlanTags.Clear();
+            }
 
             return true;
         }
