@@ -163,6 +163,7 @@ namespace PcHostGui.Templates.Link_Templates
                     if (Comm.SendAct(lDiReq) != MessageResult.OK)
                         return false;
                 }
+                _lastEnabled = Enabled;
             }
 
             return true;
