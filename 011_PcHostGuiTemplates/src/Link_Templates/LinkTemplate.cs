@@ -55,8 +55,8 @@ namespace PcHostGui.Templates.Link_Templates
 		{
 			get 
 			{
-				// Null while unassociated, so callers such as GetProductID fail on an unassociated
-				// link.
+				// Null while unassociated, so callers such as GetProductID check Unassociated
+				// first.
 				if(Unassociated == true) return null;
 				else return (OnuTemplate)Parent;
 			}
@@ -182,6 +182,7 @@ namespace PcHostGui.Templates.Link_Templates
 
 		public override UInt16 GetProductID()
 		{
+			if(Unassociated) return Olt.GetProductID();
 			return Onu.GetProductID();
 		}
 
