@@ -433,6 +433,8 @@ namespace PcHostGui.Templates.OLT_Templates
                     return null;
                 param = req.param;
             }
+            else
+                return null;
             
             if (param != null)
             {
