@@ -282,8 +282,10 @@ namespace PcHostGui.Templates.OLT_Templates
 		/// <param name="pNumPorts">The number of ports to create</param>
 		public void CreatePortTemplates(int pNumPorts)
 		{
-			// Old port templates are dropped from this list but were earlier added to Children and
-			// are not removed from it, so calling this twice leaves the old ports there.
+			// Old port templates are dropped from this list and removed from Children, so calling
+			// this again replaces the old ports.
+			foreach(OltPortTemplate oldPort in this._ports)
+				this.Children.Remove(oldPort);
 			this._ports.Clear();
 
 			//Instantiate and add each port
