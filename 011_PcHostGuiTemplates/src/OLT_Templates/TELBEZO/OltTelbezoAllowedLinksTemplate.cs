@@ -37,6 +37,7 @@ namespace PcHostGui.Templates.OLT_Templates.TELBEZO
         {
             TkTelbezoOltClearAllowedLinks clear = new TkTelbezoOltClearAllowedLinks();
             Comm.SendAct(clear);
+            _onLastRevert = new List<MacAddress>();
         }
 
         #endregion
