@@ -193,7 +193,7 @@ namespace PcHostGui.Templates.ONU_Templates
             msg.onu = new TkMacAddr(Onu.Mac);
             msg.requestPorts = portMask;
 
-            if (Comm.SendSet(msg) == MessageResult.OK)
+            if (Comm.SendGet(msg) == MessageResult.OK)
             {
                 val = msg.reqPortsStatus;
                 return true;
