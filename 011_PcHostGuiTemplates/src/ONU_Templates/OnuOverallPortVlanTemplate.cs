@@ -43,7 +43,7 @@ namespace PcHostGui.Templates.ONU_Templates {
 
     public void RevertAllDirtyPorts() {
       foreach (OnuPortTemplate port in Onu.Ports) {
-        if (port.PortVlan.Dirty)
+        if (port.PortVlan != null && port.PortVlan.Dirty)
           port.PortVlan.Revert();
       }
     }
@@ -74,14 +74,16 @@ namespace PcHostGui.Templates.ONU_Templates {
     /// </summary>
     protected override bool ApplySingleInner() {
       foreach (OnuPortTemplate port in Onu.Ports) {
-        port.PortVlan.Apply();
+        if (port.PortVlan != null)
+          port.PortVlan.Apply();
       }
       return true;
     }
 
     protected override bool RevertSingleInner() {
       foreach (OnuPortTemplate port in Onu.Ports) {
-        port.PortVlan.Revert();
+        if (port.PortVlan != null)
+          port.PortVlan.Revert();
       }
       return true;
     }
