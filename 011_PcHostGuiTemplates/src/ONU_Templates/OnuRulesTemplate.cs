@@ -227,10 +227,13 @@ namespace PcHostGui.Templates.ONU_Templates
             if (_onLastRevert == null)
             {
                 // first upload
+                List<Rule> localRules = new List<Rule>(this.Rules);
                 if (!RevertSingleInner())
                 {
                     return false;
                 }
+                this.Rules.Clear();
+                this.Rules.AddRange(localRules);
             }
 
             // The diff uses List.Contains, so it depends on Rule.Equals. Duplicates are not
