@@ -30,15 +30,22 @@ namespace PcHostGui.Templates.ONU_Templates.TELBEZO
             TkTelbezoOnuPortClearMulticastVlan msg = new TkTelbezoOnuPortClearMulticastVlan();
             msg.targetPort = new TkTelbezoOnuPortLabel(FirstClassDevice.Mac, PortNum);
             Comm.SendAct(msg);
+            // The device list is read again before the next apply.
+            _vlansOnLastRevert = null;
         }
 
         protected override bool ApplySingleInner()
         {
-            // Without a baseline the device is read first. This replaces Vlans, so local edits
-            // made before the first read are lost.
+            // Without a baseline the device is read first. Local edits made before the first
+            // read are kept.
             if (_vlansOnLastRevert == null)
+            {
+                List<UInt16> localVlans = new List<ushort>(Vlans);
                 if (!RevertSingleInner())
                     return false;
+                Vlans.Clear();
+                Vlans.AddRange(localVlans);
+            }
 
             // vlans to add = local - last seen
             List<UInt16> toAdd = new List<ushort>();
