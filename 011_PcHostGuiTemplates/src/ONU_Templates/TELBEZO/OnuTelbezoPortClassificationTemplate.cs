@@ -47,11 +47,14 @@ namespace PcHostGui.Templates.ONU_Templates.TELBEZO
         protected override bool ApplySingleInner()
         {
             // With no baseline yet, the rules are read from the unit first. That read replaces
-            // Rules, so any edits made before the first revert are lost.
+            // Rules, so the edited list is kept aside and put back afterwards.
             if (_onLastRevert == null)
             {
+                var edited = new List<Rule>(Rules);
                 if (!RevertSingleInner())
                     return false;
+                Rules.Clear();
+                Rules.AddRange(edited);
             }
 
             var toAdd = new List<Rule>();
