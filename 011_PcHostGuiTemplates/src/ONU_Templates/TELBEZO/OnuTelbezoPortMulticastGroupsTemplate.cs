@@ -30,9 +30,13 @@ namespace PcHostGui.Templates.ONU_Templates.TELBEZO {
     /// the device first, and the apply fails if that read fails.
     /// </summary>
     protected override bool ApplySingleInner() {
-      if (_onLastRevert == null)
+      if (_onLastRevert == null) {
+        var editedGroups = new System.Collections.Generic.List<TelbezoOnuPortMulticastGroup>(Groups);
         if (!RevertSingleInner())
           return false;
+        Groups.Clear();
+        Groups.AddRange(editedGroups);
+      }
 
       #region Find deltas
 
