@@ -99,11 +99,20 @@ namespace PcHostGui.Templates
         }
 
         /// <summary>
-        /// The hash includes every field, even those Equals ignores; two OLT labels with different
-        /// MACs are equal but can hash differently, which matters when they are used as dictionary
-        /// keys.
+        /// The hash includes only the fields Equals compares for the label's type, so equal labels
+        /// hash alike when they are used as dictionary keys.
         /// </summary>
-        public override int GetHashCode() { return ToString().GetHashCode(); }
+        public override int GetHashCode()
+        {
+            switch (Type)
+            {
+                case Types.Olt: return Type.GetHashCode();
+                case Types.Onu: case Types.OnuLink: case Types.OltLink: return string.Format("{0}: {1}", Type, Mac).GetHashCode();
+                case Types.OnuPort: case Types.OltPort: return string.Format("{0}: {1}, {2}", Type, Mac, PortNumber).GetHashCode();
+                case Types.OnuQueue: case Types.OltQueue: return ToString().GetHashCode();
+            }
+            return Type.GetHashCode();
+        }
         public override string ToString() { return string.Format("{0}: {1}, {2}, {3}", Type, Mac, PortNumber, QueueNumber); }
     }
     
