@@ -136,16 +136,17 @@ namespace PcHostGui.Templates {
             // Return to the element so ReadString reads its content rather than the attribute.
             pXmlIn.MoveToElement();
             if (type == "value") {
+                bool isEmpty = pXmlIn.IsEmptyElement;
                 String value = pXmlIn.ReadString();
-                // ReadString stops on the end tag. Consuming it leaves the reader on the next
+                // For a non-empty element ReadString stops on the end tag. Consuming it leaves the reader on the next
                 // sibling, which the struct loop expects.
-                pXmlIn.ReadEndElement();
+                if (isEmpty) pXmlIn.Read(); else pXmlIn.ReadEndElement();
 
                 return new SimpleXmlValueNode(name, value);
             } else if (type == "struct") {
                 SimpleXmlContainerNode node = new SimpleXmlContainerNode(name);
 
-                bool doLoop = true;
+                bool doLoop = !pXmlIn.IsEmptyElement;
                 // Step past the struct's start tag to its first child or its own end tag.
                 pXmlIn.Read();
                 while (doLoop) {
@@ -155,16 +156,12 @@ namespace PcHostGui.Templates {
                         // sibling.
                         pXmlIn.Read();
                     } else if (pXmlIn.NodeType == XmlNodeType.Element) {
-                        // Self-closing children, whether value or struct, are skipped and never
-                        // reach the tree.
-                        if (pXmlIn.IsEmptyElement) {
-                            pXmlIn.Read();
-                        } else {
-                            node.Children.Add(FromXml(pXmlIn));
-                        }
+                        // Self-closing children, whether value or struct, are added like any
+                        // other child.
+                        node.Children.Add(FromXml(pXmlIn));
                     } else {
-                        // Text, comments or end of input inside a struct are rejected. A
-                        // self-closing root struct reaches end of input here.
+                        // Text, comments or end of input inside a struct are rejected. Truncated
+                        // input reaches end of input here.
                         throw new ApplicationException("XML tree improperly formed - read element that was not start/end!");
                     }
                 }
