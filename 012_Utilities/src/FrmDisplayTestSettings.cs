@@ -563,11 +563,12 @@ namespace Utilities
 				string filename = toDisplay.SettingsFileName;
 				// The settings object is rebuilt with the parameterless constructor before Reload.
 				// This means fields missing from the store keep their defaults instead of values
-				// edited in the dialog. If Reload throws, toDisplay is already the new object and
+				// edited in the dialog. If Reload throws, toDisplay keeps its current object and
 				// the controls are not refreshed.
-				toDisplay = (SettingsHolderBase)toDisplay.GetType().GetConstructor(new Type[] {}).Invoke(new object[] {});
-				toDisplay.SettingsFileName = filename;
-				toDisplay.Reload();
+				SettingsHolderBase reloaded = (SettingsHolderBase)toDisplay.GetType().GetConstructor(new Type[] {}).Invoke(new object[] {});
+				reloaded.SettingsFileName = filename;
+				reloaded.Reload();
+				toDisplay = reloaded;
 			}		
 			catch(Exception )
 			{
