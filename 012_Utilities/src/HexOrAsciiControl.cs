@@ -312,6 +312,17 @@ namespace Utilities
 			StringBuilder s = new StringBuilder();
 			string text = TextBoxHex.Text;
 
+			// Text that arrives without a key press keeps only its hex digits.
+			StringBuilder goodChars = new StringBuilder();
+			foreach (char c in text)
+				if ("0123456789abcdefABCDEF".IndexOf(c) >= 0)
+					goodChars.Append(c);
+			if (goodChars.Length != text.Length)
+			{
+				TextBoxHex.Text = goodChars.ToString();
+				return;
+			}
+
 			for (int i = 0; i < text.Length; i += 2)
 			{
 				string next = (i == text.Length - 1) 
