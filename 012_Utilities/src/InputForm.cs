@@ -25,6 +25,7 @@ public class InputForm : System.Windows.Forms.Form {
 	/// </summary>
 	public static string Show(IWin32Window pParent, string pMessage, string pCaption, bool pPassword) {
 		InputForm form = new InputForm(pMessage, pCaption, pPassword);
+		_retVal = null;
 		form.ShowDialog(pParent);
 
 		return _retVal;
@@ -34,6 +35,7 @@ public class InputForm : System.Windows.Forms.Form {
 	/// </summary>
 	public static string Show(string pMessage, string pCaption, bool pPassword, string def) {
 		InputForm form = new InputForm(pMessage, pCaption, pPassword, def);
+		_retVal = null;
 		form.ShowDialog();
 		return _retVal;
 	}
