@@ -174,7 +174,7 @@ namespace Utilities
             foreach (DictionaryEntry entry in _lst)
             {
                 // Values are compared by CompareTo where both sides are IComparable, otherwise by
-                // reference, so two equal values of a type without IComparable are not found.
+                // Equals.
                 if (CompareWithIComparable(entry.Value, pValue))
                     return true;
             }
@@ -286,9 +286,9 @@ namespace Utilities
                 if (((IComparable)p1).CompareTo(p2) == 0)
                     return true;
             }
-            // Fallback for values that are not IComparable; with object operands this is a
-            // reference comparison, and two nulls compare equal.
-            if (p1 == p2) // comparing same object instance
+            // Fallback for values that are not IComparable; Equals is used, and two nulls
+            // compare equal.
+            if (object.Equals(p1, p2)) // comparing equal values
                 return true;
 
             return false;
@@ -301,7 +301,7 @@ namespace Utilities
     /// The values contained in the list are accessed by their key:
     /// pList["foo"] = 1;
     /// 
-    /// Keys are matched by their hash code. Like hash tables, this list offers no sorting.
+    /// Keys are matched by their hash code and equality. Like hash tables, this list offers no sorting.
     /// 
     /// This class is good for short lists, because it scans the elements linearly.
     /// 
@@ -311,7 +311,7 @@ namespace Utilities
         #region ' members '
 
         /// <summary>
-        /// Same rules as the untyped version: insertion order, one entry per key hash code.
+        /// Insertion order, one entry per key; keys match on hash code and equality.
         /// </summary>
         private List<KeyValuePair<TKey, TValue>> _lst;
         #endregion
@@ -333,8 +333,8 @@ namespace Utilities
                 // Implement Linear Search!!!
                 foreach (KeyValuePair<TKey, TValue> entry in _lst)
                 {
-                    // A null reference-type key throws here; keys are matched by hash code only.
-                    if (entry.Key.GetHashCode() == hash)
+                    // A null reference-type key throws here; keys are matched by hash code and equality.
+                    if (entry.Key.GetHashCode() == hash && EqualityComparer<TKey>.Default.Equals(entry.Key, pKey))
                         return entry.Value;
                 }
                 // A missing key yields default(TValue), e.g. 0 for int, which cannot be told apart
@@ -346,7 +346,7 @@ namespace Utilities
                 int hashKey = pKey.GetHashCode();
                 for (int i = 0; i < this.Count; i++)
                 {
-                    if (_lst[i].Key.GetHashCode() == hashKey)
+                    if (_lst[i].Key.GetHashCode() == hashKey && EqualityComparer<TKey>.Default.Equals(_lst[i].Key, pKey))
                     {
                         _lst[i] = new KeyValuePair<TKey, TValue>(pKey, value);
                         return;
@@ -428,7 +428,7 @@ namespace Utilities
             // Implement Linear Search!!!
             foreach (KeyValuePair<TKey, TValue> entry in _lst)
             {
-                if (entry.Key.GetHashCode() == hash)
+                if (entry.Key.GetHashCode() == hash && EqualityComparer<TKey>.Default.Equals(entry.Key, pKey))
                     return true;
             }
             return false;
@@ -464,7 +464,7 @@ namespace Utilities
             int hash = pKey.GetHashCode();
             for (int i = 0; i < _lst.Count; i++)
             {
-                if (_lst[i].Key.GetHashCode() == hash)
+                if (_lst[i].Key.GetHashCode() == hash && EqualityComparer<TKey>.Default.Equals(_lst[i].Key, pKey))
                 {
                     _lst.RemoveAt(i);
                     return;
@@ -550,9 +550,9 @@ namespace Utilities
                 if (((IComparable)p1).CompareTo(p2) == 0)
                     return true;
             }
-            // A null p1 throws here when T is a reference type, so a stored null value makes
-            // ContainsValue throw unless an earlier check matched.
-            if (p1.Equals(p2))
+            // The default comparer handles null values, so a stored null value is compared
+            // without throwing.
+            if (EqualityComparer<T>.Default.Equals(p1, p2))
                 return true;
 
             return false;
