@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace Utilities
 {
@@ -33,6 +34,7 @@ namespace Utilities
             ProgramFile.RedirectStandardOutput = true;
             ProgramFile.UseShellExecute = false;
             Process ProgramProcess = Process.Start(ProgramFile);
+            Task<string> readTask = ProgramProcess.StandardOutput.ReadToEndAsync();
             int iWait = 0;
             // Polls once per second, so the limit is counted in whole seconds: a limit of 60
             // allows at most 60 one-second sleeps.
@@ -48,9 +50,9 @@ namespace Utilities
             }
             string retVal = "";
             System.IO.StreamReader sr = ProgramProcess.StandardOutput;
-            // Output is read only after the wait, as one string, and ReadToEnd returns only once
+            // Output is read during the wait, as one string, and the read completes only once
             // the stream closes.
-            retVal = sr.ReadToEnd();
+            retVal = readTask.Result;
 
             // The captured text is returned whether or not the callback runs.
             if (RedirectOutput == true && Output != null)
@@ -79,6 +81,7 @@ namespace Utilities
             ProgramFile.RedirectStandardOutput = true;
             ProgramFile.UseShellExecute = false;
             Process ProgramProcess = Process.Start(ProgramFile);
+            Task<string> readTask = ProgramProcess.StandardOutput.ReadToEndAsync();
             int iWait = 0;
             while(iWait < maxSecondsToWait && !ProgramProcess.HasExited)
             {
@@ -92,7 +95,7 @@ namespace Utilities
             }            
             string retVal = "";
             System.IO.StreamReader sr = ProgramProcess.StandardOutput;
-            retVal = sr.ReadToEnd();
+            retVal = readTask.Result;
             
             if (RedirectOutput == true && Output != null)
             {
