@@ -145,6 +145,10 @@ namespace Utilities
 				{
 					components.Dispose();
 				}
+				if(_timer != null)
+				{
+					_timer.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}
@@ -235,6 +239,7 @@ namespace Utilities
 
 			Controls[lastBlock].BackColor = _blockBgColor;
 			Controls[_currentBlock].BackColor = _blockCurrentColor;
+			OnScrolled();
 
 			_currentBlock++;
 			if (_currentBlock >= _numBlocks)
