@@ -5,14 +5,15 @@ using System.Drawing;
 
 namespace Utilities {
 	/// <summary>
-	/// TextBox that accepts only digits, plus A-F when Hexadecimal is set, and keeps the value
-	/// within Minimum..Maximum. Every key press and paste is checked with util.Parse before it
-	/// reaches the text.
+	/// TextBox that accepts only digits, plus A-F when Hexadecimal is set. Every key press and paste
+	/// is checked with util.Parse before it reaches the text: a key press against 0..Maximum, so
+	/// that a value above Minimum can be typed digit by digit, and a paste against Minimum..Maximum.
 	/// </summary>
 	public class ValidatedTextBox : System.Windows.Forms.TextBox {
 		private bool _hex;
 		private ulong _min;
 		private ulong _max;
+		private bool _keyBlocked;
 
 		public bool Hexadecimal { get { return _hex; } set { _hex = value; } }
 		public ulong Minimum { get { return _min; } set { _min = value; } }
@@ -35,11 +36,15 @@ namespace Utilities {
 		
 		void ValidatedTextBox_KeyDown(object pSender, KeyEventArgs e) {
 			// A rejected key sets ReadOnly so the TextBox drops the character. KeyUp clears
-			// ReadOnly again.
-			this.ReadOnly = !NextInputOK(e);
+			// ReadOnly again. A ReadOnly that the application set is left alone.
+			if (this.ReadOnly && !_keyBlocked) { return; }
+			_keyBlocked = !NextInputOK(e);
+			this.ReadOnly = _keyBlocked;
 		}
 
 		void ValidatedTextBox_KeyUp(object pSender, KeyEventArgs e) {
+			if (!_keyBlocked) { return; }
+			_keyBlocked = false;
 			this.ReadOnly = false;
 		}
 
@@ -106,6 +111,7 @@ namespace Utilities {
 			if (e.KeyData == (Keys.V | Keys.Control)) { return true; }
 			if (e.KeyData == (Keys.X | Keys.Control)) { return true; }
 
+			if (e.Shift && e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9) { return false; }
 			char chr = Char.ToUpper((char)e.KeyValue);
 			switch (e.KeyCode) {
 				// Number-pad keys have a KeyValue outside '0'..'9', so they are mapped to their
@@ -148,7 +154,7 @@ namespace Utilities {
 				string newVal = Text.Remove(SelectionStart, SelectionLength);
 				newVal = newVal.Insert(SelectionStart, chr.ToString());
 				try {
-					util.Parse(newVal, _hex, _min, _max);
+					util.Parse(newVal, _hex, 0, _max);
 					return true;
 				} catch (Exception) {
 					return false;
