@@ -91,7 +91,9 @@ public static class util {
 				if (words[i].ToUpper() == cap) {
 					words[i] = cap;
 				}
-				words[i] = char.ToUpper(words[i][0]) + words[i].Substring(1);
+				if (words[i].Length > 0) {
+					words[i] = char.ToUpper(words[i][0]) + words[i].Substring(1);
+				}
 			}
 		}
 		return string.Join(" ", words);
@@ -254,7 +256,7 @@ public static class util {
 		}
 
 		StringBuilder pathStr = new StringBuilder();
-		while (!pFileName.ToLower().StartsWith(dir.FullName.ToLower())) {
+		while (!StartsWithDir(pFileName, dir.FullName)) {
 			pathStr.Append(".." + Path.DirectorySeparatorChar);
 			dir = dir.Parent;
 		}
@@ -265,6 +267,11 @@ public static class util {
 		pathStr.Append(fileStr);
 
 		return pathStr.ToString();
+	}
+
+	private static bool StartsWithDir(string pFileName, string pDirName) {
+		string dirName = pDirName.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+		return pFileName.ToLower().StartsWith(dirName.ToLower());
 	}
 
 #endregion
@@ -310,7 +317,7 @@ public static class util {
 		if (pWild.Length == 0) {
 			return pString.Length == 0;
 		} else if (pString.Length == 0) {
-			return pWild.Length == 1 && pWild[0] == '*';
+			return pWild.TrimStart('*').Length == 0;
 		}
       
 		switch (pWild[0]) {
@@ -320,8 +327,16 @@ public static class util {
 				if (pWild.Length == 1) {
 					return true;
 				}
-				// Only the positions where the next pattern character occurs are tried as the end
-				// of the '*' run.
+				if (pWild[1] == '?' || pWild[1] == '*') {
+					for (int index = 0; index <= pString.Length; index++) {
+						if (WildcardCompare(pWild.Substring(1), pString.Substring(index))) {
+							return true;
+						}
+					}
+					return false;
+				}
+				// For a literal next pattern character, only the positions where it occurs are
+				// tried as the end of the '*' run.
 				for (int index = pString.IndexOf(pWild[1]); index >= 0;index = pString.IndexOf(pWild[1], index+1)) {
 					if (WildcardCompare(pWild.Substring(1), pString.Substring(index))) {
 						return true;
