@@ -130,6 +130,7 @@ namespace GenericSerialPort
 		/// <returns>True if the two are equal</returns>
 		public override bool Equals(object obj)
 		{
+			if (!(obj is SerialPortBase)) return false;
 			return this.ToString().Equals(((SerialPortBase)obj).ToString());
 		}
 
