@@ -460,11 +460,11 @@ namespace OltMessages
         /// <summary>
         /// Equality compares the packed bytes, so two messages are equal only if their current
         /// types and field values serialize the same way. An object that is not an AutoPackMessage
-        /// throws InvalidCastException.
+        /// is unequal.
         /// </summary>
         public override bool Equals(object obj)
         {
-            if (obj == null) return false;
+            if (!(obj is AutoPackMessage)) return false;
             AutoPackMessage o = (AutoPackMessage)obj;
             // Packing runs the forced-version setting, which can change FormatVersion and
             // ChannelId on both objects.
