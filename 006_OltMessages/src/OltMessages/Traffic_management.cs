@@ -443,8 +443,8 @@ namespace OltMessages
         }
         public override bool Equals(object obj)
         {
-            if (obj == null) return false;
-            // Throws InvalidCastException if given an object of another type.
+            // An object of another type is unequal.
+            if (!(obj is ManageMulticastSla)) return false;
             ManageMulticastSla x = (ManageMulticastSla)obj;
             ManageMulticastSla t = this;
             if (t.Min != x.Min || t.Max != x.Max
