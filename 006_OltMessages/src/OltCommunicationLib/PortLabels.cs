@@ -86,10 +86,10 @@ namespace OltCommunicationLib {
 			return !a.Equals(b);
 		}
 		/// <summary>
-		/// Throws InvalidCastException when obj is not a PortLabel instead of returning false.
+		/// Returns false when obj is not a PortLabel.
 		/// </summary>
 		public override bool Equals(object obj) {
-			if (obj == null) return false;
+			if (!(obj is PortLabel)) return false;
 			PortLabel p = (PortLabel)obj;
 			return ((this.portLabel == p.portLabel)
 					&& (this.portMac == p.portMac));
@@ -184,7 +184,7 @@ namespace OltCommunicationLib {
 			return !a.Equals(b);
 		}
 		public override bool Equals(object obj) {
-			if (obj == null) return false;
+			if (!(obj is QueueLabel)) return false;
 			QueueLabel p = (QueueLabel)obj;
 			return ((this.queueNumber == p.queueNumber)
 					&& (this.portLabel == p.portLabel));
@@ -477,8 +477,8 @@ namespace OltCommunicationLib {
 
 		/// <summary>Lexicographic comparison to allow storage as key for hashtable</summary>
 		public override bool Equals(object obj) {
-			// Throws when obj is another TaggedLabel subclass, since the cast fails rather than
-			// yielding false.
+			// Another TaggedLabel subclass, or any other object, is unequal.
+			if (!(obj is TaggedLogicalLinkLabel)) return false;
 			TaggedLogicalLinkLabel ob = (TaggedLogicalLinkLabel) obj;
 			return ((this.labelType == ob.labelType) && (this.llMac == ob.llMac));
 		}
@@ -585,6 +585,7 @@ namespace OltCommunicationLib {
 
 		/// <summary>Lexicographic comparison to allow storage as key for hashtable</summary>
 		public override bool Equals(object obj) {
+			if (!(obj is TaggedPortLabel)) return false;
 			TaggedPortLabel ob = (TaggedPortLabel) obj;
 			return ((this.labelType == ob.labelType) && (this.portLbl == ob.portLbl));
 		}
