@@ -719,11 +719,12 @@ namespace OltMessages
         }
 
         /// <summary>
-        /// This is a hard cast, so comparing against another type throws instead of returning
-        /// false. Rule sections are compared with != on the instances.
+        /// An object of another type is unequal. Rule sections are compared with != on the
+        /// instances.
         /// </summary>
         public override bool Equals(object obj)
         {
+            if (!(obj is OnuAdvancedRulesManagement)) return false;
             OnuAdvancedRulesManagement comp = (OnuAdvancedRulesManagement)obj;
             if (NumberOfRules != comp.NumberOfRules)
             {
@@ -841,6 +842,7 @@ namespace OltMessages
 
         public override bool Equals(object obj)
         {
+            if (!(obj is OnuRuleSection)) return false;
             OnuRuleSection comp = (OnuRuleSection)obj;
             if (RuleFlags != comp.RuleFlags)
             {
@@ -926,6 +928,7 @@ namespace OltMessages
 
         public override bool Equals(object obj)
         {
+            if (!(obj is OnuRuleClause)) return false;
             OnuRuleClause comp = (OnuRuleClause)obj;
             if (FieldSelect != comp.FieldSelect)
             {
