@@ -75,8 +75,8 @@ namespace OltMessages
         }
         public override bool Equals(object obj)
         {
-            if (obj == null) return false;
-            // The cast throws for an object that is not an IgmpGroup, instead of returning false.
+            // An object that is not an IgmpGroup is unequal.
+            if (!(obj is IgmpGroup)) return false;
             IgmpGroup p = (IgmpGroup)obj;
             if (p.IgmpGroupAddress  != IgmpGroupAddress) return false;
             if (p.UNIPort != UNIPort) return false;
