@@ -62,9 +62,8 @@ namespace OltMessages
 
         public override bool Equals(object obj)
         {
-            if (obj == null) return false;
-            // The cast throws for an object that is not a LueFieldSelectorField, instead of
-            // returning false.
+            // An object that is not a LueFieldSelectorField is unequal.
+            if (!(obj is LueFieldSelectorField)) return false;
             LueFieldSelectorField p = (LueFieldSelectorField)obj;
             if (ReferenceCount != p.ReferenceCount)
                 return false;
