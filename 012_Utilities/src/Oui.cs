@@ -57,7 +57,7 @@ public class Oui : IPackable {
 		return !a.Equals(b);
 	}
 	public override bool Equals(object obj) {
-		if (obj == null) return false;
+		if (!(obj is Oui)) return false;
 		Oui o = ((Oui)obj);
 		for (int i = 0; i < ouiBytes.Length; i++) {
 			if (ouiBytes[i] != o.ouiBytes[i]) { return false; }
