@@ -20,6 +20,12 @@ namespace PcHostGui.Tests
 		[MessageField(PackAttributes.UnpackOnGet)] public uint onlyInResponse;
 	}
 
+	public class PackedIntSample : AutoPackable
+	{
+		[MessageField(PackAttributes.AlwaysPackAndUnpack)] public int value;
+		[MessageField(PackAttributes.AlwaysPackAndUnpack)] public ushort after;
+	}
+
 	public class BaseTests
 	{
 		[Fact]
@@ -35,6 +41,15 @@ namespace PcHostGui.Tests
 			Assert.Equal(new ushort[] { 1, 0xABCD }, back.values);
 			Assert.Equal(new byte[] { 7, 8, 9 }, back.data);
 			Assert.Equal(0u, back.onlyInResponse);
+
+			var withInt = new PackedIntSample { value = -2, after = 0x0102 };
+			ms = new MemoryStream();
+			new SendingUtil(new ClassificationContext(1, 1)).AutoPack(withInt, new BigEndianBinaryWriter(ms), MessageTypes.SetMessage);
+			Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFE, 1, 2 }, ms.ToArray());
+			var intBack = new PackedIntSample();
+			new SendingUtil(new ClassificationContext(1, 1)).AutoUnpack(intBack, new BigEndianBinaryReader(new MemoryStream(ms.ToArray())), MessageTypes.SetMessage, MessageTypes.OnlyUnpack);
+			Assert.Equal(-2, intBack.value);
+			Assert.Equal(0x0102, intBack.after);
 		}
 
 		[Fact]
