@@ -173,5 +173,25 @@ namespace PcHostGui.Tests
 				m.Disconnect();
 			}
 		}
+
+		[Fact]
+		public void AMoreToComeResponseIsJoined()
+		{
+			using (Peer peer = new Peer())
+			{
+				byte[] req;
+				OltMessaging m = Connect(peer, out req);
+				Task t = Answer(peer, r =>
+				{
+					peer.Reply(r, (ushort)ReturnCodes.MoreToCome, Mac1);
+					peer.Reply(r, (ushort)ReturnCodes.Ok, Mac2);
+				});
+				TkOltKnownLinks known = new TkOltKnownLinks();
+				m.SendGet(known, 5000000);
+				Assert.Equal(new[] { "02:00:00:00:00:01", "02:00:00:00:00:02" }, known.linkMacs.Select(l => l.ToString()).ToArray());
+				t.Wait();
+				m.Disconnect();
+			}
+		}
 	}
 }
