@@ -103,10 +103,12 @@ namespace OltCommunicationLib
 
         public override bool Equals(object obj)
         {
-            // The cast throws for an object that is not a TaggedQueueLabel.
+            // An object that is not a TaggedQueueLabel yields null here and compares unequal.
             if (obj == null)
                 return false;
-            TaggedQueueLabel rhs = (TaggedQueueLabel) obj;
+            TaggedQueueLabel rhs = obj as TaggedQueueLabel;
+            if ((object)rhs == null)
+                return false;
             return
                 this.labelType == rhs.labelType &&
                 this.PortLbl == rhs.PortLbl &&
