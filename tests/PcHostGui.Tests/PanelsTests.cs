@@ -114,6 +114,38 @@ namespace PcHostGui.Tests
         }
 
         [Fact]
+        public void OltIgmpCacStatusPanelShowsStatusThatCameBeforeTheVlans()
+        {
+            OltTemplate olt = new OltTemplate();
+            OltIgmpVlanTemplate.IgmpVlan vlan = new OltIgmpVlanTemplate.IgmpVlan();
+            vlan.MinVidBw = 3000;
+            olt.IgmpVlans.Vlans.Add(vlan);
+            olt.IgmpCacStatus.Bandwidths.AddRange(new uint[] { 5000, 4000 });
+            TemplatedControl panel = Host(typeof(OltIgmpCacStatusPanel), olt.IgmpCacStatus);
+            ListView list = Field<ListView>(panel, "ListViewMain");
+            Assert.Single(list.Items);
+            Assert.Equal("2000 " + Loc.Str("strKbps"), list.Items[0].SubItems[5].Text);
+        }
+
+        [Fact]
+        public void OltIgmpFrameCopyStatsPanelShowsEachForwardedCounter()
+        {
+            OltTemplate olt = new OltTemplate();
+            olt.IgmpVlans.SetNotDirty();
+            OltIgmpFrameCopyStatsTemplate.OneVlan stats = new OltIgmpFrameCopyStatsTemplate.OneVlan();
+            stats.Generated.DownstreamReport = 1;
+            stats.ReceivedForwarded.DownstreamReport = 2;
+            stats.GeneratedForwarded.DownstreamReport = 3;
+            olt.FrameCopyStats.VlanStats.Add(stats);
+            TemplatedControl panel = Host(typeof(OltIgmpFrameCopyStatsPanel), olt.FrameCopyStats);
+            panel.StartPolling();
+            TreeNode vlanNode = Field<TreeView>(panel, "TreeViewMain").Nodes[0];
+            Assert.Equal(Loc.Str("strOltIgmpFrmCpyStatsDnRpt", 2), vlanNode.Nodes[3].Nodes[0].Text);
+            Assert.Equal(Loc.Str("strOltIgmpFrmCpyStatsDnRpt", 3), vlanNode.Nodes[4].Nodes[0].Text);
+            panel.StopPolling();
+        }
+
+        [Fact]
         public void RuleEditorDialogsOpenWithTheirIcon()
         {
             foreach (Form dialog in new Form[] { new OltFilterRuleEditorDialog(), new OnuFrameEnqueuingModifyDialog(), new OnuTelbezoClassificationRuleEditorDialog() })
