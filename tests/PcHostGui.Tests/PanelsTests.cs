@@ -146,6 +146,28 @@ namespace PcHostGui.Tests
         }
 
         [Fact]
+        public void AlarmsPanelListsTheOltsAlarmsBesideAnActiveLinkDown()
+        {
+            OltTemplate olt = new OltTemplate();
+            StateManager sm = new StateManager(olt);
+            MethodInfo handle = typeof(StateManager).GetMethod("HandleAlarm", BindingFlags.NonPublic | BindingFlags.Instance);
+            TaggedLabel label = new TaggedLabel(TaggedLabel.Types.Olt, olt.Mac);
+            handle.Invoke(sm, new object[] { new AlarmInfo(AlarmCodes.LINK_DOWN, label, true, default(StatisticsIds), Directions.Upstream, 0), true });
+            handle.Invoke(sm, new object[] { new AlarmInfo(AlarmCodes.StandardLinkFault, label, true, default(StatisticsIds), Directions.Upstream, 0), true });
+            AlarmsPanel panel = new AlarmsPanel(olt);
+            panel.StateManager = sm;
+            panel.FinishConstruction();
+            _form = new Form();
+            _form.Controls.Add(panel);
+            _form.Show();
+            panel.StartPolling();
+            ListView list = Field<ListView>(panel, "_listViewMain");
+            Assert.Single(list.Items);
+            Assert.Equal(PanelCommon.GetNiceName(AlarmCodes.StandardLinkFault), list.Items[0].SubItems[2].Text);
+            panel.StopPolling();
+        }
+
+        [Fact]
         public void RuleEditorDialogsOpenWithTheirIcon()
         {
             foreach (Form dialog in new Form[] { new OltFilterRuleEditorDialog(), new OnuFrameEnqueuingModifyDialog(), new OnuTelbezoClassificationRuleEditorDialog() })
