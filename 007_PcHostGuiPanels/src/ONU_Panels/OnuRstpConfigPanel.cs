@@ -51,7 +51,10 @@ namespace PcHostGui.Panels.ONU_Panels
         {
             InitializeComponent();
             PanelPortCtrls.BackColor = SharedControls.SharedControlCommon.GetTabBackgroundColor();
+            // Suspended so that the template keeps its own bridge mode.
+            _suspendEvents = true;
             ComboBoxBridgeMode.SelectedIndex = 0;
+            _suspendEvents = false;
         }
 
         #region components
