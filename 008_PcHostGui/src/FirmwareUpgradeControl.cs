@@ -93,7 +93,7 @@ namespace SharedControls.FirmwareUpgrade
 			foreach (ListViewItem item in list.CheckedItems)
 			{
 				UpgradeEngine running;
-				if (engines.TryGetValue(item, out running) && running.Running)
+				if (engines.TryGetValue(item, out running) && (running.Running || running.Unstarted))
 					continue;
 				var device = (FirstClassDeviceTemplate)item.Tag;
 				string file = txtFile.Text;
