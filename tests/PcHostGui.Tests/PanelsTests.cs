@@ -168,6 +168,45 @@ namespace PcHostGui.Tests
         }
 
         [Fact]
+        public void OltPppoeParamsPanelWritesASessionTimeoutAbove65535()
+        {
+            OltTemplate olt = new OltTemplate();
+            TemplatedControl panel = Host(typeof(OltPppoeParamsPanel), olt.PppoeParams);
+            Field<SpinnerWithUnits>(panel, "SpinnerSessionTimeout").Value = 70000;
+            Assert.Equal(70000u, olt.PppoeParams.SessionTimeout);
+        }
+
+        [Fact]
+        public void OltL3EntriesPanelOffersAddWhenAnotherLinkIsPicked()
+        {
+            OltTemplate olt = new OltTemplate();
+            MacAddress linkA = MacAddress.Parse("00:0D:B6:00:00:01");
+            MacAddress linkB = MacAddress.Parse("00:0D:B6:00:00:02");
+            olt.L3Entries.StaticEntries.Add(new OltL3EntriesTemplate.Entry { LinkLabel = linkA, Ip = IpAddress.Parse("10.0.0.5"), Vid = 7 });
+            TemplatedControl panel = Host(typeof(OltL3EntriesPanel), olt.L3Entries);
+            LinkSelectorCombo links = Field<LinkSelectorCombo>(panel, "LinkSelectorComboMain");
+            links.Items.Add(linkA.ToString().ToUpper());
+            links.Items.Add(linkB.ToString().ToUpper());
+            Field<ListView>(panel, "ListViewStatic").Items[0].Selected = true;
+            Button addDelete = Field<Button>(panel, "ButtonAddDelete");
+            Assert.Equal(Loc.Str("strOltL3EntsPnlDel"), addDelete.Text);
+            links.SelectedMac = linkB;
+            Assert.Equal(Loc.Str("strOltL3EntsPnlAdd"), addDelete.Text);
+        }
+
+        [Fact]
+        public void OnuPortMulticastGroupsPanelKeepsTheGroupsClassification()
+        {
+            OnuTemplate onu = new OnuTemplate(new OltTemplate());
+            onu.CreatePortTemplates(2);
+            OnuTelbezoPortMulticastGroupsTemplate t = onu.Ports[1].TelbezoMulticastGroups;
+            t.Groups.Add(new TelbezoOnuPortMulticastGroup { Type = TelbezoOnuPortMulticastGroupTypes.UserIdAndDaAndVlan, UserVid = 5, Vlan = 100 });
+            TemplatedControl panel = Host(typeof(OnuTelbezoPortMulticastGroupsPanel), t);
+            Assert.Equal(TelbezoOnuPortMulticastGroupTypes.UserIdAndDaAndVlan, t.Groups[0].Type);
+            Assert.Equal((int)TelbezoOnuPortMulticastGroupTypes.UserIdAndDaAndVlan, Field<ComboBox>(panel, "_comboType").SelectedIndex);
+        }
+
+        [Fact]
         public void RuleEditorDialogsOpenWithTheirIcon()
         {
             foreach (Form dialog in new Form[] { new OltFilterRuleEditorDialog(), new OnuFrameEnqueuingModifyDialog(), new OnuTelbezoClassificationRuleEditorDialog() })
