@@ -56,10 +56,14 @@ namespace PcHostGui
 
         public void Add(Entry pEntry)
         {
+            if (_paused)
+            {
+                return;
+            }
+
             List.Add(pEntry);
 
-            // Pausing suppresses the notification here. OnInsert below also suppresses the insert
-            // itself.
+            // While paused, no listener is told about the entry.
             if (!_paused)
             {
                 OnEntryAdded(pEntry);
@@ -91,8 +95,8 @@ namespace PcHostGui
 
 
         /// <summary>
-        /// Skipping base.OnInsert while paused is the hook point for rejecting inserts during a
-        /// pause.
+        /// The base insert hook is skipped while paused; Add drops entries while paused, so a
+        /// paused log does not grow.
         /// </summary>
         protected override void OnInsert(int pIndex, object pValue)
         {
