@@ -18,6 +18,8 @@ namespace PcHostGui
 
         public void Add(TEntry pEntry)
         {
+            if (_paused)
+                return;
             List.Add(pEntry);
             if (!_paused && EntryAdded != null)
                 EntryAdded(pEntry);
