@@ -187,6 +187,33 @@ namespace PcHostGui.Tests
 		}
 
 		[Fact]
+		public void DiscoverOltsEnablesAndConnectsAnEqualDisabledConnection()
+		{
+			// The stand-in's own connection, disabled: connecting to the found OLT enables, saves and connects it.
+			File.WriteAllText(ini, File.ReadAllText(ini).Replace(":StandIn:True]", ":StandIn:False]"));
+			string[] parts = File.ReadAllText(ini).Split(':');
+			StartProgram();
+
+			Click("_tsMnuDiscoverOlts_Click");
+			DiscoverOltsForm win = OnUi(() => form.MdiChildren.OfType<DiscoverOltsForm>().Single());
+			OnUi(() =>
+			{
+				((TextBox)typeof(DiscoverOltsForm).GetField("txtAddresses", Any).GetValue(win)).Text = "127.0.0.1";
+				((NumericUpDown)typeof(DiscoverOltsForm).GetField("numHostPort", Any).GetValue(win)).Value = int.Parse(parts[1]);
+				((NumericUpDown)typeof(DiscoverOltsForm).GetField("numOltPort", Any).GetValue(win)).Value = int.Parse(parts[3]);
+				((Button)typeof(DiscoverOltsForm).GetField("btnSearch", Any).GetValue(win)).PerformClick();
+				return 0;
+			});
+			ListView found = (ListView)typeof(DiscoverOltsForm).GetField("lstFound", Any).GetValue(win);
+			Assert.True(WaitFor(() => OnUi(() => found.Items.Count == 1), 15000), "the stand-in did not answer the search");
+			Assert.True(WaitFor(() => OnUi(() => ((Label)typeof(DiscoverOltsForm).GetField("lblStatus", Any).GetValue(win)).Text) == "Done: 1 of 1 answered.", 5000));
+
+			OnUi(() => { found.Items[0].Selected = true; ((Button)typeof(DiscoverOltsForm).GetField("btnConnect", Any).GetValue(win)).PerformClick(); return 0; });
+			Assert.True(FirstSession().Connected);
+			Assert.Contains(":StandIn:True]", File.ReadAllText(ini));
+		}
+
+		[Fact]
 		public void TheConnectionSubmenuDisconnectsConnectsDisablesEnablesAndRemoves()
 		{
 			StartProgram();
