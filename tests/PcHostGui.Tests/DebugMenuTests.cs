@@ -144,6 +144,8 @@ namespace PcHostGui.Tests
 			// An indication of an id no message has.
 			byte[] frame = { 0x80, 0x0F, 0x12, 0x34, 0x00, 0x02, 0xAB, 0xCD };
 
+			// A frame too short for a header first: the log goes on with the frames after it.
+			ClickAnswering(() => ConnectionItem("Spoof &Received Frame...").PerformClick(), EnterFrame("Enter Spoof Frame", new byte[] { 0x80, 0x0F }));
 			ClickAnswering(() => ConnectionItem("Spoof &Received Frame...").PerformClick(), EnterFrame("Enter Spoof Frame", frame));
 
 			Assert.True(WaitFor(() => OnUi(() => ((ToolStripStatusLabel)Field("statusLabelError")).Visible), 10000), "the PARSE ERROR link did not show");
