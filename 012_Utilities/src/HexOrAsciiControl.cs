@@ -217,7 +217,9 @@ namespace Utilities
 							goodChars += c;
 
 					// Only hex digits from the clipboard are kept, and they replace the current
-					// selection.
+					// selection. With MaxBytes set, the digits that do not fit are dropped.
+					if (MaxBytes > 0)
+						goodChars = goodChars.Substring(0, Math.Min(goodChars.Length, Math.Max(0, MaxBytes * 2 - TextBoxHex.TextLength + TextBoxHex.SelectionLength)));
 					TextBoxHex.SelectedText = goodChars;
 				}
 			}
