@@ -32,6 +32,13 @@ namespace PcHostGui.Tests
 			Assert.True(msg.state);
 			Assert.Equal((ushort)0x1234, editor.MessageHeader.CorrelationTag);
 			Assert.Equal(MessageTypes.SetMessage, MessagePart.GetVerb(msg.GetType(), editor.MessageHeader.MessageID));
+
+			// A key released in the bytes leaves them read-only: a later change of the bytes is not decoded.
+			ByteStringBox bytes = editor.Controls.OfType<ByteStringBox>().Single();
+			typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(bytes, new object[] { new KeyEventArgs(Keys.Right) });
+			bytes.Text = "01 02";
+			Assert.Null(editor.DecodeError);
+			Assert.Same(msg, editor.Message.Body);
 		}
 
 		[Fact]
