@@ -71,10 +71,13 @@ namespace PcHostGui.Tests
 			Action<string> pick = name => OnUi(() => { win.Controls.Find("_txtSearch", true)[0].Text = name; ((TreeBox)win.Controls.Find("_treeBoxMain", true)[0]).SelectedIndex = 0; return 0; });
 			Func<string> send = () => OnUi(() => { All(win).OfType<Button>().Single(b => b.Text == "&Send").PerformClick(); return string.Join("|", Texts(win)); });
 			Action<string> type = text => OnUi(() => { ByteStringBox bytes = All(win).OfType<ByteStringBox>().Single(); bytes.Text = text.Replace("+", bytes.Text); return 0; });
+			Action<int> hover = y => OnUi(() => { Control list = win.Controls.Find("_treeBoxMain", true)[0]; typeof(Control).GetMethod("OnMouseMove", Any).Invoke(list, new object[] { new MouseEventArgs(MouseButtons.None, 0, 4, y, 0) }); return 0; });
 
 			type("00 13 00 06 00 06 02 00 00 37 13 02");	// typed before any pick: a request
 			Assert.Contains("Message ID = 0x0013 (sent)", OnUi(() => string.Join("|", Texts(win))));
+			hover(5 * 16 + 8);	// the pointer rests on the sixth row of the whole list while the search narrows it
 			pick("TkOltInformation");
+			hover(5 * 16 + 8);	// and then moves below the rows left
 			Assert.Contains("productCode = 14115", send());	// 0x3723
 			pick("TkOnuInformation");
 			Assert.Contains("When unpacking field linkMac", send());	// no link MAC yet: not sent
