@@ -144,6 +144,8 @@ namespace PcHostGui.Templates.ONU_Templates
         /// </summary>
         public void CreatePortTemplates(UInt16 pNumPorts)
         {
+            foreach (OnuPortTemplate oldPort in _ports)
+                Children.Remove(oldPort);
             _ports.Clear();
             for (UInt16 i = 0; i < pNumPorts; i++)
             {
