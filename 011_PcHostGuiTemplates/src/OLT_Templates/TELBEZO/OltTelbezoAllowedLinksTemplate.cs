@@ -46,12 +46,15 @@ namespace PcHostGui.Templates.OLT_Templates.TELBEZO
 
         protected override bool ApplySingleInner()
         {
-            // With no baseline yet, the device is read first; that read overwrites Links, so edits
-            // made before any revert are replaced by the device's list.
+            // With no baseline yet, the device is read first; that read overwrites Links, so the
+            // edited list is kept aside and put back afterwards.
             if (_onLastRevert == null)
             {
+                List<MacAddress> edited = new List<MacAddress>(Links);
                 if (RevertSingleInner() == false)
                     return false;
+                Links.Clear();
+                Links.AddRange(edited);
             }
 
             List<MacAddress> toDelete = new List<MacAddress>();
