@@ -17,12 +17,14 @@ namespace PcHostGui.Templates.ONU_Templates.TELBEZO {
       : base("TELBEZO Multicast Groups", pParent) { }
 
     /// <summary>
-    /// The result of the clear action is not checked.
+    /// The result of the clear action is not checked; the device's groups are read again before
+    /// the next apply.
     /// </summary>
     public void SendClearMessage() {
       TkTelbezoOnuClearMulticastGroups msg = new TkTelbezoOnuClearMulticastGroups();
       msg.targetPort = new TkTelbezoOnuPortLabel(FirstClassDevice.Mac, PortNum);
       Comm.SendAct(msg);
+      _onLastRevert = null;
     }
 
     /// <summary>
