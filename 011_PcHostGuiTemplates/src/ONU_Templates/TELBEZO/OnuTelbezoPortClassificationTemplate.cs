@@ -37,6 +37,8 @@ namespace PcHostGui.Templates.ONU_Templates.TELBEZO
             var msg = new TkTelbezoOnuClearClassification();
             msg.targetPort = new TkTelbezoOnuPortLabel(FirstClassDevice.Mac, (int)PortNum);
             Comm.SendAct(msg);
+            // The unit's rules are read again before the next apply.
+            _onLastRevert = null;
         }
 
         /// <summary>
