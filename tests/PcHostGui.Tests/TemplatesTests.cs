@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Threading;
 using PcHostGui.Templates;
 using PcHostGui.Templates.OLT_Templates;
+using PcHostGui.Templates.ONU_Templates;
 using PcHostGui.Templates.ONU_Templates.TELBEZO;
 using Utilities;
 using Xunit;
@@ -89,6 +90,44 @@ namespace PcHostGui.Tests
 			Assert.Equal("10.1.2.3", dst.SourceIp.ToString());
 			Assert.Equal(4321, dst.QueryInterval);
 			Assert.True(dst.SlaSensitive);
+		}
+
+		[Fact]
+		public void AnEmptyListSavedAsXmlIsLoadedEmpty()
+		{
+			Templates.Link_Templates.LinkBridgingModeTemplate src = new Templates.Link_Templates.LinkTemplate(olt).BridgingMode;
+			Templates.Link_Templates.LinkBridgingModeTemplate dst = new Templates.Link_Templates.LinkTemplate(olt).BridgingMode;
+			dst.VlanTags.Add(100);
+			dst.TranslatedVlanTags.Add(200);
+			dst.SetXml(SimpleXmlTree.FromXml(src.GetXml(false).ToXml()));
+			Assert.Empty(dst.VlanTags);
+			Assert.Empty(dst.TranslatedVlanTags);
+		}
+
+		[Fact]
+		public void OnuGpioReadReturnsTheStateLastWritten()
+		{
+			OnuTemplate onu = new OnuTemplate(olt);
+			onu.SetMac(MacAddress.Parse("02:00:00:37:13:01"));
+			Assert.True(onu.Functions.SetGpio(0x3, 0x2));
+			uint val;
+			Assert.True(onu.Functions.GetGpio(0x3, out val));
+			Assert.Equal(0x2u, val);
+		}
+
+		[Fact]
+		public void OnuRulesAddedBeforeAnyReadAreSentOnTheFirstApply()
+		{
+			OnuTemplate onu = new OnuTemplate(olt);
+			onu.SetMac(MacAddress.Parse("02:00:00:37:13:01"));
+			onu.CreatePortTemplates(3);
+			OnuRulesTemplate rules = onu.Ports[1].Rules;
+			rules.Rules.Add(new OnuRulesTemplate.Rule { Precedence = 3, ActionParameter = 7 });
+			Assert.True(rules.Apply());
+
+			rules.Rules.Clear();
+			Assert.True(rules.Revert());
+			Assert.Equal(7, Assert.Single(rules.Rules).ActionParameter);
 		}
 
 		[Fact]
