@@ -9,7 +9,7 @@ namespace Utilities
     /// The values contained in the list are accessed by their key:
     /// pList["foo"] = 1;
     /// 
-    /// Keys are matched by their hash code. Like hash tables, this list offers no sorting.
+    /// Keys are matched by their hash code and Equals. Like hash tables, this list offers no sorting.
     /// 
     /// This class is good for short lists, because it scans the elements linearly.
     /// Enumerating the list yields its keys.
@@ -21,7 +21,7 @@ namespace Utilities
 
         /// <summary>
         /// Each element is a DictionaryEntry, kept in insertion order; duplicate keys are never
-        /// stored because every write first scans for a matching hash.
+        /// stored because every write first scans for a matching key.
         /// </summary>
         private ArrayList _lst;
         
@@ -44,10 +44,9 @@ namespace Utilities
                 // Implement Linear Search!!!
                 foreach (DictionaryEntry entry in _lst)
                 {
-                    // Keys match on hash code alone, so two different keys that share a hash code
-                    // are treated as the same key and the first one stored wins. A null key throws
-                    // when its hash code is taken.
-                    if (entry.Key.GetHashCode() == hash)
+                    // Keys match on hash code and Equals. A null key throws when its hash code is
+                    // taken.
+                    if (entry.Key.GetHashCode() == hash && object.Equals(entry.Key, pKey))
                         return entry.Value;
                 }
                 // A missing key and a key stored with a null value both return null, so use
@@ -61,7 +60,7 @@ namespace Utilities
                 int hashKey = pKey.GetHashCode();
                 for (int i = 0; i < this.Count; i++)
                 {
-                    if (((DictionaryEntry)_lst[i]).Key.GetHashCode() == hashKey)
+                    if (((DictionaryEntry)_lst[i]).Key.GetHashCode() == hashKey && object.Equals(((DictionaryEntry)_lst[i]).Key, pKey))
                     {
                         // Replacing in place keeps the entry at its original position, so
                         // enumeration order stays the insertion order of the first write; the
@@ -70,8 +69,8 @@ namespace Utilities
                         return;
                     }
                 }
-                // Reached only when no entry shares the hash, so the list never holds two keys
-                // with equal hash codes.
+                // Reached only when no entry holds an equal key, so the list never holds two
+                // equal keys.
                 _lst.Add(new DictionaryEntry(pKey, value));
             }
         }
@@ -150,9 +149,8 @@ namespace Utilities
             // Implement Linear Search!!!
             foreach (DictionaryEntry entry in _lst)
             {
-                // Same hash-only rule as the indexer: unequal keys with equal hash codes report
-                // true.
-                if (entry.Key.GetHashCode() == hash)
+                // Same rule as the indexer: hash code and Equals.
+                if (entry.Key.GetHashCode() == hash && object.Equals(entry.Key, pKey))
                     return true;
             }
             return false;
@@ -202,7 +200,7 @@ namespace Utilities
             int hash = pKey.GetHashCode();
             for (int i = 0; i < _lst.Count; i++)
             {
-                if (((DictionaryEntry)_lst[i]).Key.GetHashCode() == hash)
+                if (((DictionaryEntry)_lst[i]).Key.GetHashCode() == hash && object.Equals(((DictionaryEntry)_lst[i]).Key, pKey))
                 {
                     // At most one entry can match, so stopping after the first removal loses
                     // nothing.
