@@ -442,6 +442,18 @@ namespace PcHostGui.Tests
 			});
 			RightClick(NodeOfType("UnassociatedLinks"), "_cxtMnuAddPreprov_Click");
 			Assert.Contains("Could Not Add Link", refusal);
+
+			// Closed with the window's close box rather than Cancel: nothing is added, not even the MAC entered before.
+			int links = s.Olt.UnassociatedLinks.Cast<LinkTemplate>().Count();
+			string afterClose = null;
+			AnswerNextDialog(dlg =>
+			{
+				AnswerNextDialog(box => { afterClose = string.Join(" ", Texts(box)); box.Close(); });
+				dlg.Close();
+			});
+			RightClick(NodeOfType("UnassociatedLinks"), "_cxtMnuAddPreprov_Click");
+			Assert.Null(afterClose);
+			Assert.Equal(links, s.Olt.UnassociatedLinks.Cast<LinkTemplate>().Count());
 		}
 
 		[Fact]
