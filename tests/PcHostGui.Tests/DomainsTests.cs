@@ -12,7 +12,7 @@ using Xunit;
 namespace PcHostGui.Tests
 {
 	/// <summary>
-	/// The OLT's domains and destinations (issue 10, J9) through the StateManager and the XML that the
+	/// The OLT's domains and destinations through the StateManager and the XML that the
 	/// domain/destination import and export dialogs write (ImportExportEngine.ExportToElement/ImportFromElement).
 	/// </summary>
 	public class DomainsTests

@@ -13,7 +13,7 @@ using Xunit;
 namespace PcHostGui.Tests
 {
 	/// <summary>
-	/// Issue 10, J9-J12 from the started program: the tree's Domains nodes, Utilities > Apply Provisioning to,
+	/// From the started program: the tree's Domains nodes, Utilities > Apply Provisioning to,
 	/// Utilities > Copy ONU SLAs, against the stand-in OLT.
 	/// </summary>
 	public class ProvisioningTests : ProgramFixture
