@@ -61,9 +61,9 @@ namespace VelvaLin
 		{
 			// Separators may be mixed, so "00-1A:2B 3C4D5E" is accepted. Any other character stays
 			// and either breaks the length check or fails byte.Parse.
-			var foo = s.Replace(":", "").Replace("-", "").Replace(" ", "");
+			var hexDigits = s.Replace(":", "").Replace("-", "").Replace(" ", "");
 			// For a MAC, len 6 needs exactly 12 hex digits once the separators are gone.
-			if (foo.Length != len * 2)
+			if (hexDigits.Length != len * 2)
 			{
 				throw new Exception("Must have " + (len * 2) + " hex characters!\n");
 			}
@@ -71,10 +71,10 @@ namespace VelvaLin
 			byte[] ret = new byte[len];
 			for (int i = 0; i < ret.Length; ++i)
 			{
-				string bar = foo.Substring(0, 2);
-				foo = foo.Substring(2);
+				string pair = hexDigits.Substring(0, 2);
+				hexDigits = hexDigits.Substring(2);
 				// Throws FormatException on a pair that is not hex.
-				ret[i] = byte.Parse(bar, NumberStyles.HexNumber);
+				ret[i] = byte.Parse(pair, NumberStyles.HexNumber);
 			}
 			return ret;
 		}
