@@ -103,12 +103,10 @@ namespace OltCommunicationLib
 
         public override bool Equals(object obj)
         {
-            // An object that is not a TaggedQueueLabel yields null here and compares unequal.
-            if (obj == null)
+            // An object that is not a TaggedQueueLabel compares unequal.
+            if (!(obj is TaggedQueueLabel))
                 return false;
-            TaggedQueueLabel rhs = obj as TaggedQueueLabel;
-            if ((object)rhs == null)
-                return false;
+            TaggedQueueLabel rhs = (TaggedQueueLabel) obj;
             return
                 this.labelType == rhs.labelType &&
                 this.PortLbl == rhs.PortLbl &&
