@@ -24,7 +24,7 @@ namespace OltMessages
 
 		public void SetToEnableMessage()
 		{
-			this.msgId = 0x08; //see msg document for details
+			this.msgId = (ushort)MessageIds.EnableOlt; //see msg document for details
 		}
 
 		#endregion
@@ -33,7 +33,7 @@ namespace OltMessages
 
 		public void SetToDisableMessage()
 		{
-			this.msgId = 0x09; //see msg document for details
+			this.msgId = (ushort)MessageIds.DisableOlt; //see msg document for details
 		}
 
 		#endregion

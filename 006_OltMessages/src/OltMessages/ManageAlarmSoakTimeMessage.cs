@@ -68,7 +68,7 @@ namespace OltMessages
 		public void SetToGetMessage()
 		{
 			setMsg = false;
-			this.msgId = 0x3C; //see msg document
+			this.msgId = (ushort)MessageIds.GetAlarmSoakTimes; //see msg document
 		}
 
 		#endregion
@@ -81,7 +81,7 @@ namespace OltMessages
 		public void SetToSetMessage()
 		{
 			setMsg = true;
-			this.msgId = 0x3D; //see msg document
+			this.msgId = (ushort)MessageIds.SetAlarmSoakTimes; //see msg document
 		}
 
 		#endregion

@@ -32,7 +32,7 @@ namespace OltMessages
 		public void SetToGetMessage()
 		{
 			this.setMsg = false;
-			this.msgId = 0x0c; //see msg document
+			this.msgId = (ushort)MessageIds.GetAutonomousMessageControl; //see msg document
 		}
 
 		#endregion
@@ -45,7 +45,7 @@ namespace OltMessages
 		public void SetToSetMessage()
 		{
 			this.setMsg = true;
-			this.msgId = 0x0D; //see msg document
+			this.msgId = (ushort)MessageIds.SetAutonomousMessageControl; //see msg document
 		}
 
         #endregion

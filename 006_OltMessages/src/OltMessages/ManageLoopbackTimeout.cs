@@ -26,7 +26,7 @@ namespace OltMessages
 		public void SetToGetMessage()
         {
 			setMsg = false;
-			this.msgId = 0x0002;
+			this.msgId = (ushort)MessageIds.GetLoopbackTimeout;
 		}
 
 		#endregion
@@ -36,7 +36,7 @@ namespace OltMessages
 		public void SetToSetMessage()
         {
             setMsg = true;
-			this.msgId = 0x0003;
+			this.msgId = (ushort)MessageIds.SetLoopbackTimeout;
 		}
 
         #endregion

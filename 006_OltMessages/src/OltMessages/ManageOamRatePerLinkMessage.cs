@@ -39,7 +39,7 @@ namespace OltMessages
 		public void SetToGetMessage()
         {
 			setMsg = false;
-			this.msgId = 0x99;
+			this.msgId = (ushort)MessageIds.GetLinkOamRateControl;
 		}
 
 		#endregion
@@ -52,7 +52,7 @@ namespace OltMessages
 		public void SetToSetMessage()
 		{
 			setMsg = true;
-			this.msgId = 0x9A;
+			this.msgId = (ushort)MessageIds.SetLinkOamRateControl;
 		}
 
 		#endregion

@@ -304,7 +304,7 @@ namespace OltMessages
         public void SetToGetMessage()
         {
             setMsg = false;
-			this.msgId = 0x5F; //see msg document
+			this.msgId = (ushort)MessageIds.GetOnuClassificationRule; //see msg document
 		}
 
         #endregion
@@ -317,7 +317,7 @@ namespace OltMessages
         public void SetToSetMessage()
         {
             setMsg = true;
-			this.msgId = 0x60; //see msg document
+			this.msgId = (ushort)MessageIds.SetOnuClassificationRule; //see msg document
 		}
 
         #endregion
@@ -355,9 +355,9 @@ namespace OltMessages
 			this.onuToModify.Pack(b);
 			// Branches on msgId instead of setMsg, so an id set any other way throws below.
 			switch(msgId) {
-				case 0x5F:
+				case (ushort)MessageIds.GetOnuClassificationRule:
 				break;
-				case 0x60:
+				case (ushort)MessageIds.SetOnuClassificationRule:
                     // Every packed rule is given action 1 before writing, changing the caller's
                     // rule objects.
                     for (int i = 0; i < this.numRules; i++) {

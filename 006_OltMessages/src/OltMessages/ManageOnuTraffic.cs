@@ -65,7 +65,7 @@ namespace OltMessages
 		/// </summary>
 		public void SetToEnableMessage()
 		{
-			this.msgId = 0x92;
+			this.msgId = (ushort)MessageIds.EnableONUUserTraffic;
 		}
 		/// <summary>
 		/// Sets the message to be a disable message. This means its MID is 
@@ -73,7 +73,7 @@ namespace OltMessages
 		/// </summary>
 		public void SetToDisableMessage()
 		{
-			this.msgId = 0x93;
+			this.msgId = (ushort)MessageIds.DisableONUUserTraffic;
 		}
 	}
 }

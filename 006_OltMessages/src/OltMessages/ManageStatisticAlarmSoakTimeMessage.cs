@@ -46,7 +46,7 @@ namespace OltMessages
 			} else {
 				// This is always true when setMsg is false, because SetToGetMessage is the only
 				// place that clears setMsg and it also sets 0x40.
-				if (msgId == 0x40) {
+				if (msgId == (ushort)MessageIds.GetStatisticThreshold) {
 					b.Write((byte)direction);
 					b.Write((byte)statID);
 				}
@@ -75,7 +75,7 @@ namespace OltMessages
         public void SetToGetMessage()
         {
 			setMsg = false;
-			this.msgId = 0x40; //see msg document
+			this.msgId = (ushort)MessageIds.GetStatisticThreshold; //see msg document
 		}
 
         #endregion
@@ -88,7 +88,7 @@ namespace OltMessages
 		public void SetToSetMessage()
         {
 			setMsg = true;
-			this.msgId = 0x41; //see msg document
+			this.msgId = (ushort)MessageIds.SetStatisticThreshold; //see msg document
 		}
 
         #endregion

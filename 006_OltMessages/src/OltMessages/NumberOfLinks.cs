@@ -21,7 +21,7 @@ namespace OltMessages
         /// </summary>
         public void SetToGetMessage()
         {
-            msgId = 0xE4;
+            msgId = (ushort)MessageIds.GetNumLinks;
         }
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace OltMessages
         /// </summary>
         public void SetToSetMessage()
         {
-            msgId = 0xE5;
+            msgId = (ushort)MessageIds.SetNumLinks;
         }
 
         public override byte[] Pack(ushort corrTag)
@@ -53,7 +53,7 @@ namespace OltMessages
 
             // Only the get reply carries the link count; after a set reply NumLinks keeps the
             // value that was sent.
-            if (msgId == 0xE4)
+            if (msgId == (ushort)MessageIds.GetNumLinks)
             {
                 NumLinks = br.ReadUInt16();
             }

@@ -32,19 +32,19 @@ namespace OltMessages
 		public override void SetToGetMessage()
 		{
 			this.msgType = MessageTypes.Get;
-			this.msgId = 0x2D; //see msg doc
+			this.msgId = (ushort)MessageIds.GetOltFilter; //see msg doc
 		}
 
 		public override void SetToSetMessage()
 		{
 			this.msgType = MessageTypes.Set;
-			this.msgId = 0x2E; //see msg doc
+			this.msgId = (ushort)MessageIds.SetOltFilter; //see msg doc
 		}
 
 		public override void SetToDeleteMessage()
 		{
 			this.msgType = MessageTypes.Delete;
-			this.msgId = 0x2F;
+			this.msgId = (ushort)MessageIds.DeleteOltFilter;
 		}
 
 		#endregion

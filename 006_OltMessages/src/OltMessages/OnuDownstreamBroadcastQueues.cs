@@ -35,7 +35,7 @@ public class OnuDownstreamBroadcastQueues : Message, IGetMessage, ISetMessage
     /// </summary>
     public void SetToGetMessage()
     {
-        msgId = 0x97;
+        msgId = (ushort)MessageIds.GetONUDownstreamBroadcastQueue;
     }
 
     /// <summary>
@@ -43,7 +43,7 @@ public class OnuDownstreamBroadcastQueues : Message, IGetMessage, ISetMessage
     /// </summary>
     public void SetToSetMessage()
     {
-        msgId = 0x98;
+        msgId = (ushort)MessageIds.SetONUDownstreamBroadcastQueue;
     }
 
     /// <summary>
@@ -91,7 +91,7 @@ public class OnuDownstreamBroadcastQueues : Message, IGetMessage, ISetMessage
 
         // Only the get reply carries a port list; a set reply leaves portCount and ports
         // unchanged.
-        if (msgId == 0x97)
+        if (msgId == (ushort)MessageIds.GetONUDownstreamBroadcastQueue)
         {
             portCount = br.ReadByte();
             ports = new byte[portCount];

@@ -28,19 +28,19 @@ namespace OltMessages
 		public override void SetToGetMessage()
 		{
 			this.msgType = MessageTypes.Get;
-			this.msgId = 0x37; //see msg doc
+			this.msgId = (ushort)MessageIds.GetOnuFilter; //see msg doc
 		}
 
 		public override void SetToSetMessage()
         {
 			this.msgType = MessageTypes.Set;
-			this.msgId = 0x38; //see msg doc
+			this.msgId = (ushort)MessageIds.SetOnuFilter; //see msg doc
 		}
 
 		public override void SetToDeleteMessage()
 		{
 			this.msgType = MessageTypes.Delete;
-			this.msgId = 0x39; //see msg doc
+			this.msgId = (ushort)MessageIds.DeleteOnuFilter; //see msg doc
 		}
 
 		#endregion

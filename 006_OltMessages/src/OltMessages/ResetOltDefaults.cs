@@ -13,7 +13,7 @@ namespace OltMessages
 		
 		public ResetOltDefaults()
 		{
-			this.msgId = 0x000A; //see oam messages for document source
+			this.msgId = (ushort)MessageIds.RestoreOltDefaults; //see oam messages for document source
 		}		
 
 		public override byte[] Pack(ushort corrTag)

@@ -13,7 +13,7 @@ namespace OltMessages
 		
 		public ResetOltMessage()
 		{
-			this.msgId = 0x0006; //see oam messages for document source
+			this.msgId = (ushort)MessageIds.ResetOlt; //see oam messages for document source
 		}
 		
 		public override byte[] Pack(ushort corrTag)

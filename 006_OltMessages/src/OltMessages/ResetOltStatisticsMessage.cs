@@ -12,7 +12,7 @@ namespace OltMessages
 		
 		public ResetOltStatisticsMessage()
 		{
-			this.msgId = 0x86; //see oam messages for document source
+			this.msgId = (ushort)MessageIds.ResetOLTStatisticCounters; //see oam messages for document source
 		}
 		
 		public override byte[] Pack(ushort corrTag)

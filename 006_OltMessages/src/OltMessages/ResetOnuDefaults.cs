@@ -15,7 +15,7 @@ namespace OltMessages
 		/// </summary>
 		public ResetOnuDefaults()
 		{
-			this.msgId = 0x0088; 
+			this.msgId = (ushort)MessageIds.RestoreONUDefaults; 
 		}
 		
 		/// <summary>
@@ -24,7 +24,7 @@ namespace OltMessages
 		/// </summary>
 		public ResetOnuDefaults(MacAddress whichLink)
 		{
-			this.msgId = 0x0088;
+			this.msgId = (ushort)MessageIds.RestoreONUDefaults;
 			this.link = whichLink;
 		}
 		

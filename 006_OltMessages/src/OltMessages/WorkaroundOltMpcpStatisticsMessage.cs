@@ -74,7 +74,7 @@ namespace OltMessages
         /// </summary>
         public void SetToGetMessage()
         {
-            msgId = 0xA5;
+            msgId = (ushort)MessageIds.GetMpcpStatistics;
         }
 
         /// <summary>
