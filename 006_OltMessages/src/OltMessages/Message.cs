@@ -255,7 +255,7 @@ namespace OltMessages
             }
             // Version two writes 0xF1, then the channel, then the same six-byte header as version
             // one, then the body.
-            b.Write((byte)VersionTwoNumber);
+            b.Write(VersionTwoNumber);
             b.Write(ChannelId);
             b.Write(msgId);
             b.Write(corrTag);
@@ -330,7 +330,7 @@ namespace OltMessages
             MemoryStream m = new MemoryStream(data);
             b = new BigEndianBinaryReader(m);
             byte firstByte = b.ReadByte();
-            if ((int)firstByte == 0xF1)
+            if ((int)firstByte == VersionTwoNumber)
             {
                 FormatVersion = OltCommunicationLib.MessageVersion.Two;
                 ChannelId = b.ReadByte();
