@@ -800,7 +800,7 @@ namespace OltCommunicationLib
 
                 try
                 {
-                    this.hostSp.SetBaud((int)9600);
+                    this.hostSp.SetBaud(9600);
                     this.hostSp.Open();
 
                     this.hostSp.SendCommand("\n");
@@ -819,7 +819,7 @@ namespace OltCommunicationLib
                 System.Threading.Thread.Sleep(100);
                 this.hostSp = new IdiotsSerialPort();
                 this.hostSp.port = portNum;
-                this.hostSp.SetBaud((int)baud);
+                this.hostSp.SetBaud(baud);
                 this.hostSp.Open();
 
                 this.hostSp.SendCommand(string.Format("\n"));
