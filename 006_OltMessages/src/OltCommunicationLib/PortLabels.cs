@@ -165,7 +165,7 @@ namespace OltCommunicationLib {
 
 		public void Pack(BinaryWriter b) {
 			portLabel.Pack(b);
-			b.Write((UInt16)queueNumber);
+			b.Write(queueNumber);
 		}
 
 		public override string ToString() {
