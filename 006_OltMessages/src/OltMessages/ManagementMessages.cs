@@ -194,7 +194,7 @@ namespace OltMessages
                 ushort bitToChange = (ushort)(1 << bit);
 
                 if (val)
-                { this.bits |= (ushort)bitToChange; }
+                { this.bits |= bitToChange; }
                 else
                 {
                     // For example, clearing bit 3 of 0x001F leaves 0x0017.
