@@ -329,7 +329,7 @@ namespace OltMessages
 
             // The filler is read only to keep the stream aligned; the state byte follows it and
             // appears only in get replies.
-            UInt16 filler = (UInt16)br.ReadUInt16();
+            UInt16 filler = br.ReadUInt16();
             slaState = br.ReadByte();
             debugString("Sla state " + slaState);
         }  
@@ -430,7 +430,7 @@ namespace OltMessages
 
             if (o1 == null && o2 == null) return true;
             if (o1 == null || o2 == null) return false;
-            return ((ManageMulticastSla)a).Equals(b);
+            return a.Equals(b);
         }
         public static bool operator !=(ManageMulticastSla a, ManageMulticastSla b)
         {
@@ -439,7 +439,7 @@ namespace OltMessages
 
             if (o1 == null && o2 == null) return false;
             if (o1 == null || o2 == null) return true;
-            return !((ManageMulticastSla)a).Equals(b);
+            return !a.Equals(b);
         }
         public override bool Equals(object obj)
         {
