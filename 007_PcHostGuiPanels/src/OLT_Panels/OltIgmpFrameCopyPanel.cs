@@ -576,19 +576,19 @@ namespace PcHostGui.Panels.OLT_Panels
 
         private static string GetStatusString(OltIgmpFrameCopyTemplate.ForwardingInfo pInfo)
         {
-            // In this method pSuppress is true when the Suppress bit is clear, that is, when
+            // pAllowProcess is true when the DoNotProcess bit is clear, that is, when
             // processing is allowed. So the "NP" texts are chosen when the bit is set.
-            var pSuppress = (byte)(pInfo & OltIgmpFrameCopyTemplate.ForwardingInfo.DoNotProcess) == 0;
+            var pAllowProcess = (byte)(pInfo & OltIgmpFrameCopyTemplate.ForwardingInfo.DoNotProcess) == 0;
             // Either capture bit, forwarded or not forwarded, counts as capturing for the summary
             // text.
-            var pFromNotForwardedPkts = (byte)(pInfo & OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfJoined) != 0
+            var pCapture = (byte)(pInfo & OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfJoined) != 0
                 || (byte)(pInfo & OltIgmpFrameCopyTemplate.ForwardingInfo.CopyIfNotJoined) != 0;
 
-            if (!pSuppress && pFromNotForwardedPkts)
+            if (!pAllowProcess && pCapture)
                 return " " + Loc.Str("strOltIgmpFrmCpyNPaC");
-            if (!pSuppress)
+            if (!pAllowProcess)
                 return " " + Loc.Str("strOltIgmpFrmCpyNP");
-            if (pFromNotForwardedPkts)
+            if (pCapture)
                 return " " + Loc.Str("strOltIgmpFrmCpyC");
             return "";
         }
