@@ -98,7 +98,7 @@ namespace PcHostGui.Panels.Link_Panels.Bridging
 				{
 					RadioButtonSet.Checked = true;
 					// Only the first tag is shown; any further tags are ignored by this panel.
-					VlanMain.Value = (ushort)_t.VlanTags[0];
+					VlanMain.Value = _t.VlanTags[0];
 					VlanMain.Enabled = true;
 				}
 				else
