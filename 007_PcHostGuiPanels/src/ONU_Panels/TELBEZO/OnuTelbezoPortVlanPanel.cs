@@ -697,9 +697,9 @@ namespace PcHostGui.Panels.ONU_Panels.TELBEZO
         {
             // The spinners are limited to 0..65535, so this ushort cast cannot overflow.
             ushort oldEtherType = (ushort)this._spinOldEthType.Value;
-            ushort oldTag = (ushort)this._vlanCtrlOld.Value;
+            ushort oldTag = this._vlanCtrlOld.Value;
             ushort newEtherType = (ushort)this._spinNewEthType.Value;
-            ushort newTag = (ushort)this._vlanCtrlNew.Value;
+            ushort newTag = this._vlanCtrlNew.Value;
             ushort tmpEtherType, tmpTag;
             ushort tmpNewEtherType,tmpNewTag;
             
@@ -820,9 +820,9 @@ namespace PcHostGui.Panels.ONU_Panels.TELBEZO
         private void _btnAddDel_Click(object sender, EventArgs e)
         {
             ushort oldEtherType = (ushort)this._spinOldEthType.Value;
-            ushort oldTag = (ushort)this._vlanCtrlOld.Value;
+            ushort oldTag = this._vlanCtrlOld.Value;
             ushort newEtherType = (ushort)this._spinNewEthType.Value;
-            ushort newTag = (ushort)this._vlanCtrlNew.Value;
+            ushort newTag = this._vlanCtrlNew.Value;
             ushort tmpEtherType, tmpTag;
             ushort tmpNewEtherType, tmpNewTag;
 
