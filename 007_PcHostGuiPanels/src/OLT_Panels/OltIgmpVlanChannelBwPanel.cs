@@ -13,8 +13,8 @@ namespace PcHostGui.Panels.OLT_Panels
     //========================================================================================================================================
     public class OltIgmpVlanChannelBwPanel : TemplatedControl
     {
-        private const uint IP_MIN = (uint)0xE0000100;
-        private const uint IP_MAX = (uint)0xEFFFFFFF;
+        private const uint IP_MIN = 0xE0000100;
+        private const uint IP_MAX = 0xEFFFFFFF;
 
         private Panel PanelAddSingle;
         private SharedControls.SpinnerWithUnits SpinnerVid;
