@@ -1355,22 +1355,22 @@ namespace PcHostGui
             StatisticsIds stat = 0;
             Directions dir = Directions.Upstream;
             bool state = false;
-            byte dummy = 0;
+            byte count = 0;
 
             if (msg.alarm is VelvaLin.Alarms.TkAlarmInfoStat)
             {
                 stat = (StatisticsIds)((VelvaLin.Alarms.TkAlarmInfoStat)msg.alarm).statId;
                 dir = (Directions)((VelvaLin.Alarms.TkAlarmInfoStat)msg.alarm).dir;
                 state = ((VelvaLin.Alarms.TkAlarmInfoStat)msg.alarm).alarmState;
-                dummy = ((VelvaLin.Alarms.TkAlarmInfoStat)msg.alarm).alarmCount;
+                count = ((VelvaLin.Alarms.TkAlarmInfoStat)msg.alarm).alarmCount;
             }
             else if (msg.alarm is VelvaLin.Alarms.TkAlarmInfoNonStat)
             {
                 state = ((VelvaLin.Alarms.TkAlarmInfoNonStat)msg.alarm).alarmState;
-                dummy = ((VelvaLin.Alarms.TkAlarmInfoNonStat)msg.alarm).alarmCount;
+                count = ((VelvaLin.Alarms.TkAlarmInfoNonStat)msg.alarm).alarmCount;
             }
 
-            AlarmInfo alarmInfo = new AlarmInfo(alarm, entity, state, stat, dir, dummy);
+            AlarmInfo alarmInfo = new AlarmInfo(alarm, entity, state, stat, dir, count);
             HandleAlarm(alarmInfo, wasAutonomous);
         }
 
