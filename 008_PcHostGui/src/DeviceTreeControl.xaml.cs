@@ -2381,21 +2381,21 @@ namespace PcHostGui
                     {
                         var sess = sessions[i];
 
-                        // Matches by template identity. sbtr is null when this session's OLT is
+                        // Matches by template identity. rootOlt is null when this session's OLT is
                         // not in the snapshot, and its tab is then shown empty.
-                        var sbtr = snap.Olts.FirstOrDefault(o => Object.ReferenceEquals(((NetworkMap.Device)o).ActualTemplate, sess.Olt));
+                        var rootOlt = snap.Olts.FirstOrDefault(o => Object.ReferenceEquals(((NetworkMap.Device)o).ActualTemplate, sess.Olt));
                         var itm = treeItems.FirstOrDefault(f => f.Session == sess);
 
                         if (itm == null)
                         {
                             itm = new DeviceTreeItemNetwork();
-                            itm.Sync(sess, i, sbtr);
+                            itm.Sync(sess, i, rootOlt);
                             // A new tab is synced before insertion, so it sorts by its session
                             // index.
                             treeItems.InsertSorted(itm);
                         }
                         else
-                            itm.Sync(sess, i, sbtr);
+                            itm.Sync(sess, i, rootOlt);
 
                         goodNodes.Add(itm);
                     }
