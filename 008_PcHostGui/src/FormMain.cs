@@ -1975,8 +1975,8 @@ namespace PcHostGui
                                             var curOnu = (OnuTemplate)mnu.Tag;
                                             // Provisioning applies to all links under the chosen
                                             // ONU.
-                                            var tmp = curOnu.GetAllLinks().ConvertAll(t => (FirstClassDeviceTemplate)t);
-                                            var frm = new LoadProvisioningForm(tmp);
+                                            var links = curOnu.GetAllLinks().ConvertAll(t => (FirstClassDeviceTemplate)t);
+                                            var frm = new LoadProvisioningForm(links);
                                             frm.ShowDialog(this);
                                         };
                     this.tsMnuApplyProvToLinks.DropDownItems.Add(button);
@@ -2011,38 +2011,38 @@ namespace PcHostGui
 
         private void tsMnuApplyProvToSomeOnus_Click(object sender, EventArgs eventArgs)
         {
-            var a = new MultiDeviceSelector();
+            var selector = new MultiDeviceSelector();
             foreach (var session in this._sessions)
                 if (session.Connected)
-                    a.Olts.Add(session.Olt);
-            a.ShownDeviceFilter = (t) => t is OnuTemplate;
+                    selector.Olts.Add(session.Olt);
+            selector.ShownDeviceFilter = (t) => t is OnuTemplate;
             
-            a.BuildList();
-            a.SelectAll();
+            selector.BuildList();
+            selector.SelectAll();
 
-            var dlg = new Utilities.OKCancelDialog("Select Devices", a);
+            var dlg = new Utilities.OKCancelDialog("Select Devices", selector);
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
-                var frm = new LoadProvisioningForm(a.GetSelected());
+                var frm = new LoadProvisioningForm(selector.GetSelected());
                 frm.ShowDialog(this);
             }
         }
 
         private void tsMnuApplyProvToSomeLinks_Click(object sender, EventArgs eventArgs)
         {
-            var a = new MultiDeviceSelector();
+            var selector = new MultiDeviceSelector();
             foreach (var session in this._sessions)
                 if (session.Connected)
-                    a.Olts.Add(session.Olt);
-            a.SelectableDeviceFilter = (t) => t is LinkTemplate;
+                    selector.Olts.Add(session.Olt);
+            selector.SelectableDeviceFilter = (t) => t is LinkTemplate;
 
-            a.BuildList();
-            a.SelectAll();
+            selector.BuildList();
+            selector.SelectAll();
 
-            var dlg = new Utilities.OKCancelDialog("Select Devices", a);
+            var dlg = new Utilities.OKCancelDialog("Select Devices", selector);
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
-                var frm = new LoadProvisioningForm(a.GetSelected());
+                var frm = new LoadProvisioningForm(selector.GetSelected());
                 frm.ShowDialog(this);
             }
         }
