@@ -90,12 +90,12 @@ namespace PcHostGui
 
         public void LoadFromIni(IniFormat.IniFile pIni, string pCategoryName)
         {
-            string[,] allNotes = pIni.GetAllValues(pCategoryName);
-            for (int i = 0; i < allNotes.GetLength(0); ++i)
+            string[,] allValues = pIni.GetAllValues(pCategoryName);
+            for (int i = 0; i < allValues.GetLength(0); ++i)
             {
                 // Uses the indexer rather than Add, so a repeated MAC in the section overwrites
                 // instead of throwing.
-                _hash[MacAddress.Parse(allNotes[i, 0])] = allNotes[i, 1];
+                _hash[MacAddress.Parse(allValues[i, 0])] = allValues[i, 1];
             }
         }
 
