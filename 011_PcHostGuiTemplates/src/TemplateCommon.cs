@@ -180,8 +180,7 @@ namespace PcHostGui.Templates
 
             foreach (var setting in target.GetAllSettings())
             {
-                LinkSettingsTemplate s = setting as LinkSettingsTemplate;
-                s.ChangeSignaled += hasChanged;
+                setting.ChangeSignaled += hasChanged;
             }
 
             changeAction();
@@ -190,13 +189,11 @@ namespace PcHostGui.Templates
             // this list. If changeAction throws, the handlers stay attached.
             foreach (var setting in target.GetAllSettings())
             {
-                LinkSettingsTemplate s = setting as LinkSettingsTemplate;
-                s.ChangeSignaled -= hasChanged;
+                setting.ChangeSignaled -= hasChanged;
             }
 
-            foreach (var otherSetting in settingsChanged)
+            foreach (var setting in settingsChanged)
             {
-                LinkSettingsTemplate setting = otherSetting as LinkSettingsTemplate;
                 foreach (var other in others)
                 {
                     LinkSettingsTemplate otherMatching = other.GetSetting(setting.GetType());
@@ -234,16 +231,14 @@ namespace PcHostGui.Templates
 
             foreach (var setting in target.GetAllSettings())
             {
-                OnuSettingsTemplate os = setting as OnuSettingsTemplate;
-                os.ChangeSignaled += hasOnuChanged;
+                setting.ChangeSignaled += hasOnuChanged;
             }
 
             foreach (var port in target.Ports)
             {
                 foreach (var setting in port.GetAllSettings())
                 {
-                    PortSettingsTemplate ps = setting as PortSettingsTemplate;
-                    ps.ChangeSignaled += hasPortChanged;
+                    setting.ChangeSignaled += hasPortChanged;
                 }
             }
 
@@ -251,22 +246,19 @@ namespace PcHostGui.Templates
 
             foreach (var setting in target.GetAllSettings())
             {
-                OnuSettingsTemplate os = setting as OnuSettingsTemplate;
-                os.ChangeSignaled -= hasOnuChanged;
+                setting.ChangeSignaled -= hasOnuChanged;
             }
 
             foreach (var port in target.Ports)
             {
                 foreach (var setting in port.GetAllSettings())
                 {
-                    PortSettingsTemplate ps = setting as PortSettingsTemplate;
-                    ps.ChangeSignaled -= hasPortChanged;
+                    setting.ChangeSignaled -= hasPortChanged;
                 }
             }
 
-            foreach (var changedSetting in onuSettingsChanged)
+            foreach (var setting in onuSettingsChanged)
             {
-                OnuSettingsTemplate setting = changedSetting as OnuSettingsTemplate;
                 foreach (var other in others)
                 {
                     OnuTemplate otherOnu = other;
@@ -279,9 +271,8 @@ namespace PcHostGui.Templates
                 }
             }
 
-            foreach (var changedSetting in portSettingsChanged)
+            foreach (var setting in portSettingsChanged)
             {
-                PortSettingsTemplate setting = changedSetting as PortSettingsTemplate;
                 foreach (var other in others)
                 {
                     OnuTemplate otherOnu = other;
