@@ -73,10 +73,9 @@ namespace PcHostGui.Templates.ONU_Templates
 
 				foreach (Group lUsNetwork in lCurrentConfig.Groups)
 				{
-					Group lUsNetworkImpl = (Group)lUsNetwork;
 					TkOnuIgmpGroup lUsNetworkTk = new TkOnuIgmpGroup();
-					lUsNetworkTk.ip = new TkIpV4Addr(lUsNetworkImpl.IpAddress);
-					lUsNetworkTk.ports = (TkOnuIgmpPortBitmap)lUsNetworkImpl.PortBmp;
+					lUsNetworkTk.ip = new TkIpV4Addr(lUsNetwork.IpAddress);
+					lUsNetworkTk.ports = (TkOnuIgmpPortBitmap)lUsNetwork.PortBmp;
 					lMsg.groups.Add(lUsNetworkTk);
 				}
 
@@ -95,10 +94,9 @@ namespace PcHostGui.Templates.ONU_Templates
 
 				foreach (Group lUsNetwork in Groups)
 				{
-					Group lUsNetworkImpl = (Group)lUsNetwork;
 					TkOnuIgmpGroup lUsNetworkTk = new TkOnuIgmpGroup();
-					lUsNetworkTk.ip = new TkIpV4Addr(lUsNetworkImpl.IpAddress);
-					lUsNetworkTk.ports = (TkOnuIgmpPortBitmap)lUsNetworkImpl.PortBmp;
+					lUsNetworkTk.ip = new TkIpV4Addr(lUsNetwork.IpAddress);
+					lUsNetworkTk.ports = (TkOnuIgmpPortBitmap)lUsNetwork.PortBmp;
 					lMsg.groups.Add(lUsNetworkTk);
 				}
 
