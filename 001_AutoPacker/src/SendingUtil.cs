@@ -416,7 +416,7 @@ namespace AutoPacker {
 					// entry of the new baseTypes list, which holds only the types below the old
 					// one.
 					if ( UnpackFieldSet( exceptionInfo, fieldSet, ref toUnpack, b, msgType, ref baseTypes, ref notToExceed, ref switched, mask ) ) {
-						fieldSetAll = FieldGetter.GetFieldsInDeclareOrder( ( (object)toUnpack ).GetType() );
+						fieldSetAll = FieldGetter.GetFieldsInDeclareOrder( toUnpack.GetType() );
 						b2 = 0;//start again...
 					} else {
 						b2++;
@@ -497,7 +497,7 @@ namespace AutoPacker {
 			msgType &= mask;
 			// With DefaultAction every field counts as both packable and unpackable, so no
 			// MessageField attribute is needed.
-			PackAttributes fieldAttributes = (PackAttributes)( PackAttributes.TkUnpackMask | PackAttributes.TkPackMask );
+			PackAttributes fieldAttributes = PackAttributes.TkUnpackMask | PackAttributes.TkPackMask;
 			if ( msgType != MessageTypes.DefaultAction ) {
 				object[] msgs = curFi.GetCustomAttributes( typeof( MessageFieldAttribute ), true );
 				if ( msgs.Length == 0 ) {
