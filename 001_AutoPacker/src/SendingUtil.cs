@@ -384,9 +384,9 @@ namespace AutoPacker {
 		/// </summary>
 		private object AutoUnpackByClassification( object constructed, StringBuilder exceptionInfo, Type autoPackBase, BinaryReader b, MessageTypes msgType, MessageTypes mask ) {
 			
-			bool hasException = false;
+			bool ownsExceptionInfo = false;
 			if ( exceptionInfo == null ) {
-				hasException = true;
+				ownsExceptionInfo = true;
 				exceptionInfo = new StringBuilder();
 			}
 			object toUnpack = null;
@@ -451,7 +451,7 @@ namespace AutoPacker {
 			} catch ( Exception e ) {
 				// Only the outermost call owns the trace buffer, so only it wraps the error with
 				// the event series; nested calls append and rethrow.
-				if ( hasException ) {//this is my local copy of exceptionInfo, so it must be sent out by exception
+				if ( ownsExceptionInfo ) {//this is my local copy of exceptionInfo, so it must be sent out by exception
 					//though we add the stack trace just for formatting sake
 					throw new CouldNotUnpackException( e.Message + "\nCould not unpack, event series:\n" + exceptionInfo.ToString() + "\n" + e.StackTrace, e );
 				} else {//we are not at the top so add to exception info and keep passing
@@ -566,8 +566,8 @@ namespace AutoPacker {
 					// is reached, growing one element at a time through a one-slot temporary array
 					// that ReadField fills.
 					while ( b.BaseStream.Position < b.BaseStream.Length && b.BaseStream.Position < notToExeed ) {
-						Array gg = Array.CreateInstance( arrField.FieldType.GetElementType(), 1 );
-						arrField.SetValue( m, gg );
+						Array oneSlot = Array.CreateInstance( arrField.FieldType.GetElementType(), 1 );
+						arrField.SetValue( m, oneSlot );
 						ReadField( exceptionInfo, m, b, curFi, msgType, mask );
 						readIn.Add( ( (Array)arrField.GetValue( m ) ).GetValue( 0 ) );
 					}
