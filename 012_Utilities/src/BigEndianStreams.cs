@@ -48,7 +48,7 @@ public class BigEndianBinaryReader : BinaryReader {
 
 	#region Signed values
 	public override int ReadInt32() {
-		return (int) IPAddress.NetworkToHostOrder(base.ReadInt32());
+		return IPAddress.NetworkToHostOrder(base.ReadInt32());
 	}
 	public override short ReadInt16() {
 		return IPAddress.NetworkToHostOrder(base.ReadInt16());
