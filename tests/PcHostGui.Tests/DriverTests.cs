@@ -154,37 +154,21 @@ namespace PcHostGui.Tests
 			}
 		}
 
-		[Fact]
-		public void AMultiPartResponseIsJoined()
+		[Theory]
+		[InlineData(ReturnCodes.MultiPart, ReturnCodes.MultiPartLast)]
+		[InlineData(ReturnCodes.MoreToCome, ReturnCodes.Ok)]
+		public void AResponseInPartsIsJoined(ReturnCodes first, ReturnCodes last)
 		{
 			using (Peer peer = new Peer())
 			{
 				byte[] req;
 				OltMessaging m = Connect(peer, out req);
+				// Multi-part frames carry a sequence number before their data; more-to-come frames do not.
+				bool numbered = first == ReturnCodes.MultiPart;
 				Task t = Answer(peer, r =>
 				{
-					peer.Reply(r, (ushort)ReturnCodes.MultiPart, new byte[] { 0, 0 }.Concat(Mac1).ToArray());
-					peer.Reply(r, (ushort)ReturnCodes.MultiPartLast, new byte[] { 0, 1 }.Concat(Mac2).ToArray());
-				});
-				TkOltKnownLinks known = new TkOltKnownLinks();
-				m.SendGet(known, 5000000);
-				Assert.Equal(new[] { "02:00:00:00:00:01", "02:00:00:00:00:02" }, known.linkMacs.Select(l => l.ToString()).ToArray());
-				t.Wait();
-				m.Disconnect();
-			}
-		}
-
-		[Fact]
-		public void AMoreToComeResponseIsJoined()
-		{
-			using (Peer peer = new Peer())
-			{
-				byte[] req;
-				OltMessaging m = Connect(peer, out req);
-				Task t = Answer(peer, r =>
-				{
-					peer.Reply(r, (ushort)ReturnCodes.MoreToCome, Mac1);
-					peer.Reply(r, (ushort)ReturnCodes.Ok, Mac2);
+					peer.Reply(r, (ushort)first, numbered ? new byte[] { 0, 0 }.Concat(Mac1).ToArray() : Mac1);
+					peer.Reply(r, (ushort)last, numbered ? new byte[] { 0, 1 }.Concat(Mac2).ToArray() : Mac2);
 				});
 				TkOltKnownLinks known = new TkOltKnownLinks();
 				m.SendGet(known, 5000000);
