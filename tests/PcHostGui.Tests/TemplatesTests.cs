@@ -104,6 +104,29 @@ namespace PcHostGui.Tests
 			Assert.Empty(dst.TranslatedVlanTags);
 		}
 
+		/// <summary>A connection whose OLT refuses the L3 parameters.</summary>
+		class L3RefusedConnection : TkOltConnection
+		{
+			public override MessageResult SendMessage(AutoPacker.MessageTypes msgType, VelvaLin.TkMessage msg)
+			{
+				return msg is VelvaLin.Layer3.TkOltL3Params ? MessageResult.ReturnedError : base.SendMessage(msgType, msg);
+			}
+		}
+
+		[Fact]
+		public void AnOltEnabledBeforeAFailedL3ConfigApplyIsEnabledAfterIt()
+		{
+			using (L3RefusedConnection refused = new L3RefusedConnection())
+			{
+				refused.Info = ConnectionInfo.Parse(string.Format("127.0.0.1:{0}:127.0.0.1:{1}", StandInOlt.FreeUdpPort(), standIn.Port));
+				refused.Connect();
+				olt.SetComm(refused);
+				Assert.False(olt.L3Config.Apply());
+				Assert.True(olt.Enabled.Revert());
+				Assert.True(olt.Enabled.Enabled);
+			}
+		}
+
 		[Fact]
 		public void OnuGpioReadReturnsTheStateLastWritten()
 		{

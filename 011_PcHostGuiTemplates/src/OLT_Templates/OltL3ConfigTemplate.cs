@@ -61,16 +61,15 @@ namespace PcHostGui.Templates.OLT_Templates
                 Olt.Enabled.Apply();
             }
 
-            // On failure the method returns early, so an OLT disabled above stays disabled.
-            if (ApplyWithoutDisableEnable() == false)
-                return false;
+            // The OLT disabled above is enabled again even if the L3 set failed.
+            bool applied = ApplyWithoutDisableEnable();
 
             if (disabled)
             {
                 Olt.Enabled.Enabled = true;
                 Olt.Enabled.Apply();
             }
-            return true;
+            return applied;
         }
 
         protected override bool RevertSingleInner()
