@@ -94,6 +94,22 @@ namespace PcHostGui.Tests
 		}
 
 		[Fact]
+		public void ListHashTablesKeepUnequalKeysWithOneHashCodeApart()
+		{
+			// The int 1 and the long 1 have the same hash code but are different keys.
+			ListHashTable untyped = new ListHashTable();
+			untyped[1] = "int";
+			untyped[1L] = "long";
+			Assert.Equal("int", untyped[1]);
+			Assert.Equal(2, untyped.Count);
+			ListHashTable<object, string> typed = new ListHashTable<object, string>();
+			typed[1] = "int";
+			typed[1L] = "long";
+			Assert.Equal("int", typed[1]);
+			Assert.Equal(2, typed.Count);
+		}
+
+		[Fact]
 		public void AMessageLogRowGrowsToItsBytesWhenExpandedAndShrinksBack()
 		{
 			const BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
