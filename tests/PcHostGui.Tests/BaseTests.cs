@@ -110,6 +110,15 @@ namespace PcHostGui.Tests
 		}
 
 		[Fact]
+		public void APausedGpioChangeLogKeepsNoEntries()
+		{
+			GpioChangeLog log = new GpioChangeLog();
+			log.Pause();
+			log.Add(new GpioChangeLog.Entry(1, true));
+			Assert.Equal(0, log.Count);
+		}
+
+		[Fact]
 		public void AMessageLogRowGrowsToItsBytesWhenExpandedAndShrinksBack()
 		{
 			const BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
