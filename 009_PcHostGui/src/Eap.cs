@@ -119,7 +119,8 @@ namespace PcHostGui
                 GuiDebug.WriteLine("Bad EAP MD5 length {0}, expected {1}!", reportedDigest.Length, digest.Count);
                 return false;
             }
-            bool good = true;
+            // A link with no secret in the Auth DB fails, as one with a wrong secret does.
+            bool good = !string.IsNullOrEmpty(Settings.Current.AuthDb[pLink.Mac]);
             for (int i = 0; i < digest.Count; i++)
             {
                 if (reportedDigest[i] != digest[i])

@@ -134,6 +134,24 @@ namespace PcHostGui.Tests
 		}
 
 		[Fact]
+		public void WithAuthenticationOnALinkWithNoSecretInTheAuthDbFailsAlthoughItAnswersWithAnEmptySecret()
+		{
+			// A stand-in whose link 02:00:00:37:14:01 has no secret, so it answers EAP-MD5 with an empty one.
+			string data = Path.Combine(dir, "olt-nosecret.txt");
+			File.WriteAllText(data, File.ReadAllText(Path.Combine(StandInOlt.Bin, "olt-standin.txt")).Replace(" secret=gamma", ""));
+			using (StandInOlt other = new StandInOlt(data))
+			{
+				File.WriteAllText(ini, string.Format("[Settings]\nOltResponseTimeout=2000\n[Connections]\nConnections=[127.0.0.1:{0}:127.0.0.1:{1}:StandIn:True]\n[Management Prefs]\nAuthenticateLinks=True\n", FreeUdpPort(), other.Port));
+				StartProgram();
+				Session s = null;
+				Func<LinkTemplate> link = () => Link(s, "02:00:00:37:14:01");
+				Assert.True(WaitFor(() => (s = FirstSession()) != null && s.Connected && link() != null
+					&& (link().State == LinkTemplate.States.Active || link().State == LinkTemplate.States.AuthFailed), 60000));
+				Assert.Equal(LinkTemplate.States.AuthFailed, link().State);
+			}
+		}
+
+		[Fact]
 		public void AnUnknownOnuProductIdIsMappedThroughTheDialogAndSaved()
 		{
 			// A stand-in whose ONU 02:00:00:37:14:01 reports the product id 9999, which no enum names.
