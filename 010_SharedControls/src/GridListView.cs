@@ -197,7 +197,7 @@ namespace SharedControls
                                 grfActive.FillRectangle(new
                                     System.Drawing.SolidBrush(System.Drawing.SystemColors.Highlight), x, y,
                                     width, height);
-                                grfActive.DrawString(item.SubItems[i].Text,
+                                grfActive.DrawString(GetTextAt(i, drawItemStruct.itemID),
                                     Font, new
                                     System.Drawing.SolidBrush(
                                     System.Drawing.SystemColors.HighlightText),
@@ -215,7 +215,7 @@ namespace SharedControls
                                 {
                                     grfActive.FillRectangle(grayBrush, x, y, width, height);
                                 }
-                                grfActive.DrawString(item.SubItems[i].Text, Font,
+                                grfActive.DrawString(GetTextAt(i, drawItemStruct.itemID), Font,
                                     foreBrush, x + 5, y);
                             }
                             // Grid lines are drawn only where a filled cell meets an empty one, or
@@ -300,12 +300,12 @@ namespace SharedControls
             return false;
         }
         /// <summary>
-        /// Out of range coordinates read as an empty cell. This lets the neighbour checks look past
-        /// the edges.
+        /// Out of range coordinates, and a column the item has no subitem for, read as an empty
+        /// cell. This lets the neighbour checks look past the edges.
         /// </summary>
         private string GetTextAt(int pX, int pY)
         {
-            if (pX < 0 || pY < 0 || pX >= Columns.Count || pY >= Items.Count)
+            if (pX < 0 || pY < 0 || pX >= Columns.Count || pY >= Items.Count || pX >= Items[pY].SubItems.Count)
             {
                 return "";
             }

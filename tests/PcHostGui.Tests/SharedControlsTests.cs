@@ -1,6 +1,8 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using PcHostGui.Localization;
 using SharedControls;
@@ -17,6 +19,11 @@ namespace PcHostGui.Tests
 		class TypedByteStringBox : ByteStringBox
 		{
 			public void Type(char c) { OnKeyPress(new KeyPressEventArgs(c)); }
+		}
+
+		class DrawnGridListView : GridListView
+		{
+			public void Send(Message m) { WndProc(ref m); }
 		}
 
 		static void Raise(ToolStripItem item, string method)
@@ -138,6 +145,34 @@ namespace PcHostGui.Tests
 			Assert.Equal("01 AB", box.Text);
 			box.Type('f');
 			Assert.Equal(new byte[] { 1, 0xAB, 0xF0 }, box.Value);
+		}
+
+		[Fact]
+		public void GridListViewDrawsEveryCellOfARowWithFewerSubitemsThanColumns()
+		{
+			using (var list = new DrawnGridListView())
+			using (var bmp = new Bitmap(100, 20))
+			using (var g = Graphics.FromImage(bmp))
+			{
+				list.Columns.Add("A", 50);
+				list.Columns.Add("B", 50);
+				list.Items.Add("x");	// nothing for column B
+				// The reflected WM_DRAWITEM of row 0, drawing into the bitmap.
+				Type drawType = typeof(GridListView).GetNestedType("DRAWITEMSTRUCT", BindingFlags.NonPublic);
+				object rect = Activator.CreateInstance(typeof(GridListView).GetNestedType("RECT", BindingFlags.NonPublic));
+				rect.GetType().GetField("right").SetValue(rect, 100);
+				rect.GetType().GetField("bottom").SetValue(rect, 20);
+				object draw = Activator.CreateInstance(drawType);
+				drawType.GetField("rcItem").SetValue(draw, rect);
+				drawType.GetField("hdc").SetValue(draw, g.GetHdc());
+				IntPtr p = Marshal.AllocHGlobal(Marshal.SizeOf(drawType));
+				Marshal.StructureToPtr(draw, p, false);
+				list.Send(Message.Create(IntPtr.Zero, 0x202B, IntPtr.Zero, p));
+				Marshal.FreeHGlobal(p);
+				g.ReleaseHdc();
+				// The empty cell of column B takes the colour outside the table.
+				Assert.Equal(Color.LightGray.ToArgb(), bmp.GetPixel(75, 10).ToArgb());
+			}
 		}
 	}
 }
