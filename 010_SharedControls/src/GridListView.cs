@@ -93,7 +93,8 @@ namespace SharedControls
         protected override void WndProc(ref Message m)
         {
             // grayBrush fills filled cells with BackColor. blackBrush fills empty space and empty
-            // cells with BackBackColor.
+            // cells with BackBackColor. The brushes and the pen are disposed once the message is
+            // handled.
             Brush grayBrush = new System.Drawing.SolidBrush(BackColor);
             Brush blackBrush = new System.Drawing.SolidBrush(BackBackColor);
             Brush foreBrush = new System.Drawing.SolidBrush(ForeColor);
@@ -194,13 +195,12 @@ namespace SharedControls
                             if ((drawItemStruct.itemState & (int)ODS.ODS_SELECTED) != 0 &&
                                 GetTextAt(i, drawItemStruct.itemID) != "")
                             {
-                                grfActive.FillRectangle(new
-                                    System.Drawing.SolidBrush(System.Drawing.SystemColors.Highlight), x, y,
+                                grfActive.FillRectangle(
+                                    System.Drawing.SystemBrushes.Highlight, x, y,
                                     width, height);
                                 grfActive.DrawString(GetTextAt(i, drawItemStruct.itemID),
-                                    Font, new
-                                    System.Drawing.SolidBrush(
-                                    System.Drawing.SystemColors.HighlightText),
+                                    Font,
+                                    System.Drawing.SystemBrushes.HighlightText,
                                     x + 5, y);
                             }
                             else
@@ -281,6 +281,13 @@ namespace SharedControls
                 // Typically, this happens when scrolling up with fewer
                 // items in the list than will fit and the grid is
                 // then supposed to fade to gray, but too late.
+            }
+            finally
+            {
+                grayBrush.Dispose();
+                blackBrush.Dispose();
+                foreBrush.Dispose();
+                gridPen.Dispose();
             }
         }
 
