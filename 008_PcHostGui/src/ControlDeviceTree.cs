@@ -1990,10 +1990,10 @@ namespace PcHostGui
 
 
         /// <summary>
-        /// Reverts this template if it supports reverting and is valid on its parent, then recurses
-        /// into its child device templates. With pIncludeChildren, an OLT also covers all its ONUs
-        /// and unassociated links, and an ONU covers its links. A null template, from a node
-        /// without a device, does nothing.
+        /// Reverts this template if it supports reverting and is valid on its parent (with
+        /// pDirtyOnly, only if it is dirty), then recurses into its child device templates. With
+        /// pIncludeChildren, an OLT also covers all its ONUs and unassociated links, and an ONU
+        /// covers its links. A null template, from a node without a device, does nothing.
         /// </summary>
         private void DoRefreshAll(FirstClassDeviceTemplate pTopLevel, DeviceTemplate pTemplate, bool pIncludeChildren, bool pDirtyOnly)
         {
@@ -2001,7 +2001,7 @@ namespace PcHostGui
                 return;
 
             // Handle this one
-            if (pTemplate.HasRevert && pTemplate.ValidOnParent())
+            if (pTemplate.HasRevert && pTemplate.ValidOnParent() && (!pDirtyOnly || pTemplate.Dirty))
             {
                 pTemplate.RevertSingle();
                 // Pumps pending UI messages between reverts so the window keeps repainting. Other

@@ -306,6 +306,14 @@ namespace PcHostGui.Tests
 			t = Watch(s);
 			RightClick(oltNode, "_cxtMnuRefreshChildrenAll_Click");
 			Assert.True(t.Answered<TkOnuInformation>(MessageTypes.GetMessage), "TkOnuInformation " + t);
+
+			// Only Data That Has Changed: the changed setting is read again, the unchanged ones are not.
+			s.Olt.Enabled.Enabled = false;
+			t = Watch(s);
+			RightClick(oltNode, "_cxtMnuRefreshThisChanged_Click");
+			Assert.True(s.Olt.Enabled.Enabled);
+			Assert.True(t.Answered<TkOltGetEnabled>(MessageTypes.GetMessage), "TkOltGetEnabled " + t);
+			Assert.False(t.Answered<VelvaLin.PortManagement.TkOltFlowControlParams>(MessageTypes.GetMessage), "TkOltFlowControlParams " + t);
 		}
 
 		[Fact]
