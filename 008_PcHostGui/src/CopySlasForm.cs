@@ -268,10 +268,18 @@ namespace PcHostGui
             btnDone.Enabled = false;
             srcOnu = (OnuTemplate)lstSrcOnus.SelectedItem;
 
-            // Do them all.
-            foreach (OnuTemplate destOnu in lstDestOnus.SelectedItems)
+            try
             {
-                DoOnu(srcOnu, destOnu);
+                // Do them all.
+                foreach (OnuTemplate destOnu in lstDestOnus.SelectedItems)
+                {
+                    DoOnu(srcOnu, destOnu);
+                }
+            }
+            catch (Exception)
+            {
+                // Cancel in DoOnu's error dialog rethrows the error it has shown and logged, to
+                // stop the procedure here.
             }
 
             btnGo.Enabled = true;

@@ -351,5 +351,33 @@ namespace PcHostGui.Tests
 			Assert.Equal(250000u, dstLink.SlaUp.MaxBandwidth);
 			Assert.Equal(srcLink.SlaDown.GetXml(), dstLink.SlaDown.GetXml());
 		}
+
+		[Fact]
+		public void CancelInTheSlaCopyErrorDialogStopsTheCopy()
+		{
+			StartProgram();
+			WaitForNetwork();
+			Session s = FirstSession();
+			OnuTemplate src = Onu("02:00:00:37:13:01"), dst = Onu("02:00:00:37:14:01");
+			List<string> texts = new List<string>();
+			bool goEnabled = false;
+
+			// The connection is closed under the open form, so the destination does not take the SLA.
+			Assert.Equal(2, Run(() => Menu("tsMnuCopySlas_Click"), When(() => Open<CopySlasForm>() != null, () =>
+			{
+				CopySlasForm dlg = Open<CopySlasForm>();
+				((ListBox)Field(dlg, "lstSrcOnus")).SelectedItem = src;
+				ListBox dests = (ListBox)Field(dlg, "lstDestOnus");
+				dests.ClearSelected();
+				dests.SelectedItem = dst;
+				s.Connection.Disconnect();
+				((Button)Field(dlg, "btnGo")).PerformClick();
+				goEnabled = ((Button)Field(dlg, "btnGo")).Enabled && ((Button)Field(dlg, "btnDone")).Enabled;
+				Click(dlg, "Done");
+			}), AnswerMessageBox(texts, "Cancel")));
+
+			Assert.Contains("SLA Copy Error", Assert.Single(texts));
+			Assert.True(goEnabled);
+		}
 	}
 }
