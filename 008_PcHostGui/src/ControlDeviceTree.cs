@@ -194,10 +194,13 @@ namespace PcHostGui
             {
                 components.Dispose();
             }
-            // Stops the refresh worker, which would otherwise invoke on the disposed control.
+            // Stops the refresh worker, which would otherwise invoke on the disposed control, and
+            // unhooks the sessions still attached, whose handlers would too.
             _refreshThreadDisposing = true;
             if (_refreshEvent != null)
                 _refreshEvent.Set();
+            foreach (Session session in _attachedSessions.FindAll(s => true))
+                DetachSession(session);
             base.Dispose(disposing);
         }
 

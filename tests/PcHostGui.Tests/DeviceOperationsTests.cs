@@ -485,6 +485,21 @@ namespace PcHostGui.Tests
 		}
 
 		[Fact]
+		public void ADisposedTreeNoLongerHandlesTheStateManagersEvents()
+		{
+			StartProgram();
+			WaitForNetwork();
+			Session s = FirstSession();
+			OnUi(() => { DomainsTests.AddDomainWithDest(s.StateManager, 1030); Tree.Dispose(); return 0; });
+
+			// A domain ID the OLT already has is refused with ErrorEncountered, which a still hooked tree would show through its disposed control.
+			Templates.Domain_Templates.DomainTemplate twin = new Templates.Domain_Templates.DomainTemplate(s.Olt);
+			twin.Params.DomainID = 1030;
+			s.StateManager.AddDomain(twin);
+			Assert.Single(s.Olt.GetAllDomains());
+		}
+
+		[Fact]
 		public void RefreshNetworkRediscoversTheOlt()
 		{
 			StartProgram();
