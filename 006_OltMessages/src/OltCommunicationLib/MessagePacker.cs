@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using AutoPacker;
 using OltMessages;
 using Utilities;
@@ -15,8 +16,9 @@ namespace OltCommunicationLib
 			MessageTypes.DeleteMessage, MessageTypes.EnableMessage, MessageTypes.DisableMessage, MessageTypes.ActMessage };
 
 		/// <summary>
-		/// The first classified type (and operation) whose fields take up exactly the body: the request's fields for a
-		/// sent message, the response's for a received one; autonomous ids go through TkMessagePacker.UnpackAutonomous.
+		/// The first classified type (and operation) whose fields take up exactly the body, each tagged label with its own
+		/// tag: the request's fields for a sent message, the response's for a received one; autonomous ids go through
+		/// TkMessagePacker.UnpackAutonomous.
 		/// Throws when no type fits.
 		/// </summary>
 		public static object Unpack(OltMessaging messaging, byte[] data, bool sent)
@@ -40,6 +42,8 @@ namespace OltCommunicationLib
 						b.BaseStream.Position = bodyStart;
 						TkMessage msg = (TkMessage)Activator.CreateInstance(c.t);
 						new SendingUtil(messaging.ClassificatonContext).AutoUnpack(msg, b, verb | MessageTypes.AutonomousFlag, sent ? MessageTypes.OnlyPack : MessageTypes.OnlyUnpack); // AutonomousFlag: a fresh instance has no label to check against
+						if (!TagsFit(msg))
+							throw new CannotPackUnpackException("The label tag of the frame is not the one of " + c.t.Name);
 						if (b.BaseStream.Position == b.BaseStream.Length)
 							return msg;
 						last = new BadReturnLengthException(c.t.Name + " left " + (b.BaseStream.Length - b.BaseStream.Position) + " bytes", data);
@@ -51,6 +55,20 @@ namespace OltCommunicationLib
 				}
 			}
 			throw last;
+		}
+
+		// Ids shared by OLT and ONU classes are told apart by the tag of their tagged label; the unpack
+		// overwrites the tag, so a label read with another tag (an OLT port into an ONU port's label) does not fit.
+		static bool TagsFit(TkMessage msg)
+		{
+			foreach (FieldInfo f in msg.GetType().GetFields())
+			{
+				TkTaggedLabelBase l = f.GetValue(msg) as TkTaggedLabelBase;
+				object[] a = l == null ? new object[0] : l.GetType().GetCustomAttributes(typeof(TkTaggedLabelClassifierAttribute), true);
+				if (a.Length != 0 && (TkTaggedLabel)((TkTaggedLabelClassifierAttribute)a[0]).classifier != l.tag)
+					return false;
+			}
+			return true;
 		}
 	}
 }
