@@ -569,10 +569,8 @@ namespace OltMessages {
                 writer1.Write(sharedVLANDownstreamUntaggedFrame);
                 writer1.Write(transparantVLANDownstreamnUntaggedFrame);
                 writer1.Write(transparantVLANUpstreamUntaggedFrame);
-                // Here the upstream translated flag is written before the downstream one, while
-                // Unpack reads downstream before upstream.
-                writer1.Write(translatedVLANUpstreamUnataggedFrame);
                 writer1.Write(translatedVLANDownstreamUntaggedFrame);
+                writer1.Write(translatedVLANUpstreamUnataggedFrame);
             }
             debugString("Sent data length is " + msg1.ToArray().Length);
             return Pack(corrTag, msg1.ToArray());
