@@ -719,8 +719,7 @@ namespace OltMessages
         }
 
         /// <summary>
-        /// An object of another type is unequal. Rule sections are compared with != on the
-        /// instances.
+        /// An object of another type is unequal. Rule sections are compared by their contents.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -745,7 +744,7 @@ namespace OltMessages
             }
             for (int i = 0; i < NumberOfRules; i++)
             {
-                if (RuleSections[i] != comp.RuleSections[i])
+                if (!object.Equals(RuleSections[i], comp.RuleSections[i]))
                 {
                     return false;
                 }
