@@ -22,7 +22,7 @@ namespace OltMessages
 		public ResetOnuMessage()
 		{
 			//source is oamMessages.files.cy sheet name OMC-ONU
-			SetType(AutoPacker.MessageTypes.GetResponse, MessageIds.ResetOnu);
+			SetType(AutoPacker.MessageTypes.Act, MessageIds.ResetOnu);
 		}
 
 		/// <summary>
