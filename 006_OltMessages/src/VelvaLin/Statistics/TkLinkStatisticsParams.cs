@@ -6,7 +6,7 @@ using OltMessages;
 namespace VelvaLin.Statistics
 {
     /// <summary>
-    /// Wire layout of the logical link counter block: twenty-six 64-bit counters, 208 bytes. The
+    /// Wire layout of the logical link counter block: twenty-five 64-bit counters, 200 bytes. The
     /// order differs from the port block, so the two blocks are not interchangeable.
     /// </summary>
     [Comment("Logical link statistics information")]
@@ -73,7 +73,7 @@ namespace VelvaLin.Statistics
         [Comment("Errored Frame Period"), MessageFieldAttribute(PackAttributes.NoLibraryPack)]
         public ulong errFramePeriod;
         /// <summary>
-        /// Last field in the block. Anything appended here lengthens the body past 208 bytes.
+        /// Last field in the block. Anything appended here lengthens the body past 200 bytes.
         /// </summary>
         [Comment("Errored Frame Seconds Summary"), MessageFieldAttribute(PackAttributes.NoLibraryPack)]
         public ulong errFrameSecSummary;
