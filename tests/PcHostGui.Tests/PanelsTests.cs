@@ -8,6 +8,7 @@ using PcHostGui.Panels.Common_Panels;
 using PcHostGui.Panels.Link_Panels;
 using PcHostGui.Panels.OLT_Panels;
 using PcHostGui.Panels.OLT_Panels.Dialogs;
+using PcHostGui.Panels.ONU_Panels;
 using PcHostGui.Panels.ONU_Panels.Dialogs;
 using PcHostGui.Panels.ONU_Panels.TELBEZO;
 using PcHostGui.Panels.ONU_Panels.TELBEZO.Dialogs;
@@ -79,6 +80,34 @@ namespace PcHostGui.Tests
             Assert.True(Field<RadioButton>(panel, "_radioTelbezoControllable").Checked);
             snooping.Checked = true;
             Assert.Equal(OnuTelbezoMulticastSwitchingModes.IgmpSnooping, onu.TelbezoMulticastSwitchingMode.Mode);
+        }
+
+        // An ONU as the stand-in reports it: 32 queues each way, 8 per link and per port.
+        private static OnuQueueConfigTemplate QueueConfig()
+        {
+            OnuTemplate onu = new OnuTemplate(new OltTemplate());
+            LinkInfoStructure info = onu.Info.Info;
+            info.MaxLinks = 2;
+            info.NumDnQueues = info.NumUpQueues = 32;
+            info.UpBufferSize = info.DnBufferSize = 128;
+            info.UpQueueIncrement = info.DnQueueIncrement = 1;
+            onu.CreatePortTemplates(3);
+            OnuQueueConfigTemplate t = onu.QueueConfig;
+            for (int i = 0; i < 2; i++)
+            {
+                t.Links.Add(new OnuQueueConfigTemplate.Entry(new byte[] { 1, 1, 1, 1, 1, 1, 1, 1 }));
+                t.Ports.Add(new OnuQueueConfigTemplate.Entry(new byte[] { 1, 1, 1, 1, 1, 1, 1, 1 }));
+            }
+            return t;
+        }
+
+        [Fact]
+        public void OnuQueueConfigPanelShowsAllQueuesOfAPortAtFirst()
+        {
+            OnuQueueConfigTemplate t = QueueConfig();
+            t.SetNotDirty();
+            TemplatedControl panel = Host(typeof(OnuQueueConfigPanel), t);
+            Assert.Equal(8m, Field<SpinnerWithUnits>(panel, "SpinnerNumQueues").Value);
         }
 
         [Fact]

@@ -417,6 +417,10 @@ namespace PcHostGui.Panels.ONU_Panels
             int port = OnuPortMapMain.SelectedPort;
             int queue = OnuPortMapMain.SelectedQueue;
 
+            // The side's limits are set first, since the queue-count spinner clamps its value to
+            // them.
+            UpdateOnuInfo();
+
             // Port 0 selects the port side, where the queue set indexes Ports. Any other port
             // value selects the link side, where the queue set indexes Links.
             if (port == 0)
@@ -463,8 +467,6 @@ namespace PcHostGui.Panels.ONU_Panels
                 MultiSpinnerQueueSizes.Labels = labels;
                 MultiSpinnerQueueSizes.SizeToControls();
             }
-
-            UpdateOnuInfo();
 
             _suspendEvents = false;
         }
