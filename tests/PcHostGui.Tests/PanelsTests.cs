@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using PcHostGui.Localization;
 using PcHostGui.Panels;
@@ -10,6 +11,7 @@ using PcHostGui.Panels.OLT_Panels;
 using PcHostGui.Panels.OLT_Panels.Dialogs;
 using PcHostGui.Panels.ONU_Panels;
 using PcHostGui.Panels.ONU_Panels.Dialogs;
+using PcHostGui.Panels.ONU_Panels.Graphical.Gliph;
 using PcHostGui.Panels.ONU_Panels.TELBEZO;
 using PcHostGui.Panels.ONU_Panels.TELBEZO.Dialogs;
 using PcHostGui.Templates;
@@ -108,6 +110,18 @@ namespace PcHostGui.Tests
             t.SetNotDirty();
             TemplatedControl panel = Host(typeof(OnuQueueConfigPanel), t);
             Assert.Equal(8m, Field<SpinnerWithUnits>(panel, "SpinnerNumQueues").Value);
+        }
+
+        [Fact]
+        public void DownstreamQueueMapLaysOutPortsThatAllHaveNoQueues()
+        {
+            OnuQueueConfigTemplate t = QueueConfig();
+            foreach (OnuQueueConfigTemplate.Entry port in t.Ports)
+                port.Sizes.Clear();
+            DownstreamClassificationGliph map = new DownstreamClassificationGliph(t, t.Onu.Rules, t.Onu.Info);
+            Task<int> layout = Task.Run(() => { map.SelectedPort = 0; return map.SelectedQueueSet; });
+            Assert.True(layout.Wait(5000));
+            Assert.InRange(layout.Result, 0, 1);
         }
 
         [Fact]

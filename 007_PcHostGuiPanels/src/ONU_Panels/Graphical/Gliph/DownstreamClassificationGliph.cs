@@ -420,14 +420,18 @@ namespace PcHostGui.Panels.ONU_Panels.Graphical.Gliph
 
         /// <summary>
         /// Selection is walked backwards, wrapping to the last set or queue, until it lands on a
-        /// visible set or an existing queue. Moving to another set also resets the queue to 0.
+        /// visible set (any set in range when all are hidden) or an existing queue. Moving to
+        /// another set also resets the queue to 0.
         /// </summary>
         private void RefreshSelectedness()
         {
             // Make sure our selection is valid
             if (!QueueSetSelectionValid(_selectedQueueSet))
             {
-                while (!QueueSetSelectionValid(_selectedQueueSet))
+                // Sets without queues are hidden (HidePortsWithNoQueues). When all are, no set is
+                // valid, and the walk stops at the first set in range instead.
+                bool anyVisible = _queueSets.Exists(q => q.NumQueues > 0);
+                while (!QueueSetSelectionValid(_selectedQueueSet) && (anyVisible || (_selectedQueueSet < 0) || (_selectedQueueSet >= _queueSets.Count)))
                 {
                     _selectedQueueSet--;
                     if (_selectedQueueSet < 0) _selectedQueueSet = _queueSets.Count - 1;
