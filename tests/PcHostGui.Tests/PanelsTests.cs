@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -217,6 +219,54 @@ namespace PcHostGui.Tests
             TemplatedControl panel = Host(typeof(OltPppoeParamsPanel), olt.PppoeParams);
             Field<SpinnerWithUnits>(panel, "SpinnerSessionTimeout").Value = 70000;
             Assert.Equal(70000u, olt.PppoeParams.SessionTimeout);
+        }
+
+        // Clicks pButton of the panel and answers the file dialog it opens with pPath. A message box
+        // shown after it is closed; its caption is returned.
+        private static string ClickWithFileDialog(TemplatedControl pPanel, string pButton, string pPath)
+        {
+            string caption = null;
+            EventHandler idle = (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+                    if (f.GetType().Name == "DialogForm")
+                    {
+                        f.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = pPath;
+                        ((Button)f.AcceptButton).PerformClick();
+                    }
+                    else if (f.GetType().Name == "MessageBoxForm")
+                    {
+                        caption = f.Text;
+                        f.Close();
+                    }
+            };
+            Application.Idle += idle;
+            try
+            {
+                Field<Button>(pPanel, pButton).PerformClick();
+            }
+            finally
+            {
+                Application.Idle -= idle;
+            }
+            return caption;
+        }
+
+        private static OltIgmpVlanChannelBwTemplate ChannelBws()
+        {
+            OltTemplate olt = new OltTemplate();
+            olt.IgmpVlanChannelBws.Entries.Add(new OltIgmpVlanChannelBwTemplate.Entry(0, new List<IpAddress> { IpAddress.Parse("225.0.0.1") }, new List<uint> { 100 }));
+            return olt.IgmpVlanChannelBws;
+        }
+
+        [Fact]
+        public void OltIgmpChannelBwPanelSavesTheVlansBandwidths()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+            TemplatedControl panel = Host(typeof(OltIgmpVlanChannelBwPanel), ChannelBws());
+            Assert.Null(ClickWithFileDialog(panel, "ButtonSave", path));
+            Assert.Equal(new[] { "225.0.0.1:100" }, File.ReadAllLines(path));
+            File.Delete(path);
         }
 
         [Fact]
