@@ -270,6 +270,19 @@ namespace PcHostGui.Tests
         }
 
         [Fact]
+        public void OltIgmpChannelBwPanelKeepsTheBandwidthsWhenAFileFailsToLoad()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "225.0.0.2:200\n225.0.0.3\n");
+            OltIgmpVlanChannelBwTemplate t = ChannelBws();
+            TemplatedControl panel = Host(typeof(OltIgmpVlanChannelBwPanel), t);
+            Assert.NotNull(ClickWithFileDialog(panel, "ButtonLoad", path));
+            Assert.Equal(IpAddress.Parse("225.0.0.1"), t.Entries[0].GroupAddresses.Single());
+            Assert.Equal(100u, t.Entries[0].GroupBws.Single());
+            File.Delete(path);
+        }
+
+        [Fact]
         public void OltL3EntriesPanelOffersAddWhenAnotherLinkIsPicked()
         {
             OltTemplate olt = new OltTemplate();

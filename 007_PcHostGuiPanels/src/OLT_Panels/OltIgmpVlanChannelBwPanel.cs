@@ -730,23 +730,25 @@ namespace PcHostGui.Panels.OLT_Panels
                     StreamReader vReader = new StreamReader(vDlg.OpenFile());
                     try
                     {
-                        // Both lists are cleared before any parsing, so a file that fails partway
-                        // leaves only the lines read before the error, and the exception is
-                        // swallowed.
-                        vEntry.GroupAddresses.Clear();
-                        vEntry.GroupBws.Clear();
+                        // The lines are read into new lists that replace the entry's only once the
+                        // whole file is read, so a file that fails partway leaves the entry as it
+                        // was, and the error is shown.
+                        List<IpAddress> vAddresses = new List<IpAddress>();
+                        List<uint> vBws = new List<uint>();
                         string s;
                         while ((s = vReader.ReadLine()) != null)
                         {
                             // Each line has the form "address:bandwidth", the same format
                             // ButtonSave_Click writes; a line without a colon throws on vSplit[1]
-                            // and ends the load.
+                            // and fails the load.
                             string[] vSplit = s.Split(':');
-                            vEntry.GroupAddresses.Add(IpAddress.Parse(vSplit[0]));
-                            vEntry.GroupBws.Add(uint.Parse(vSplit[1]));
+                            vAddresses.Add(IpAddress.Parse(vSplit[0]));
+                            vBws.Add(uint.Parse(vSplit[1]));
                         }
+                        vEntry.GroupAddresses = vAddresses;
+                        vEntry.GroupBws = vBws;
                     }
-                    catch (Exception) { }
+                    catch (Exception ex) { ExceptionDialog.ShowDialog(this, ex); }
                     finally
                     {
                         vReader.Close();
