@@ -240,6 +240,9 @@ namespace PcHostGui.Tests
                         f.Close();
                     }
             };
+            // Mono's file dialog opens in the folder it used last (kept in ~/.mono); one that is gone
+            // makes it refuse every answer.
+            typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue").Invoke(null, new object[] { "FileDialog", "LastFolder", Path.GetDirectoryName(pPath) });
             Application.Idle += idle;
             try
             {
