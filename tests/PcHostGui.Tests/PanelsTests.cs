@@ -396,6 +396,11 @@ namespace PcHostGui.Tests
         {
             StartProgram();
             WaitForNetwork();
+            // Links still coming up rebuild the page's link list, which reverts rules not yet applied:
+            // the page is used once no link has changed for a second.
+            DateTime lastChange = DateTime.Now;
+            FirstSession().StateManager.LinkStateChanged += l => lastChange = DateTime.Now;
+            Assert.True(WaitFor(() => DateTime.Now - lastChange > TimeSpan.FromSeconds(1), 15000));
             OltTemplate olt = FirstSession().Olt;
             Open(olt);
             TemplatedControl panel = ShowPage(olt.AdvFilters);
